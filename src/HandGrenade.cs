@@ -38,7 +38,7 @@ public class HandGrenade : MonoBehaviour {
         ExplosionDmgCol = Instantiate(HandGrenadeDmgColPrefab, transform.position, Quaternion.Euler(0f, 0f, 0f));
         if (ShotByPlayer) {
             // Passes the player flag so hits can be credited to the player.
-            ExplosionDmgCol.GetComponent<CannonShellDmgCol>().ShotByPlayer = true;
+            ExplosionDmgCol.GetComponent<HandGrenadeDmgCol>().ShotByPlayer = true;
         }
         // The damage trigger lives 1 second, particles 2 and lingering smoke 6.
         Invoke("DestroyExplosionDmgCol", 1f);

@@ -1,0 +1,107 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The player's typed commands: click a wired button, wait, press a key, move the stick, show the
+/// screen. Each returns what it prints.
+/// </summary>
+public static class Commands
+{
+    static string lastQuickText = "", lastHeadline = "";
+
+    /// <summary>Registers a builder for each scene and loads scene 0; its splash opens the menu.</summary>
+    public static void Boot()
+    {
+        Engine.Register(0, Scenes.Splash);
+        Engine.Register(1, Scenes.Menu);
+        Engine.Register(2, Battlefield.Build);
+        Engine.LoadScene(0);
+        Run(2 * Engine.Step);
+    }
+
+    public static string Execute(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
+        switch (words[0])
+        {
+            case "click" when words.Length > 1:
+                return Click(words[1], words.Skip(2).ToArray());
+            case "wait" when words.Length > 1:
+                Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return "";
+            case "key" when words.Length > 1:
+                Input.Press(words[1]);
+                Run(2 * Engine.Step);
+                return "";
+            case "stick" when words.Length > 2:
+                CnControls.CnInputManager.SetAxis("Horizontal", float.Parse(words[1], CultureInfo.InvariantCulture));
+                CnControls.CnInputManager.SetAxis("Vertical", float.Parse(words[2], CultureInfo.InvariantCulture));
+                return "";
+            case "show":
+                return Show();
+            default:
+                return "unknown command: " + line + "\n";
+        }
+    }
+
+    /// <summary>Runs frames for that much game time, noting the messages shown on the way.</summary>
+    public static void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds - 1e-4f; t += Engine.Step)
+        {
+            Engine.Frame();
+            Watch();
+        }
+    }
+
+    /// <summary>Calls the public method on the active object holding the script, as its wired button does, then runs a frame.</summary>
+    static string Click(string name, string[] args)
+    {
+        string[] parts = name.Split('.');
+        MonoBehaviour target = parts.Length == 2 ? UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == parts[0]) : null;
+        MethodInfo method = target?.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        if (method == null) return "unknown: " + name + "\n";
+        try
+        {
+            method.Invoke(target, method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+        }
+        catch (TargetInvocationException e)
+        {
+            Engine.Errors++;
+            Engine.Log("Exception in " + name + ": " + e.InnerException);
+        }
+        Watch();
+        Run(Engine.Step);
+        return "";
+    }
+
+    static void Watch()
+    {
+        if (QuickTextUI.Instance && QuickTextUI.Instance.QuickText.text != "") lastQuickText = QuickTextUI.Instance.QuickText.text;
+        if (QuickTextUI.Instance && QuickTextUI.Instance.HeadlineText.text != "") lastHeadline = QuickTextUI.Instance.HeadlineText.text;
+    }
+
+    /// <summary>What the screen holds: scene, open panels, texts, messages, the player and the sounds heard since the last show.</summary>
+    public static string Show()
+    {
+        var s = new StringBuilder();
+        s.AppendLine("scene " + Engine.Scene);
+        s.AppendLine("panels: " + string.Join(", ", Scenes.Panels.Where(p => p && p.activeInHierarchy).Select(p => p.name)));
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
+            s.AppendLine("text " + text.name + ": " + text.text);
+        s.AppendLine("quick text: " + lastQuickText);
+        s.AppendLine("headline: " + lastHeadline);
+        if (PlayerMotor.Instance)
+            s.AppendLine("player: " + PlayerMotor.Instance.transform.position + " facing " + PlayerMotor.Instance.transform.eulerAngles.y.ToString("F0", CultureInfo.InvariantCulture));
+        s.AppendLine("sounds: " + string.Join(", ", Engine.Sounds));
+        Engine.Sounds.Clear();
+        return s.ToString();
+    }
+}

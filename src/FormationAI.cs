@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A formation's AI component, referenced by FormationMotor.FromFormationAI.
+/// </summary>
+public class FormationAI : MonoBehaviour {
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Start menu singleton holding the tips shown on the loading screen (at least one; the menu
+/// never picks the last entry).
+/// </summary>
+public class LoadScreenTipsUI : MonoBehaviour {
+
+    public static LoadScreenTipsUI Instance;
+
+    public List<string> Tips = new List<string>();
+
+    void Awake () {
+        Instance = this;
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program as `dotnet run --project host` does, on a fresh settings file, and types
+/// commands into it.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    protected readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+    protected Play()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Prefs);
+        Restart();
+    }
+
+    /// <summary>Quits and starts the program again: what was saved to disk comes back.</summary>
+    protected void Restart()
+    {
+        Engine.Reset();
+        Engine.Errors = 0;
+        Commands.Boot();
+    }
+
+    protected string Do(params string[] commands) => string.Concat(commands.Select(Commands.Execute));
+
+    protected static T One<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Single();
+
+    public void Dispose()
+    {
+        Assert.Equal(0, Engine.Errors);
+        File.Delete(Prefs);
+    }
+}
