@@ -171,6 +171,7 @@ public class BootCampManager : MonoBehaviour {
     }
 
     void Start () {
+        StartCoroutine ("MainTimer");
         // GetInt returns 0 when the key is absent, so a new player starts with both ranges open.
         if (PlayerPrefs.GetInt ("BootCampDone") == 1) {
 

@@ -51,13 +51,15 @@ public class BuildManager : MonoBehaviour {
 
     public void Build () {
 
-        // Build4 is not reachable from here; Trench and RiflePit prefabs have no branch.
+        // The Trench prefab has no branch.
         if (!Dig) {
 
             if (ActivePrefab == FenceRailLink) {
                 Build1 ();
             } else if (ActivePrefab == FenceT2) {
                 Build2 ();
+            } else if (ActivePrefab == RiflePit) {
+                Build4 ();
             } else if (ActivePrefab == Gabion) {
                 Build5 ();
             } else if (ActivePrefab == Barricade) {

@@ -56,5 +56,6 @@ public class HumanStats : MonoBehaviour {
 
     void Start () {
         SetStartValues ();
+        StartCoroutine ("MainTimer");
     }
 }

@@ -30,9 +30,7 @@ public class LoadManager : MonoBehaviour
         {
             StartMenuControl.Instance.NoSavedCSAGamesText.SetActive(false);
             StartMenuControl.Instance.SavedCSAGameName.SetActive(true);
-            // The summary uses keys prefixed "1" for the CSA side and "2" for the Union side,
-            // separate from the "C" and "U" keys that hold the full load data.
-            StartMenuControl.Instance.SavedGameCSAInfo.text = "Rank: " + PlayerPrefs.GetInt("1Rank").ToString() + " Xp: " + PlayerPrefs.GetInt("1Xp").ToString() + " Time: " + PlayerPrefs.GetString("1SaveTime");
+            StartMenuControl.Instance.SavedGameCSAInfo.text = "Rank: " + PlayerPrefs.GetInt("CRank").ToString() + " Xp: " + PlayerPrefs.GetFloat("CXp").ToString() + " Time: " + PlayerPrefs.GetString("CSaveTime");
         }
         else
         {
@@ -45,7 +43,7 @@ public class LoadManager : MonoBehaviour
         {
             StartMenuControl.Instance.NoSavedUnionGamesText.SetActive(false);
             StartMenuControl.Instance.SavedUnionGameName.SetActive(true);
-            StartMenuControl.Instance.SavedGameUnionInfo.text = "Rank: " + PlayerPrefs.GetInt("2Rank").ToString() + " Xp: " + PlayerPrefs.GetInt("2Xp").ToString() + " Time: " + PlayerPrefs.GetString("2SaveTime");
+            StartMenuControl.Instance.SavedGameUnionInfo.text = "Rank: " + PlayerPrefs.GetInt("URank").ToString() + " Xp: " + PlayerPrefs.GetFloat("UXp").ToString() + " Time: " + PlayerPrefs.GetString("USaveTime");
         }
         else
         {

@@ -61,6 +61,11 @@ public class PlayerDetect : MonoBehaviour {
 			StrongholdManager.Instance.UpdateStrongholdCountUI();
             Debug.Log("New Sector: " + WarManager.Instance.ActiveSector);
 		}
+		else if (target.gameObject.tag == "Horse") 
+		{
+			HorseManager.Instance.Activehorse = target.gameObject;
+			GameMainUI.Instance.HorseUI.SetActive(true);
+		}
         else if (target.gameObject.tag == "LandMineSupply")
         {
             if (!GameMainUI.Instance.LandMineSupplyCrateUI.activeSelf)

@@ -47,9 +47,7 @@ public class SaveManager : MonoBehaviour
             PlayerPrefs.SetFloat("CPlayerPosX", PlayerMotor.Instance.transform.position.x);
             PlayerPrefs.SetFloat("CPlayerPosY", PlayerMotor.Instance.transform.position.y);
             PlayerPrefs.SetFloat("CPlayerPosZ", PlayerMotor.Instance.transform.position.z);
-            // This stores the y component of the rotation quaternion, not an Euler angle in
-            // degrees, so a loader must rebuild the rotation the same way.
-            PlayerPrefs.SetFloat("CPlayerRotY", PlayerMotor.Instance.transform.rotation.y);
+            PlayerPrefs.SetFloat("CPlayerRotY", PlayerMotor.Instance.transform.eulerAngles.y);
             // player stats
             PlayerPrefs.SetInt("CHealth", PlayerStats.Instance.Health);
             // player skills
@@ -110,7 +108,7 @@ public class SaveManager : MonoBehaviour
             PlayerPrefs.SetFloat("UPlayerPosX", PlayerMotor.Instance.transform.position.x);
             PlayerPrefs.SetFloat("UPlayerPosY", PlayerMotor.Instance.transform.position.y);
             PlayerPrefs.SetFloat("UPlayerPosZ", PlayerMotor.Instance.transform.position.z);
-            PlayerPrefs.SetFloat("UPlayerRotY", PlayerMotor.Instance.transform.rotation.y);
+            PlayerPrefs.SetFloat("UPlayerRotY", PlayerMotor.Instance.transform.eulerAngles.y);
             // player stats
             PlayerPrefs.SetInt("UHealth", PlayerStats.Instance.Health);
             // player skills

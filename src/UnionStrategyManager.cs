@@ -318,6 +318,7 @@ public class UnionStrategyManager : MonoBehaviour {
     ObjectivePrimary = null;
     ObjectivePlanned = null;
     InRetreat = true;
+    StartCoroutine("RetreatTimer");
     AttackDuration = 0;
 
     StopCoroutine("AttackTimer");
