@@ -1,17 +1,146 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
+/// <summary>The splash and the start menu (scenes 0 and 1), played through the start program.</summary>
 public class MenuTests : Play
 {
+    static StartMenuControl Menu => StartMenuControl.Instance;
+
+    [Fact]
+    public void SplashOpensTheMenuWithItsLabelsAndVersion()
+    {
+        Assert.Equal(1, Engine.Scene);
+        string screen = Do("show");
+        Assert.Contains("panels: MainMenu, MenuScreenNorthSouth", screen);
+        Assert.Contains("text VersionText: Pre-Alpha V" + Application.version, screen);
+        Assert.Contains("text StartSectorCSADisplay: Sector 5", screen);
+        Assert.Contains("text ModeDisplay: Mode Low", screen);
+        Assert.Contains("text QualityLevelDisplay: Low", screen);
+    }
+
     [Fact]
     public void StartYearButtonsStepTheYearWithinItsRange()
     {
         for (int i = 0; i < 4; i++) Do("click StartMenuControl.StartYearUpClick");
         Assert.Equal(1864, GameManager.Instance.StartYear);
-        Assert.Equal("1864", StartMenuControl.Instance.StartYearDisplay.text);
-        Assert.False(StartMenuControl.Instance.StartYearUpButton.activeSelf);
+        Assert.Equal("1864", Menu.StartYearDisplay.text);
+        Assert.False(Menu.StartYearUpButton.activeSelf);
         Do("click StartMenuControl.StartYearDownClick");
-        Assert.Equal("1863", StartMenuControl.Instance.StartYearDisplay.text);
-        Assert.True(StartMenuControl.Instance.StartYearUpButton.activeSelf);
+        Assert.Equal("1863", Menu.StartYearDisplay.text);
+        Assert.True(Menu.StartYearUpButton.activeSelf);
+    }
+
+    [Fact]
+    public void ChoosingASideOpensTheNewGameMenuWithThatSidesUnlockedSectors()
+    {
+        PlayerPrefs.SetInt("USectorUnlocked4", 1);
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.UnionButtonClick");
+        Assert.True(GameManager.Instance.UnionFaction);
+        Assert.True(Menu.NewGameMenu.activeSelf);
+        Assert.True(GameManager.Instance.UnlockedSectors[4]);
+        Assert.False(GameManager.Instance.UnlockedSectors[3]);
+
+        Do("click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.StartSectorDownClick");
+        Assert.True(Menu.SelectStartSectorMenuUSA.activeSelf);
+        Assert.Equal("Sector 4", Menu.StartSectorUSADisplay.text);
+        Assert.True(Menu.GoToFrontUnionButton.gameObject.activeSelf);
+        Do("click StartMenuControl.StartSectorDownClick");
+        Assert.Equal("Sector 3", Menu.StartSectorUSADisplay.text);
+        Assert.True(Menu.LockedIconUSA.activeSelf);
+        Assert.False(Menu.GoToFrontUnionButton.gameObject.activeSelf);
+        Assert.True(Menu.SectorSelectTexUSA[2].activeSelf);
+        Assert.False(Menu.SectorSelectTexUSA[3].activeSelf);
+    }
+
+    [Fact]
+    public void AnExistingSaveAsksBeforeItIsOverwritten()
+    {
+        PlayerPrefs.SetInt("GameSavedCSA", 1);
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick");
+        Assert.True(Menu.OverwriteWarning.activeSelf);
+        Assert.False(Menu.NewGameMenu.activeSelf);
+        Do("click StartMenuControl.OverwriteWarningNoButtonClick");
+        Assert.True(Menu.MainMenu.activeSelf);
+
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick",
+            "click StartMenuControl.OverwriteWarningYesButtonClick");
+        Assert.False(Menu.OverwriteWarning.activeSelf);
+        Assert.True(Menu.NewGameMenu.activeSelf);
+    }
+
+    [Fact]
+    public void ModeAndDebugRankStepThroughTheirValues()
+    {
+        Do("click StartMenuControl.ModeUpClick");
+        Assert.Equal("Epic", Menu.ModeDisplay.text);
+        Do("click StartMenuControl.ModeUpClick");
+        Assert.Equal("Mode High", Menu.ModeDisplay.text);
+        Assert.False(Menu.ModeUpButton.activeSelf);
+
+        Do("click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick", "click StartMenuControl.RankDownClick");
+        Assert.Equal(1, GameManager.Instance.RankDebug);
+        Assert.Equal("1", Menu.RankDebugDisplay.text);
+    }
+
+    [Fact]
+    public void BrowsingSavedGamesWithNoneSaysSo()
+    {
+        Do("click StartMenuControl.LoadGameButtonClick");
+        Assert.True(Menu.LoadGameMenu.activeSelf);
+        Assert.True(Menu.NoSavedCSAGamesText.activeSelf);
+        Assert.True(Menu.NoSavedUnionGamesText.activeSelf);
+        Assert.False(Menu.SavedGameCSAInfo.gameObject.activeSelf);
+        Do("click StartMenuControl.LoadGameMenuBackButton");
+        Assert.True(Menu.MainMenu.activeSelf);
+    }
+
+    [Fact]
+    public void HallOfFameShowsTheStoredTotalsAfterARestart()
+    {
+        PlayerPrefs.SetInt("TopRank", 4);
+        PlayerPrefs.SetInt("TotalKills", 12);
+        PlayerPrefs.SetInt("TotalPlayTimeHours", 5);
+        PlayerPrefs.SetInt("TotalPlayTimeMinutes", 7);
+        PlayerPrefs.Save();
+        Restart();
+        Do("click StartMenuControl.HoFButtonClick");
+        Assert.True(Menu.HoFMenu.activeSelf);
+        Assert.Equal("Highest Rank: 4", Menu.HoFHighestRank.text);
+        Assert.Equal("Kills: 12", Menu.HoFKills.text);
+        Assert.Equal("Play Time: 00:05:07", Menu.HoFTimePlayed.text);
+        Do("click StartMenuControl.HoFBackButtonClick");
+        Assert.True(Menu.MainMenu.activeSelf);
+    }
+
+    [Fact]
+    public void SettingsAreNavigatedAndSurviveARestartOnceSaved()
+    {
+        Do("click StartMenuControl.SettingsButtonClick", "click StartMenuControl.ControlSettingsButtonClick");
+        Assert.True(Menu.ControlsSettingsMenu.activeSelf);
+        Do("click StartMenuControl.ControlsInvertUpClick", "click StartMenuControl.ControlsSensitivityAimUpClick",
+            "click StartMenuControl.SettingsSubBackButtonClick", "click StartMenuControl.PerformanceSettingsButtonClick",
+            "click StartMenuControl.QualityLevelUpClick");
+        Assert.True(Menu.PerformanceSettingsMenu.activeSelf);
+        Assert.Equal("Inverted", Menu.InvertedControlsDisplay.text);
+        Assert.Equal("1.1", Menu.SensitivityAimDisplay.text);
+        Assert.Equal("Normal", Menu.QualityLevelDisplay.text);
+        Assert.False(File.Exists(Prefs));
+
+        Do("click StartMenuControl.SettingsSubBackButtonClick", "click StartMenuControl.SettingsBackButtonClick");
+        Assert.True(Menu.MainMenu.activeSelf);
+        Restart();
+        Assert.True(GameManager.Instance.InvertedControls);
+        Assert.Equal("Inverted", Menu.InvertedControlsDisplay.text);
+        Assert.Equal("1.1", Menu.SensitivityAimDisplay.text);
+        Assert.Equal("Normal", Menu.QualityLevelDisplay.text);
+    }
+
+    [Fact]
+    public void DeletingAllSavesForgetsTheSavedGames()
+    {
+        PlayerPrefs.SetInt("GameSavedCSA", 1);
+        Do("click StartMenuControl.DeleteAllSaveGames", "click StartMenuControl.LoadGameButtonClick");
+        Assert.True(Menu.NoSavedCSAGamesText.activeSelf);
     }
 }

@@ -25,6 +25,8 @@ public abstract class Play : IDisposable
     {
         Engine.Reset();
         Engine.Errors = 0;
+        CnControls.CnInputManager.SetAxis("Horizontal", 0f);
+        CnControls.CnInputManager.SetAxis("Vertical", 0f);
         Commands.Boot();
     }
 

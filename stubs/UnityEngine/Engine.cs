@@ -55,6 +55,8 @@ namespace UnityEngine
             Time.time = 0f;
             Input.Clear();
             PlayerPrefs.Forget();
+            QualitySettings.SetQualityLevel(2);
+            RenderSettings.fog = false;
         }
 
         /// <summary>Loads a scene at once: what SceneManager.LoadScene does at the end of a frame.</summary>
