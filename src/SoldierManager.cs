@@ -218,11 +218,11 @@ public class SoldierManager : MonoBehaviour
             if (SoldiersFollowing [i] != null && SoldiersFollowing[i].GetComponent<SoldierMotor>() != null)
             {
                 RefSoldierMotor = SoldiersFollowing[i].GetComponent<SoldierMotor>();
-                RefSoldierMotor.Opmode3();
                 // Officers take their waypoint through OfficerAI, and everyone else through
                 // SoldierAI.
                 if (!RefSoldierMotor.Officer) { SoldiersFollowing[i].GetComponent<SoldierAI>().Waypoint = PlayerMotor.PlayerPos + TargetPos + PlayerMotor.Instance.transform.forward * 100; }
                 else { SoldiersFollowing[i].GetComponent<OfficerAI>().Waypoint = PlayerMotor.PlayerPos + TargetPos + PlayerMotor.Instance.transform.forward * 100; }
+                RefSoldierMotor.Opmode3();
                 // Aiming is turned off so the charge starts on the move.
                 RefSoldierMotor.Aiming = false;
 
@@ -258,8 +258,8 @@ public class SoldierManager : MonoBehaviour
             if (CavalryFollowing[i] != null && CavalryFollowing[i].GetComponent<CavalryMotor>() != null)
             {
                 RefCavalryMotor = CavalryFollowing[i].GetComponent<CavalryMotor>();
-                RefCavalryMotor.Opmode3();
                 CavalryFollowing[i].GetComponent<CavalryAI>().Waypoint = PlayerMotor.PlayerPos + TargetPos + PlayerMotor.Instance.transform.forward * 100;
+                RefCavalryMotor.Opmode3();
                 RefCavalryMotor.Aiming = false;
 
                 if (!GameManager.Instance.UnionFaction)

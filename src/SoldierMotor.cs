@@ -394,7 +394,7 @@ public class SoldierMotor : MonoBehaviour
         Aiming = false;
         // Only yaw is meant to survive here. Pitch and roll from aiming at a target are dropped so
         // the figure stands upright again.
-        transform.rotation = Quaternion.Euler(0, transform.rotation.y, 0);
+        transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
     }
     public void ManDefenses()
     {
@@ -835,8 +835,6 @@ public class SoldierMotor : MonoBehaviour
     private void Start()
     {
         RallyPoint = transform.position;
-
-        StartCoroutine("IdleSpeedTimer");
 
         MusketLoaded = true;
 

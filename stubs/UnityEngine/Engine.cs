@@ -33,8 +33,32 @@ namespace UnityEngine
 
         public static void Register(int scene, Action build) { builders[scene] = build; }
 
+        /// <summary>Bumped whenever objects, their components, parents or active states change; the lists below are kept until then.</summary>
+        internal static int version;
+        static int cachedVersion = -1;
+        static List<GameObject> live;
+        static readonly Dictionary<Type, IList> active = new Dictionary<Type, IList>();
+
         /// <summary>Objects of the running scene (and those kept across loads), prefabs left out.</summary>
-        public static IEnumerable<GameObject> Live => Objects.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToList();
+        public static IEnumerable<GameObject> Live => Cache() ?? live;
+
+        /// <summary>The components of that type on the active objects of the scene.</summary>
+        internal static List<T> Active<T>()
+        {
+            Cache();
+            if (!active.TryGetValue(typeof(T), out IList list))
+                active[typeof(T)] = list = live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+            return (List<T>)list;
+        }
+
+        static List<GameObject> Cache()
+        {
+            if (cachedVersion == version) return null;
+            live = Objects.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToList();
+            active.Clear();
+            cachedVersion = version;
+            return live;
+        }
 
         /// <summary>Components of every object, inactive ones and prefabs included.</summary>
         public static List<T> All<T>() => Objects.Where(g => !g.destroyed).SelectMany(g => g.components.OfType<T>()).ToList();
@@ -43,6 +67,7 @@ namespace UnityEngine
         public static GameObject Prefab(GameObject go)
         {
             go.isAsset = true;
+            version++;
             return go;
         }
 
@@ -50,7 +75,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in Objects) go.destroyed = true;
-            Objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); Sounds.Clear();
+            Objects.Clear(); destroyQueue.Clear(); version++; coroutines.Clear(); invokes.Clear(); Sounds.Clear();
             Scene = pendingScene = -1;
             Time.time = 0f;
             Input.Clear();
@@ -127,6 +152,7 @@ namespace UnityEngine
 
         static void Destroy(Object o)
         {
+            version++;
             if (o is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToList()) Destroy(child.gameObject);
@@ -213,7 +239,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in from.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsInitOnly) continue;
+                if (f.IsInitOnly) continue;
                 f.SetValue(to, CopyValue(f.GetValue(from), map));
             }
         }

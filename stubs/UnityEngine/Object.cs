@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return Engine.Active<T>().ToArray();
         }
     }
 
@@ -154,6 +154,7 @@ namespace UnityEngine
             transform = new Transform { gameObject = this };
             components.Add(transform);
             Engine.Objects.Add(this);
+            Engine.version++;
         }
 
         public bool activeSelf => active;
@@ -163,6 +164,7 @@ namespace UnityEngine
         {
             if (active == value) return;
             active = value;
+            Engine.version++;
             if (value && activeInHierarchy) Engine.Awaken(this, true);
         }
 
@@ -184,6 +186,7 @@ namespace UnityEngine
         {
             component.gameObject = this;
             components.Add(component);
+            Engine.version++;
             Engine.Awaken(this);
         }
 
@@ -230,6 +233,7 @@ namespace UnityEngine
                 clone.gameObject = copy;
                 if (c is Behaviour b) ((Behaviour)clone).enabled = b.enabled;
                 copy.components.Add(clone);
+                Engine.version++;
                 map[c] = clone;
             }
             foreach (Transform child in transform.children.ToList()) child.gameObject.CloneTree(copy.transform, map);
@@ -257,6 +261,7 @@ namespace UnityEngine
         {
             Vector3 p = position;
             Quaternion r = rotation;
+            Engine.version++;
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);

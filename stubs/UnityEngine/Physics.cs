@@ -38,6 +38,8 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public bool enabled = true;
+        /// <summary>The shape's centre in the object's own frame (in Unity a member of each collider shape).</summary>
+        public Vector3 center;
         internal Vector3 lastPosition;
         internal bool moved;
 
@@ -48,8 +50,8 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 p = transform.position, e = Extents;
-                Vector3 a = moved ? lastPosition : p;
+                Vector3 offset = transform.rotation * center, p = transform.position + offset, e = Extents;
+                Vector3 a = moved ? lastPosition + offset : p;
                 return (new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z)) - e,
                         new Vector3(Math.Max(a.x, p.x), Math.Max(a.y, p.y), Math.Max(a.z, p.z)) + e);
             }
@@ -157,11 +159,9 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<Rigidbody> grounded = new HashSet<Rigidbody>();
 
-        static List<T> Active<T>() where T : Component
-        {
-            return Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
-        }
+        static List<T> Active<T>() where T : Component => Engine.Active<T>();
 
         /// <summary>One step: bodies move, terrain holds them up, and pairs that start or stop overlapping are told.</summary>
         internal static void Simulate(float dt)
@@ -177,12 +177,16 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.velocity *= 1f / (1f + body.drag * dt);
                 Vector3 p = body.transform.position + body.velocity * dt;
+                Terrain landed = null;
                 foreach (Terrain t in terrains)
                 {
                     float ground = t.GroundY(p);
-                    if (p.y < ground) { p.y = ground; if (body.velocity.y < 0f) body.velocity.y = 0f; }
+                    if (p.y < ground) { p.y = ground; if (body.velocity.y < 0f) body.velocity.y = 0f; landed = t; }
                 }
                 body.transform.position = p;
+                // Landing on the terrain is a collision, as with Unity's terrain collider.
+                if (landed == null) grounded.Remove(body);
+                else if (grounded.Add(body)) Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = landed.gameObject });
             }
             foreach (Collider c in colliders) c.moved = true;
             var now = new HashSet<(Collider, Collider)>();
@@ -235,6 +239,7 @@ namespace UnityEngine
             foreach (Collider c in Active<Collider>().Where(c => c.enabled && !c.isTrigger))
             {
                 var (min, max) = c.Bounds;
+                if (Inside(origin, min, max)) continue;
                 if (RayBox(origin, d, min, max, out float distance, out Vector3 normal) && distance <= best)
                 {
                     best = distance;
@@ -259,6 +264,12 @@ namespace UnityEngine
                 }
             }
             return hit;
+        }
+
+        /// <summary>A ray that starts inside a collider does not hit it, as in Unity.</summary>
+        static bool Inside(Vector3 p, Vector3 min, Vector3 max)
+        {
+            return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
         }
 
         static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float distance, out Vector3 normal)

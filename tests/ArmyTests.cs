@@ -1,0 +1,351 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Scene 2's army, played from the start menu: the squad at the start, the enemy officer ahead,
+/// the guns, the horse, the strongholds and the formations.
+/// </summary>
+public class ArmyTests : Play
+{
+    static SoldierManager Soldiers => SoldierManager.Instance;
+    static GameMainUI UI => GameMainUI.Instance;
+    static Vector3 Player => PlayerMotor.Instance.transform.position;
+    Vector3 start, forward;
+
+    /// <summary>How far a point lies ahead of the player's start.</summary>
+    float Ahead(Vector3 point) => Vector3.Dot(point - start, forward);
+
+    /// <summary>Starts a new game on one side, with the menu clicks given before Play.</summary>
+    void Begin(bool union = false, params string[] menu)
+    {
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick");
+        Do(menu);
+        Do("click StartMenuControl.PlayButtonClick", "wait 1");
+        start = Player;
+        forward = PlayerMotor.Instance.transform.forward;
+    }
+
+    /// <summary>Holds the stick until the condition holds (at most the given seconds), then lets go.</summary>
+    void Walk(float h, float v, Func<bool> until, float seconds = 60f)
+    {
+        Do("stick " + h + " " + v);
+        for (float t = 0f; t < seconds && !until(); t += 0.1f) Do("wait 0.1");
+        Do("stick 0 0");
+        Assert.True(until());
+    }
+
+    void WaitFor(Func<bool> until, float seconds) => Walk(0, 0, until, seconds);
+
+    /// <summary>The living soldiers of a tag (SoldierS or SoldierN).</summary>
+    static List<SoldierMotor> Troops(string tag = "SoldierS") => UnityEngine.Object.FindObjectsOfType<SoldierMotor>().Where(s => s.tag == tag).ToList();
+    static SoldierMotor Enemy => UnityEngine.Object.FindObjectsOfType<SoldierMotor>().Single(s => s.name.StartsWith("Officer"));
+    static GameObject Named(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
+
+    [Fact]
+    public void OwnSoldiersNearFollowStayAndChargeWithBugleAndVoices()
+    {
+        Begin();
+        Assert.Equal(4, Soldiers.SoldiersNear.Count);
+        CavalryMotor trooper = Assert.Single(Soldiers.CavalryNear).GetComponent<CavalryMotor>();
+        Assert.True(UI.SoldierUI.activeSelf);
+
+        string heard = Do("click GameMainUI.SoldiersNearFollowButtonClick", "show");
+        Assert.Matches("FollowMe|Go", heard);
+        Walk(0, 1, () => Ahead(Player) > 12f);
+        Do("wait 4");
+        Assert.Equal(4, Soldiers.SoldiersFollowing.Count);
+        Assert.Single(Soldiers.CavalryFollowing);
+        Assert.All(Troops().Append(trooper), s => Assert.InRange(Vector3.Distance(s.transform.position, Player), 0f, 7f));
+
+        heard = Do("click GameMainUI.SoldiersStayButtonClick", "show");
+        Assert.Contains("BugleHalt", heard);
+        Assert.Empty(Soldiers.SoldiersFollowing);
+        Assert.Empty(Soldiers.CavalryFollowing);
+        Assert.All(Troops().Append(trooper), s => Assert.Equal(0, s.Opmode));
+
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
+        Vector3 ahead = Player + PlayerMotor.Instance.transform.forward * 100f;
+        heard = Do("click GameMainUI.SoldiersChargeForward", "show");
+        Assert.Contains("BugleChargeShort", heard);
+        Assert.Empty(Soldiers.SoldiersFollowing);
+        List<SoldierMotor> squad = Troops().Append(trooper).ToList();
+        Assert.All(squad, s => Assert.Equal(3, s.Opmode));
+        Assert.All(squad, s => Assert.InRange(Vector3.Distance(s.FromSoldierAI.Waypoint, ahead), 0f, 12f));
+        float before = squad.Min(s => Ahead(s.transform.position));
+        Do("wait 3");
+        Assert.True(squad.Min(s => Ahead(s.transform.position)) > before + 3f);
+    }
+
+    [Fact]
+    public void CommandChargeIsAGestureOnly()
+    {
+        Begin(false, "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick");
+        Do("click GameMainUI.SaberButtonClick", "click GameMainUI.CommandChargeButtonClick");
+        Assert.True(SaberToolControl.Instance.SaberAnimator.GetBool("CommandCharge"));
+        Assert.All(Troops(), s => Assert.Equal(2, s.Opmode));
+        Do("wait 1");
+        Assert.False(SaberToolControl.Instance.SaberAnimator.GetBool("CommandCharge"));
+    }
+
+    [Fact]
+    public void RecruitsFillTheSquadLimitOfTheRankAtCamp()
+    {
+        Begin(false, "click StartMenuControl.RankUpClick");
+        Do("click SoldierManager.NewRecuitsAtCamp");
+        Assert.Equal(6, Soldiers.SoldiersCommanded.Count);
+        GameObject camp = CampManager.Instance.ActiveCamp;
+        Assert.All(Soldiers.SoldiersCommanded, s =>
+        {
+            Assert.Equal("SoldierS", s.tag);
+            Assert.True(s.GetComponent<SoldierAI>().DisplayText.activeSelf);
+            Assert.InRange(Vector3.Distance(s.transform.position, camp.transform.position), 0.5f, 7f);
+        });
+        Assert.Contains("headline: 6 new recuits awaiting orders at camp.", Do("wait 6", "show"));
+    }
+
+    [Fact]
+    public void ArmyTargetIsTheStrongholdAtHandAndTheCavalryCallTheFlagBearer()
+    {
+        Begin();
+        Walk(0, 1, () => StrongholdManager.Instance.ActiveStronghold.name == "Miller's Farm");
+        Do("click GameMainUI.SetArmyTarget", "click GameMainUI.CavalryCall");
+        Assert.Equal("Miller's Farm", ConfederacyStrategyManager.Instance.ObjectivePrimary.name);
+        Assert.True(ConfederacyStrategyManager.Instance.ObjectiveSecondary.GetComponent<SoldierMotor>().FlagBearer);
+    }
+
+    [Fact]
+    public void FollowersFormLineAndColumnFollowAndBreakUp()
+    {
+        Begin();
+        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.Formation");
+        GameObject formation = Assert.Single(FormationManager.Instance.Formations);
+        FormationStats stats = formation.GetComponent<FormationStats>();
+        Assert.Equal(4, stats.Soldiers.Count);
+        Assert.All(stats.Soldiers, s => Assert.True(s.GetComponent<SoldierMotor>().InFormation));
+        Assert.Equal("FormationS", formation.tag);
+        Do("wait 0.1");
+        Assert.Same(formation, FormationManager.Instance.ActiveFormation);
+        Assert.True(UI.FormationCommandUI.activeSelf);
+        Assert.Equal(16, stats.SoldierHealth.Count);
+
+        Assert.Contains("BugleByLeftWheel", Do("click GameMainUI.FormationColumn", "show"));
+        Assert.Equal(2, formation.GetComponent<FormationMotor>().FormationState);
+        Assert.Contains("BugleByRightWheel", Do("click GameMainUI.FormationLine", "show"));
+        Assert.Equal(1, formation.GetComponent<FormationMotor>().FormationState);
+        Do("click GameMainUI.Formation1Click");
+        Assert.Same(formation, FormationManager.Instance.ActiveFormation);
+
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
+        Assert.Equal(1, formation.GetComponent<FormationMotor>().Opmode);
+        Walk(0, 1, () => Ahead(Player) > 14f);
+        Do("wait 4");
+        Assert.InRange(Vector3.Distance(formation.transform.position, Player), 0f, 10f);
+        Assert.All(stats.Soldiers, s => Assert.InRange(Vector3.Distance(s.transform.position, formation.transform.position), 0f, 12f));
+
+        Do("click GameMainUI.BreakFormation", "wait 0.1");
+        Assert.False(formation);
+        Assert.Empty(FormationManager.Instance.Formations);
+        Assert.Equal(4, Soldiers.SoldiersFollowing.Count);
+        Assert.All(Soldiers.SoldiersFollowing, s => Assert.False(s.GetComponent<SoldierMotor>().InFormation));
+    }
+
+    [Fact]
+    public void ThePlayerWorksTheFieldGunAndItsShotKillsTheEnemyOfficer()
+    {
+        Begin();
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        CannonControl gun = ArtilleryManager.Instance.ActiveCannon.GetComponent<CannonControl>();
+        Assert.Equal(0, ArtilleryManager.Instance.CannonType);
+
+        Transform wheels = gun.FromRotatorGeneric.transform;
+        Quaternion still = wheels.localRotation;
+        Do("click GameMainUI.MoveCannon");
+        Assert.True(gun.PlayerMoving);
+        Walk(0, 1, () => Ahead(gun.transform.position) > 9f);
+        Assert.NotEqual(still, wheels.localRotation);
+        Do("click GameMainUI.MoveCannonStop");
+        Quaternion placed = wheels.localRotation;
+        Do("wait 0.5");
+        Assert.Equal(placed, wheels.localRotation);
+        Assert.False(gun.PlayerMoving);
+
+        Do("click GameMainUI.OperateCannon");
+        Assert.True(gun.PlayerOperating);
+        Assert.True(UI.CannonOperateUI.activeSelf);
+        Assert.Same(gun.transform, PlayerMotor.Instance.transform.parent);
+        Do("click GameMainUI.CannonChangeProjectile");
+        Assert.Equal(2, gun.ProjectileType);
+        Assert.Equal("Shell (Expl.)", UI.ProjectileType.text);
+        Do("click GameMainUI.CannonChangeProjectile", "click GameMainUI.CannonChangeProjectile", "click GameMainUI.CannonChangeProjectile");
+        Assert.Equal("Shot (Solid)", UI.ProjectileType.text);
+
+        SoldierMotor enemy = Enemy;
+        string heard = Do("click GameMainUI.FireCannonButtonDown", "wait 0.3", "click GameMainUI.FireCannonButtonUp", "wait 1", "show");
+        Assert.Contains("CannonFire", heard);
+        Assert.False(UI.FireCannonButton.activeSelf);
+        Assert.True(enemy.Dead);
+        Assert.Equal("Corpse", enemy.tag);
+        Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[GameManager.Instance.StartSector - 1]);
+        Assert.Equal(1, PlayerStats.Instance.Kills);
+        Do("wait 8");
+        Assert.True(UI.FireCannonButton.activeSelf);
+        Assert.False(enemy.GetComponent<CapsuleCollider>().enabled);
+
+        Do("click GameMainUI.ExitCannon");
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.False(gun.PlayerOperating);
+    }
+
+    [Fact]
+    public void SoldiersCrewACapturedGunThatFiresOnTheEnemy()
+    {
+        Begin();
+        Gun42PounderControl gun = Named("Gun42Pounder").GetComponent<Gun42PounderControl>();
+        Assert.Equal(2, gun.Faction);
+        Do("click GameMainUI.SoldiersNearFollowButtonClick", "stick -1 0", "wait 0.6");
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        Do("wait 3");
+        float xp = SkillManager.Instance.Xp;
+        Do("click GameMainUI.ManCannon");
+        Assert.Equal(1, gun.Faction);
+        Assert.Equal(xp + 40f, SkillManager.Instance.Xp);
+        Assert.NotNull(gun.CrewGunner);
+        Assert.NotNull(gun.CrewArtillerist);
+        Assert.Equal(4, gun.CrewGunner.GetComponent<SoldierMotor>().Opmode);
+
+        SoldierMotor enemy = Enemy;
+        Assert.Contains("CannonFire", Do("wait 17", "show"));
+        Assert.True(enemy.Dead);
+        Assert.InRange(Vector3.Distance(gun.CrewGunner.transform.position, gun.CrewPosGunner.transform.position), 0f, 1.5f);
+    }
+
+    [Fact]
+    public void AMarkedTargetAndAMortarBarrage()
+    {
+        Begin();
+        Do("click GameMainUI.MarkTarget");
+        Assert.True(ArtilleryManager.Instance.MarkPosActive);
+        Do("click GameMainUI.RequestMorterBarrage");
+        Assert.True(ArtilleryManager.Instance.BarrageMarker.activeSelf);
+        Do("wait " + (ArtilleryManager.Instance.BarrageRequestDelay + ArtilleryManager.Instance.MaxFireInterval + 1));
+        Assert.False(ArtilleryManager.Instance.BarrageMarker.activeSelf);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "ArtilleryShellImpact(Clone)");
+    }
+
+    [Fact]
+    public void ThePlayerMountsRidesAndDismountsTheHorse()
+    {
+        Begin();
+        HorseControl horse = Named("Horse").GetComponent<HorseControl>();
+        Do("stick -1 0", "wait 0.9");
+        Walk(0, 1, () => UI.HorseUI.activeSelf, 10f);
+        Assert.Same(horse.gameObject, HorseManager.Instance.Activehorse);
+        Do("click GameMainUI.MountHorse");
+        Assert.True(horse.PlayerIsRiding);
+        Assert.True(UI.HorseMountedUI.activeSelf);
+        Vector3 from = horse.transform.position;
+        Do("stick 0 1", "wait 2", "stick 0 0");
+        Assert.True(Vector3.Distance(horse.transform.position, from) > 5f);
+        Assert.Equal(horse.transform.position + Vector3.up, Player);
+        Do("click GameMainUI.DisountHorse");
+        Assert.False(horse.PlayerIsRiding);
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.InRange(Vector3.Distance(Player, horse.transform.position), 1.4f, 1.6f);
+    }
+
+    [Fact]
+    public void FortButtonsActOnTheStrongholdAtHand()
+    {
+        Begin();
+        StrongpointControl fort = StrongholdManager.Instance.ActiveStronghold.GetComponent<StrongpointControl>();
+        Assert.Equal("Cedar Hill", fort.StrongholdName);
+        Assert.True(UI.FortUI.activeSelf);
+        Do("click GameMainUI.FortButtonClick");
+        Assert.True(UI.FortManageUI.activeSelf);
+        Do("click GameMainUI.RequestReinforcementsToStronghold", "wait 0.1");
+        Assert.Equal(13, fort.ConfederateSoldiersNear.Count);
+        Do("click GameMainUI.ManDefenses");
+        Assert.All(fort.ConfederateSoldiersNear, s => Assert.True(s.GetComponent<SoldierMotor>().Defending));
+        Do("wait 5");
+        Assert.All(fort.ConfederateSoldiersNear, s => Assert.InRange(Vector3.Distance(s.transform.position, fort.transform.position), 0f, 8f));
+        Do("click GameMainUI.FortStandGround");
+        Assert.All(fort.ConfederateSoldiersNear, s => Assert.Equal(2, s.GetComponent<SoldierMotor>().Opmode));
+    }
+
+    [Fact]
+    public void TheSquadTakesTheEnemyStrongholdAndTheUnionPlannerMovesOn()
+    {
+        PlayerPrefs.SetInt("BootCampDone", 1);
+        UnityEngine.Random.InitState(11);
+        Begin(true);
+        GameObject farm = Named("Miller's Farm");
+        int sector = GameManager.Instance.StartSector;
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
+        Walk(0, 1, () => StrongholdManager.Instance.ActiveStronghold == farm);
+        Do("click GameMainUI.SetArmyTarget");
+        Assert.Same(farm, UnionStrategyManager.Instance.ObjectivePrimary);
+        Walk(0, 1, () => StrongholdManager.Instance.Strongholds(2, sector).Contains(farm), 20f);
+        Assert.DoesNotContain(farm, StrongholdManager.Instance.Strongholds(1, sector));
+        Assert.Equal(1, PlayerStats.Instance.StrongholdsConquered);
+        Assert.Null(UnionStrategyManager.Instance.ObjectivePrimary);
+        Assert.Contains("headline: Union assault successful \nMiller's Farm taken!", Do("show"));
+        Assert.Equal("2", UI.StrongholdCountUSA.text);
+
+        // One Confederate stronghold left in the sector: the Union side moves on to sector 4.
+        float xp = SkillManager.Instance.Xp;
+        WaitFor(() => SkillManager.Instance.Xp >= xp + 100f, 30f);
+        Assert.InRange(Vector3.Distance(CampManager.Instance.UnionCampsSector4[0].transform.position + new Vector3(2, 0, 2), Player), 0f, 0.5f);
+    }
+
+    [Fact]
+    public void OrdersAndTheCasualtyReportOpenWithTheirTexts()
+    {
+        PlayerPrefs.SetInt("BootCampDone", 1);
+        UnityEngine.Random.InitState(11);
+        Begin(true);
+        WaitFor(() => OrdersManager.Instance.OrderStanding, 300f);
+        Assert.True(UI.OrdersUI.activeSelf);
+        Do("click GameMainUI.OrderButtonClick");
+        Assert.True(OrdersManager.Instance.OrderRead);
+        Assert.True(UI.OrdersOpenUI.activeSelf);
+        string target = OrdersManager.Instance.OrderMarkedStronghold.GetComponent<StrongpointControl>().StrongholdName;
+        Assert.Contains(target, OrdersManager.Instance.FromOrdersUI.OrderMainText.text);
+        Assert.Equal("Army of the Tennessee, IX Corps, H.Q.", OrdersManager.Instance.FromOrdersUI.OrderLocationText.text);
+        Assert.True(OrdersManager.Instance.OrderMarkedStronghold.GetComponent<StrongpointControl>().OrderMarker.activeSelf);
+
+        WaitFor(() => UI.ReportsUI.activeSelf, 600f);
+        Do("click GameMainUI.ReportButtonClick");
+        Assert.True(UI.ReportsOpenUI.activeSelf);
+        Assert.StartsWith("Union losses:", OrdersManager.Instance.UnionReportText.text);
+    }
+
+    [Fact]
+    public void SoldiersOfBothSidesFindEachOtherAndTakeAim()
+    {
+        Begin();
+        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.SoldiersChargeForward");
+        List<SoldierMotor> squad = Troops();
+        SoldierMotor enemy = Enemy;
+        WaitFor(() => squad.All(s => s.FromSoldierAI.TargetMain == enemy.gameObject && s.Opmode == 2), 30f);
+        Assert.Equal(1, enemy.FromOfficerAI.TargetMain.GetComponent<SoldierAI>().Faction);
+        Do("wait 4");
+        Assert.True(enemy.Aiming);
+        Assert.Contains(squad, s => s.Aiming);
+    }
+
+    [Fact]
+    public void TheEnemyOfficersSaberWoundsThenKnocksOutThePlayer()
+    {
+        Begin();
+        Walk(0, 1, () => PlayerStats.Instance.Health < 100);
+        Assert.Equal(50, PlayerStats.Instance.Health);
+        Assert.Contains("quick text: You are wounded!", Do("show"));
+        Do("stick 0 -1", "wait 2");
+        Walk(0, 1, () => PlayerStats.Instance.Health <= 0, 10f);
+        Assert.True(PlayerStats.Instance.PlayerIsDead);
+        Assert.Contains("quick text: You are unconscious!", Do("show"));
+    }
+}
