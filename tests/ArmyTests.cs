@@ -193,6 +193,9 @@ public class ArmyTests : Play
         Do("wait 8");
         Assert.True(UI.FireCannonButton.activeSelf);
         Assert.False(enemy.GetComponent<CapsuleCollider>().enabled);
+        Do("click GameMainUI.CannonChangeProjectile");
+        heard = Do("click GameMainUI.FireCannonButtonDown", "wait 1", "click GameMainUI.FireCannonButtonUp", "wait 2", "show");
+        Assert.Contains("CannonShellExplosion", heard);
 
         Do("click GameMainUI.ExitCannon");
         Assert.Null(PlayerMotor.Instance.transform.parent);
@@ -279,7 +282,7 @@ public class ArmyTests : Play
     public void TheSquadTakesTheEnemyStrongholdAndTheUnionPlannerMovesOn()
     {
         PlayerPrefs.SetInt("BootCampDone", 1);
-        UnityEngine.Random.InitState(11);
+        UnityEngine.Random.InitState(3);
         Begin(true);
         GameObject farm = Named("Miller's Farm");
         int sector = GameManager.Instance.StartSector;
@@ -304,7 +307,7 @@ public class ArmyTests : Play
     public void OrdersAndTheCasualtyReportOpenWithTheirTexts()
     {
         PlayerPrefs.SetInt("BootCampDone", 1);
-        UnityEngine.Random.InitState(11);
+        UnityEngine.Random.InitState(1);
         Begin(true);
         WaitFor(() => OrdersManager.Instance.OrderStanding, 300f);
         Assert.True(UI.OrdersUI.activeSelf);

@@ -399,7 +399,7 @@ public class BattlefieldTests : Play
         Do("click GameMainUI.BuildMainButtonClick");
         Assert.Single(Built("FenceRailLink"));
         Assert.Equal(12f, ResManager.Instance.Wood);
-        foreach ((string button, string structure, float wood) in new[] { ("5", "Gabion", 10f), ("6", "Barricade", 5f), ("2", "FenceT2", 5f), ("7", "Outpost", 5f), ("8", "BlockHouse", 5f) })
+        foreach ((string button, string structure, float wood) in new[] { ("5", "Gabion", 10f), ("4", "RiflePit", 10f), ("6", "Barricade", 5f), ("2", "FenceT2", 5f), ("7", "Outpost", 5f), ("8", "BlockHouse", 5f) })
         {
             Do("click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton" + button + "Click", "click GameMainUI.BuildMainButtonClick");
             Assert.Equal(1f, Vector3.Distance(Assert.Single(Built(structure)).position, Player.position), 1);

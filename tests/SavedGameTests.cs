@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>A game saved on quitting, seen from the menu after a restart and loaded again.</summary>
+public class SavedGameTests : Play
+{
+    static Transform Player => PlayerMotor.Instance.transform;
+
+    /// <summary>Plays a new game on that side: turns and walks a little, then quits to the menu, which saves.</summary>
+    void PlayAndQuit(bool union)
+    {
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick",
+            "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick", "click StartMenuControl.PlayButtonClick", "wait 0.5",
+            "stick 1 0", "wait 0.5", "stick 0 1", "wait 1", "stick 0 0", "wait 1");
+        SkillManager.Instance.Xp = 12.5f;
+        PlayerStats.Instance.Kills = 3;
+        Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+    }
+
+    [Fact]
+    public void TheMenuSummarisesTheSavedGameAfterARestart()
+    {
+        PlayAndQuit(false);
+        Restart();
+        Do("click StartMenuControl.LoadGameButtonClick");
+        Assert.True(StartMenuControl.Instance.SavedCSAGameName.activeSelf);
+        Assert.True(StartMenuControl.Instance.NoSavedUnionGamesText.activeSelf);
+        Assert.Matches(@"^Rank: 2 Xp: 12\.5 Time: \d+/\d+/\d{4} \d+:\d+$", StartMenuControl.Instance.SavedGameCSAInfo.text);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LoadingASavedGameBringsThePlayerBackAsHeWas(bool union)
+    {
+        PlayAndQuit(union);
+        Vector3 position = new Vector3(PlayerPrefs.GetFloat((union ? "U" : "C") + "PlayerPosX"), 0f, PlayerPrefs.GetFloat((union ? "U" : "C") + "PlayerPosZ"));
+        float facing = PlayerPrefs.GetFloat((union ? "U" : "C") + "PlayerRotY");
+        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(union ? 180f : 0f, facing)), 20f, 160f);
+        Restart();
+        Do("click StartMenuControl.LoadGameButtonClick", "click StartMenuControl.LoadSavedGame" + (union ? "USA" : "CSA") + "ButtonClick", "wait 0.1");
+        Assert.Equal(2, Engine.Scene);
+        Assert.Equal(union, GameManager.Instance.UnionFaction);
+        Assert.True(Vector3.Distance(position, Player.position) < 0.1f);
+        Assert.Equal(facing, Player.eulerAngles.y, 1);
+        Assert.Equal(2, SkillManager.Instance.Rank);
+        Assert.Equal(12.5f, SkillManager.Instance.Xp);
+        Assert.Equal(3, PlayerStats.Instance.Kills);
+        Assert.Equal(100, PlayerStats.Instance.Health);
+    }
+}
