@@ -44,7 +44,6 @@ public static class Battlefield
             for (int x = 0; x < 1025; x++) heights[z, x] = 0.2f;
         terrain.terrainData.SetHeights(0, 0, heights);
 
-        StartManager starts = Scenes.Add<StartManager>("StartManager");
         CampManager camps = Scenes.Add<CampManager>("CampManager");
         HospitalManager hospitals = Scenes.Add<HospitalManager>("HospitalManager");
         List<GameObject>[] csaCamps = { camps.ConfederateCampsSector1, camps.ConfederateCampsSector2, camps.ConfederateCampsSector3, camps.ConfederateCampsSector4, camps.ConfederateCampsSector5 };
@@ -60,21 +59,22 @@ public static class Battlefield
             hospitals.UnionFieldHospitals.Add(At(new GameObject("UnionFieldHospital" + n), SectorX(n) + 30f, 0f, 150f));
         }
         // StartSector indexes these lists directly, so entry 0 is a spare copy of sector 1.
+        var csaStarts = new List<GameObject>();
+        var unionStarts = new List<GameObject>();
         for (int i = 0; i <= 5; i++)
         {
             int n = System.Math.Max(i, 1);
-            starts.ConfederateSectorStartLocations.Add(At(new GameObject("ConfederateStart" + i), SectorX(n), 0f, -100f));
+            csaStarts.Add(At(new GameObject("ConfederateStart" + i), SectorX(n), 0f, -100f));
             GameObject north = At(new GameObject("UnionStart" + i), SectorX(n), 0f, 100f);
             north.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-            starts.UnionSectorStartLocations.Add(north);
+            unionStarts.Add(north);
         }
-        start = (union ? starts.UnionSectorStartLocations : starts.ConfederateSectorStartLocations)[sector].transform;
+        start = (union ? unionStarts : csaStarts)[sector].transform;
 
         // The player stands in the middle of the map until StartManager moves him to the start. His
         // drag makes full stick a walk of 2.3 a second that stops within a pace; the ground has no
         // friction here.
         GameObject player = new GameObject("Player") { tag = "Player" };
-        starts.Player = player;
         Rigidbody body = player.AddComponent<Rigidbody>();
         body.mass = 80f;
         body.drag = 3f;
@@ -303,6 +303,11 @@ public static class Battlefield
         Scenes.Add<StrongholdManager>("StrongholdManager");
         Scenes.Add<HorseManager>("HorseManager");
 
+        // StartManager loads a saved game in its Start, so it comes after the managers it loads into.
+        StartManager starts = Scenes.Add<StartManager>("StartManager");
+        starts.ConfederateSectorStartLocations.AddRange(csaStarts);
+        starts.UnionSectorStartLocations.AddRange(unionStarts);
+        starts.Player = player;
         Army.Build();
         Scenes.FillAll();
         Unfill();

@@ -7,14 +7,16 @@ public class SavedGameTests : Play
     static Transform Player => PlayerMotor.Instance.transform;
 
     /// <summary>Plays a new game on that side: turns and walks a little, then quits to the menu, which saves.</summary>
-    void PlayAndQuit(bool union)
+    (Vector3 position, float facing) PlayAndQuit(bool union)
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick",
             "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick", "click StartMenuControl.PlayButtonClick", "wait 0.5",
             "stick 1 0", "wait 0.5", "stick 0 1", "wait 1", "stick 0 0", "wait 1");
         SkillManager.Instance.Xp = 12.5f;
         PlayerStats.Instance.Kills = 3;
+        var quit = (Player.position, Player.eulerAngles.y);
         Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        return quit;
     }
 
     [Fact]
@@ -33,9 +35,7 @@ public class SavedGameTests : Play
     [InlineData(true)]
     public void LoadingASavedGameBringsThePlayerBackAsHeWas(bool union)
     {
-        PlayAndQuit(union);
-        Vector3 position = new Vector3(PlayerPrefs.GetFloat((union ? "U" : "C") + "PlayerPosX"), 0f, PlayerPrefs.GetFloat((union ? "U" : "C") + "PlayerPosZ"));
-        float facing = PlayerPrefs.GetFloat((union ? "U" : "C") + "PlayerRotY");
+        (Vector3 position, float facing) = PlayAndQuit(union);
         Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(union ? 180f : 0f, facing)), 20f, 160f);
         Restart();
         Do("click StartMenuControl.LoadGameButtonClick", "click StartMenuControl.LoadSavedGame" + (union ? "USA" : "CSA") + "ButtonClick", "wait 0.1");

@@ -189,12 +189,16 @@ namespace UnityEngine
                 else if (grounded.Add(body)) Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = landed.gameObject });
             }
             foreach (Collider c in colliders) c.moved = true;
+            // The bounds of this step, swept from the last position, taken in order along x.
+            var boxes = colliders.Select(c => (c, bounds: c.Bounds, body: Body(c))).OrderBy(x => x.bounds.min.x).ToList();
+            foreach (Collider c in colliders) c.moved = false;
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count && boxes[j].bounds.min.x <= boxes[i].bounds.max.x; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || Body(a) != null && Body(a) == Body(b) || !Overlap(a, b)) continue;
+                    Collider a = boxes[i].c, b = boxes[j].c;
+                    if (a.gameObject == b.gameObject || boxes[i].body != null && boxes[i].body == boxes[j].body || !Overlap(boxes[i].bounds, boxes[j].bounds)) continue;
+                    if (touching.Contains((b, a))) (a, b) = (b, a);
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
@@ -208,7 +212,6 @@ namespace UnityEngine
                         Engine.Send(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
                     }
                 }
-            foreach (Collider c in colliders) c.moved = false;
             foreach ((Collider a, Collider b) in touching)
                 if (!now.Contains((a, b)) && a && b && a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy
                     && (a.isTrigger || b.isTrigger))
@@ -222,10 +225,10 @@ namespace UnityEngine
 
         static Rigidbody Body(Collider c) => c.GetComponentInParent<Rigidbody>();
 
-        static bool Overlap(Collider a, Collider b)
+        static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
-            var (amin, amax) = a.Bounds;
-            var (bmin, bmax) = b.Bounds;
+            var (amin, amax) = a;
+            var (bmin, bmax) = b;
             return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
         }
 
