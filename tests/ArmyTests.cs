@@ -304,6 +304,21 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void AfterFourMinutesTheRangesCloseAndAFailedUnionAttackEndsInARetreatThatEnds()
+    {
+        Begin();
+        Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
+        Do("wait " + (241f - Time.time));
+        Assert.True(BootCampManager.Instance.ShootingRangeCompleted);
+        Assert.True(BootCampManager.Instance.ArtilleryRangeCompleted);
+        UnionStrategyManager union = UnionStrategyManager.Instance;
+        WaitFor(() => union.ObjectivePrimary != null, 600f);
+        WaitFor(() => union.InRetreat, 300f);
+        Assert.Contains("headline: Defend order completed!", Do("show"));
+        WaitFor(() => !union.InRetreat, 600f);
+    }
+
+    [Fact]
     public void OrdersAndTheCasualtyReportOpenWithTheirTexts()
     {
         PlayerPrefs.SetInt("BootCampDone", 1);
