@@ -72,6 +72,14 @@ public class Gun42PounderControl : MonoBehaviour {
         Vector3 position = projectile.transform.position;
         Destroy (projectile);
 
+        // A burst of the player's within 10 of his side's artillery range target is a hit there.
+        GameObject target = GameManager.Instance.UnionFaction ? BootCampManager.Instance.UnionArtilleryRangeTargetMarker : BootCampManager.Instance.CSAArtilleryRangeTargetMarker;
+        if (PlayerOperating && Vector3.Distance (position, target.transform.position) < 10f) {
+            QuickTextUI.Instance.SetText ("Target Hit");
+            BootCampManager.Instance.ArtilleryRangeTargetsHit++;
+            BootCampManager.Instance.CheckBootCampProgress ();
+        }
+
         if (caseShot) {
             Scatter (position, direction);
         } else {

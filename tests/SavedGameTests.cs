@@ -30,6 +30,17 @@ public class SavedGameTests : Play
         Assert.Matches(@"^Rank: 2 Xp: 12\.5 Time: \d+/\d+/\d{4} \d+:\d+$", StartMenuControl.Instance.SavedGameCSAInfo.text);
     }
 
+    [Fact]
+    public void PlayTimeIsCountedInTheGameAndShownInTheHallOfFameAfterARestart()
+    {
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick",
+            "click StartMenuControl.PlayButtonClick", "wait 61",
+            "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        Restart();
+        Do("click StartMenuControl.HoFButtonClick");
+        Assert.Equal("Play Time: 00:00:01", StartMenuControl.Instance.HoFTimePlayed.text);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
