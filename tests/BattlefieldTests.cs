@@ -214,7 +214,7 @@ public class BattlefieldTests : Play
     }
 
     [Fact]
-    public void FourHitsOnTheTargetDummyCompleteTheShootingRange()
+    public void FourHitsOnTheTargetDummyAndFourShellBurstsAtTheArtilleryTargetUnlockSector4()
     {
         Begin();
         TurnAround();
@@ -232,6 +232,28 @@ public class BattlefieldTests : Play
         Assert.False(BootCampManager.Instance.ShootingRangeText.activeInHierarchy);
         Assert.False(UI.ShootingRangeUI.activeSelf);
         Assert.False(BootCampManager.Instance.BootCampUSA.activeSelf);
+
+        // The field gun 7 ahead, turned a quarter left onto the target 150 left of the start and
+        // raised 2 degrees, fires shells, each released when the fuse timer shows 1 second.
+        TurnAround();
+        Do("stick 0 1", "wait 2.5", "stick 0 0", "click GameMainUI.OperateCannon", "stick -1 0", "wait 4.6", "stick 0 1", "wait 0.4", "stick 0 0",
+            "click GameMainUI.CannonChangeProjectile");
+        string seen = "";
+        for (int shot = 1; shot <= 4; shot++)
+        {
+            Do("wait " + (shot == 1 ? 0 : 7), "click GameMainUI.FireCannonButtonDown", "wait 0.5");
+            while (UI.ProjectileFuseTime.text != "Fuse Timer: 1.0") Do("wait 0.02");
+            seen = Do("click GameMainUI.FireCannonButtonUp", "wait 1.2", "show");
+            Assert.Contains(shot < 4 ? "text QuickText: Target Hit" : "text QuickText: Saving...", seen);
+            Assert.Equal(shot, BootCampManager.Instance.ArtilleryRangeTargetsHit);
+        }
+        Assert.True(BootCampManager.Instance.ArtilleryRangeCompleted);
+        Assert.Contains("text HeadlineText: Sector 4 Unlocked!", seen);
+        Assert.True(GameManager.Instance.UnlockedSectors[4]);
+        Assert.Equal(1, PlayerPrefs.GetInt("BootCampDone"));
+        Assert.Contains("CSectorUnlocked4", File.ReadAllText(Prefs));
+        Do("wait 3");
+        Assert.False(UI.ArtilleryRangeUI.activeSelf);
     }
 
     /// <summary>The enemy soldier, brought up to stand that far before the player.</summary>

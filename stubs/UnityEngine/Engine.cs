@@ -28,6 +28,7 @@ namespace UnityEngine
         static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         static int building;
         static int pendingScene = -1;
+        static int frames;
 
         internal class Invocation { public MonoBehaviour owner; public string name; public float due; }
 
@@ -77,6 +78,7 @@ namespace UnityEngine
             foreach (GameObject go in Objects) go.destroyed = true;
             Objects.Clear(); destroyQueue.Clear(); version++; coroutines.Clear(); invokes.Clear(); Sounds.Clear();
             Scene = pendingScene = -1;
+            frames = 0;
             Time.time = 0f;
             Input.Clear();
             PlayerPrefs.Forget();
@@ -106,7 +108,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.deltaTime = Step;
-            Time.time += Step;
+            Time.time = ++frames * Step;
             Input.NextFrame();
             List<GameObject> live = Live.ToList();
             foreach (Behaviour b in Running(live).Where(b => !b.started))
@@ -117,13 +119,13 @@ namespace UnityEngine
             foreach (Behaviour b in Running(live)) Call(b, "FixedUpdate");
             Physics.Simulate(Step);
             foreach (Behaviour b in Running(Live)) Call(b, "Update");
-            foreach (Invocation i in invokes.Where(i => i.due <= Time.time + 1e-5f).ToList())
+            foreach (Invocation i in invokes.Where(i => i.due <= Time.time + Step / 2).ToList())
             {
                 invokes.Remove(i);
                 if (i.owner) Call(i.owner, i.name);
             }
             foreach (Coroutine c in coroutines.ToList())
-                if (!c.done && c.wake <= Time.time + 1e-5f && c.startFrame != Time.frame) Advance(c);
+                if (!c.done && c.wake <= Time.time + Step / 2 && c.startFrame != Time.frame) Advance(c);
             coroutines.RemoveAll(c => c.done);
             EndOfFrame();
         }
