@@ -9,7 +9,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetFloat(string name, float value) { floats[name] = value; }
     }
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public float minDistance = 1f;
-        public float spatialBlend;
         bool playing;
         float startTime;
 
@@ -68,8 +66,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class TextMesh : Component

@@ -285,7 +285,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 0.02f;
-        public static float fixedDeltaTime => Engine.Step;
         internal static int frame => (int)Math.Round(time / Engine.Step);
     }
 

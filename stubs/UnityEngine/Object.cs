@@ -130,11 +130,6 @@ namespace UnityEngine
         {
             Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName);
         }
-
-        public void CancelInvoke()
-        {
-            Engine.invokes.RemoveAll(i => i.owner == this);
-        }
     }
 
     public class GameObject : Object
@@ -241,7 +236,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -251,9 +246,7 @@ namespace UnityEngine
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -286,16 +279,14 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
 
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
-        }
-
         public void LookAt(Vector3 worldPosition)
         {
             if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position);
         }
 
-        public void LookAt(Transform target) => LookAt(target.position);
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+        }
     }
 }

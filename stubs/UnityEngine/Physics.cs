@@ -80,7 +80,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public struct RaycastHit
@@ -88,7 +87,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public class Terrain : Component
@@ -247,7 +245,7 @@ namespace UnityEngine
                 {
                     best = distance;
                     hit = true;
-                    hitInfo = new RaycastHit { transform = c.transform, point = origin + d * distance, normal = normal, distance = distance };
+                    hitInfo = new RaycastHit { transform = c.transform, point = origin + d * distance, normal = normal };
                 }
             }
             foreach (Terrain t in Active<Terrain>())
@@ -262,7 +260,7 @@ namespace UnityEngine
                     float dz = t.GroundY(p + Vector3.forward * h) - t.GroundY(p - Vector3.forward * h);
                     best = s;
                     hit = true;
-                    hitInfo = new RaycastHit { transform = t.transform, point = p, normal = new Vector3(-dx, 2f * h, -dz).normalized, distance = s };
+                    hitInfo = new RaycastHit { transform = t.transform, point = p, normal = new Vector3(-dx, 2f * h, -dz).normalized };
                     break;
                 }
             }
