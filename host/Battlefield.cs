@@ -172,6 +172,39 @@ public static class Battlefield
         reach.size = new Vector3(3f, 2f, 3f);
         reach.center = new Vector3(0f, 1f, 0f);
 
+        // The managers. A day of game time passes in 24 minutes, from six in the morning.
+        ArtilleryManager artillery = Scenes.Add<ArtilleryManager>("ArtilleryManager");
+        artillery.BarrageRequestDelay = 10;
+        artillery.BarrageDuration = 30;
+        artillery.MinFireInterval = 0.5f;
+        artillery.MaxFireInterval = 2f;
+        artillery.BarrageMarker = Child(artillery.gameObject, "BarrageMarker", 0f, 0f, 0f, false);
+        Scenes.Add<ResManager>("ResManager").Wood = 20f;
+        SkillManager skills = Scenes.Add<SkillManager>("SkillManager");
+        skills.SkillGainFraction = 0.1f;
+        skills.SkillGain = 1f;
+        Scenes.Add<SoldierManager>("SoldierManager");
+        Scenes.Add<TerrainTextureMod>("TerrainTextureMod");
+        Scenes.Add<TerrainModManager>("TerrainModManager");
+        TimeManager time = Scenes.Add<TimeManager>("TimeManager");
+        time.TimeFactor = 60;
+        time.StartHour = 6;
+        Scenes.Add<UnionStrategyManager>("UnionStrategyManager");
+        Scenes.Add<ConfederacyStrategyManager>("ConfederacyStrategyManager");
+        WarManager war = Scenes.Add<WarManager>("WarManager");
+        foreach (FieldInfo f in typeof(WarManager).GetFields())
+            if (f.FieldType == typeof(List<int>)) ((List<int>)f.GetValue(war)).AddRange(new int[5]);
+        FormationManager formations = Scenes.Add<FormationManager>("FormationManager");
+        Scenes.Add<StrongholdManager>("StrongholdManager");
+        Scenes.Add<HorseManager>("HorseManager");
+
+        // StartManager loads a saved game in its Start, so it comes after the managers it loads into
+        // and before the HUD, whose Start shows the health.
+        StartManager starts = Scenes.Add<StartManager>("StartManager");
+        starts.ConfederateSectorStartLocations.AddRange(csaStarts);
+        starts.UnionSectorStartLocations.AddRange(unionStarts);
+        starts.Player = player;
+
         // The HUD. Panels nest as the handlers switch them: what shows inside a panel when it opens.
         GameMainUI ui = Scenes.Add<GameMainUI>("GameMainUI");
         ui.RankUI = Panel("RankUI", ui.gameObject, true);
@@ -276,49 +309,21 @@ public static class Battlefield
         SoundClips clips = Scenes.Add<SoundClips>("SoundClips");
         for (int i = 1; i <= 4; i++) clips.DeathScreamVoices.Add(new AudioClip { name = "DeathScreamVoices" + i });
 
-        // The managers. A day of game time passes in 24 minutes, from six in the morning.
-        ArtilleryManager artillery = Scenes.Add<ArtilleryManager>("ArtilleryManager");
-        artillery.BarrageRequestDelay = 10;
-        artillery.BarrageDuration = 30;
-        artillery.MinFireInterval = 0.5f;
-        artillery.MaxFireInterval = 2f;
-        artillery.BarrageMarker = Child(artillery.gameObject, "BarrageMarker", 0f, 0f, 0f, false);
-        Scenes.Add<ResManager>("ResManager").Wood = 20f;
-        SkillManager skills = Scenes.Add<SkillManager>("SkillManager");
-        skills.SkillGainFraction = 0.1f;
-        skills.SkillGain = 1f;
-        Scenes.Add<SoldierManager>("SoldierManager");
-        Scenes.Add<TerrainTextureMod>("TerrainTextureMod");
-        Scenes.Add<TerrainModManager>("TerrainModManager");
-        TimeManager time = Scenes.Add<TimeManager>("TimeManager");
-        time.TimeFactor = 60;
-        time.StartHour = 6;
-        Scenes.Add<UnionStrategyManager>("UnionStrategyManager");
-        Scenes.Add<ConfederacyStrategyManager>("ConfederacyStrategyManager");
-        WarManager war = Scenes.Add<WarManager>("WarManager");
-        war.ActiveSector = sector;
-        foreach (FieldInfo f in typeof(WarManager).GetFields())
-            if (f.FieldType == typeof(List<int>)) ((List<int>)f.GetValue(war)).AddRange(new int[5]);
-        FormationManager formations = Scenes.Add<FormationManager>("FormationManager");
-        Scenes.Add<StrongholdManager>("StrongholdManager");
-        Scenes.Add<HorseManager>("HorseManager");
-
-        // StartManager loads a saved game in its Start, so it comes after the managers it loads into.
-        StartManager starts = Scenes.Add<StartManager>("StartManager");
-        starts.ConfederateSectorStartLocations.AddRange(csaStarts);
-        starts.UnionSectorStartLocations.AddRange(unionStarts);
-        starts.Player = player;
         Army.Build();
         Scenes.FillAll();
         Unfill();
         Army.AfterFill();
 
         // Buttons hidden at start: the grenade buttons until GameMainUI.Start shows the side's own,
-        // and those that wait for a cannon, a report or soldiers. Officer weapons come at rank 2.
+        // and those that wait for a cannon, a report or soldiers. Officer weapons come at rank 2. The
+        // gun's buttons sit in its panels, the stats texts in theirs.
         foreach (GameObject button in new[] { ui.GrenadeThrowCSAButton, ui.GrenadeThrowUnionButton, ui.PlaceCannonButton, ui.ReportButton,
             ui.FormationButton, ui.FormationCreateButton, ui.FormationLineButton, formations.Formation1Button, formations.Formation2Button })
             button.SetActive(false);
         ui.OfficerWeaponsButton.interactable = false;
+        Scenes.Under(ui.CannonNearUI, ui.UseCannonButton, ui.MoveCannonButton, ui.PlaceCannonButton);
+        Scenes.Under(ui.CannonOperateUI, ui.FireCannonButton);
+        Scenes.Under(ui.StatsUI, ui.StatsText.gameObject, ui.StatsSkills.gameObject);
     }
 
     /// <summary>Takes the blank that Scenes.FillAll put in each state field away again.</summary>

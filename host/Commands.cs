@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -13,6 +14,24 @@ using UnityEngine.UI;
 public static class Commands
 {
     static string lastQuickText = "", lastHeadline = "";
+
+    /// <summary>
+    /// Handlers whose button field is named otherwise (ManCannon's has none: the panel it sits on);
+    /// the click goes through when any one of them is shown and interactable.
+    /// </summary>
+    static readonly Dictionary<string, string[]> Wired = new Dictionary<string, string[]>
+    {
+        ["ControlsSensitivityAimUpClick"] = new[] { "SensitivityAimUpButton" }, ["ControlsSensitivityAimDownClick"] = new[] { "SensitivityAimDownButton" },
+        ["SaberButtonClick"] = new[] { "OfficerWeaponsButton" }, ["ToolsButtonClick"] = new[] { "ToolButton" },
+        ["BuildTypeButtonClick"] = new[] { "BuildTypeTButton" }, ["BuildMainButtonClick"] = new[] { "BuildButton" },
+        ["FireMusketButtonDownClick"] = new[] { "MusketFireButton" }, ["FireMusketButtonUpClick"] = new[] { "MusketFireButton" },
+        ["RevolverButtonDown"] = new[] { "RevolverFireButton" }, ["RevolverButtonUp"] = new[] { "RevolverFireButton" },
+        ["HandGrenadeButtonDown"] = new[] { "GrenadeThrowCSAButton", "GrenadeThrowUnionButton" },
+        ["HandGrenadeButtonUp"] = new[] { "GrenadeThrowCSAButton", "GrenadeThrowUnionButton" },
+        ["Formation"] = new[] { "FormationButton", "FormationCreateButton" },
+        ["OperateCannon"] = new[] { "UseCannonButton" }, ["ManCannon"] = new[] { "CannonNearUI" }, ["MoveCannonStop"] = new[] { "PlaceCannonButton" },
+        ["FireCannonButtonDown"] = new[] { "FireCannonButton" }, ["FireCannonButtonUp"] = new[] { "FireCannonButton" },
+    };
 
     /// <summary>Registers a builder for each scene and loads scene 0; its splash opens the menu.</summary>
     public static void Boot()
@@ -60,7 +79,24 @@ public static class Commands
         }
     }
 
-    /// <summary>Calls the public method on the active object holding the script, as its wired button does, then runs a frame.</summary>
+    /// <summary>What the engine does as the program ends: the settings in memory are written to disk.</summary>
+    public static void Quit() => PlayerPrefs.Save();
+
+    /// <summary>
+    /// The GameObject and Button fields of the scene's scripts, by name: the buttons (and panels)
+    /// the handlers are wired to.
+    /// </summary>
+    static IEnumerable<(string name, GameObject go, Selectable button)> Controls() =>
+        UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().SelectMany(m => m.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+            .Select(f => (f.Name, value: f.GetValue(m))).Where(f => f.value is GameObject || f.value is Selectable)
+            .Select(f => (f.Name, go: f.value as GameObject ?? ((Selectable)f.value).gameObject, button: f.value as Selectable)))
+            .Where(c => c.go);
+
+    /// <summary>
+    /// Calls the public method on the active object holding the script, as its wired button does,
+    /// then runs a frame. The button is the script's field named after the handler (StartYearDownClick:
+    /// StartYearDownButton) or the one in Wired; when it is hidden or not interactable the click does nothing.
+    /// </summary>
     static string Click(string name, string[] args)
     {
         string[] parts = name.Split('.');
@@ -68,6 +104,11 @@ public static class Commands
         MethodInfo method = target?.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
         if (method == null) return "unknown: " + name + "\n";
+        string own = parts[1].EndsWith("Click") ? parts[1][..^5] : parts[1];
+        string[] names = Wired.TryGetValue(parts[1], out string[] wired) ? wired : new[] { own.EndsWith("Button") ? own : own + "Button" };
+        var buttons = Controls().Where(c => names.Contains(c.name)).ToList();
+        if (buttons.Count > 0 && !buttons.Any(c => c.go.activeInHierarchy && (c.button == null || c.button.interactable)))
+            return name + ": " + names[0] + (buttons.Any(c => c.go.activeInHierarchy) ? " is not interactable" : " is hidden") + "; nothing happens\n";
         try
         {
             method.Invoke(target, method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
@@ -88,12 +129,14 @@ public static class Commands
         if (QuickTextUI.Instance && QuickTextUI.Instance.HeadlineText.text != "") lastHeadline = QuickTextUI.Instance.HeadlineText.text;
     }
 
-    /// <summary>What the screen holds: scene, open panels, texts, messages, the player and the sounds heard since the last show.</summary>
+    /// <summary>What the screen holds: scene, open panels, shown buttons, texts, messages, the player and the sounds heard since the last show.</summary>
     public static string Show()
     {
         var s = new StringBuilder();
         s.AppendLine("scene " + Engine.Scene);
         s.AppendLine("panels: " + string.Join(", ", Scenes.Panels.Where(p => p && p.activeInHierarchy).Select(p => p.name)));
+        s.AppendLine("buttons: " + string.Join(", ", Controls().Where(c => c.name.EndsWith("Button") && c.go.activeInHierarchy)
+            .Select(c => c.name + (c.button && !c.button.interactable ? " (not interactable)" : "")).Distinct()));
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
             s.AppendLine("text " + text.name + ": " + text.text);
         s.AppendLine("quick text: " + lastQuickText);

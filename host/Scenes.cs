@@ -31,7 +31,11 @@ public static class Scenes
         FillAll();
     }
 
-    /// <summary>Scene 1: the start menu with its panels, of which the main menu shows first.</summary>
+    /// <summary>
+    /// Scene 1: the start menu with its panels, of which the main menu shows first. The Down buttons
+    /// of the start year, mode, debug rank and quality are hidden at their minimum; the settings
+    /// open on their main page; the saved games' and the hall of fame's texts sit in their menus.
+    /// </summary>
     public static void Menu()
     {
         StartMenuControl menu = Add<StartMenuControl>("StartMenu");
@@ -44,6 +48,20 @@ public static class Scenes
         FillAll();
         menu.MainMenu.SetActive(true);
         menu.MenuScreenNorthSouth.SetActive(true);
+        foreach (GameObject down in new[] { menu.StartYearDownButton, menu.ModeDownButton, menu.RankDownButton, menu.QualityLevelDownButton })
+            down.SetActive(false);
+        Under(menu.SettingsMenu, menu.SettingsMainMenu, menu.GameSettingsMenu, menu.ControlsSettingsMenu, menu.PerformanceSettingsMenu);
+        menu.SettingsMainMenu.SetActive(true);
+        Under(menu.LoadGameMenu, menu.NoSavedCSAGamesText, menu.NoSavedUnionGamesText, menu.SavedCSAGameName, menu.SavedUnionGameName,
+            menu.SavedGameCSAInfo.gameObject, menu.SavedGameUnionInfo.gameObject);
+        Under(menu.HoFMenu, menu.HoFHighestRank.gameObject, menu.HoFKills.gameObject, menu.HoFKillStreak.gameObject,
+            menu.HoFKillsFriendly.gameObject, menu.HoFHospitalAdmissions.gameObject, menu.HoFTimePlayed.gameObject);
+    }
+
+    /// <summary>Places blanks in the panel they belong to, so that they show only while it is open.</summary>
+    public static void Under(GameObject panel, params GameObject[] blanks)
+    {
+        foreach (GameObject blank in blanks) blank.transform.SetParent(panel.transform, false);
     }
 
     /// <summary>Gives every unassigned field of every script in the scene a blank placeholder.</summary>

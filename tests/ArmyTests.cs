@@ -120,7 +120,12 @@ public class ArmyTests : Play
     public void FollowersFormLineAndColumnFollowAndBreakUp()
     {
         Begin();
-        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.Formation");
+        // The create button shows when a unit comes near while soldiers follow: the trooper, left
+        // out of reach while the squad is called.
+        Walk(0, 1, () => Soldiers.CavalryNear.Count == 0);
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
+        Walk(0, -1, () => UI.FormationCreateButton.activeSelf, 5f);
+        Do("click GameMainUI.Formation");
         GameObject formation = Assert.Single(FormationManager.Instance.Formations);
         FormationStats stats = formation.GetComponent<FormationStats>();
         Assert.Equal(4, stats.Soldiers.Count);

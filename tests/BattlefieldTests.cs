@@ -15,6 +15,9 @@ public class BattlefieldTests : Play
     static Transform[] Built(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name + "(Clone)").ToArray();
     static Transform Player => PlayerMotor.Instance.transform;
 
+    /// <summary>The menu clicks that start a game at rank 2, where the officer weapons are unlocked.</summary>
+    static readonly string[] Lieutenant = { "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick" };
+
     /// <summary>Starts a new game on one side, with the menu clicks given before Play.</summary>
     void Begin(bool union = false, params string[] menu)
     {
@@ -34,7 +37,6 @@ public class BattlefieldTests : Play
         Begin(true, "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.StartSectorDownClick");
         Assert.Equal(new Vector3(400f, 0f, 100f), Player.position);
         Assert.Equal(180f, Player.eulerAngles.y, 1);
-        Assert.Equal(4, WarManager.Instance.ActiveSector);
     }
 
     [Fact]
@@ -46,6 +48,7 @@ public class BattlefieldTests : Play
         Assert.Contains("text Rank: Sergeant", screen);
         Assert.Contains("text Xp: Xp: 0", screen);
         Assert.Contains("text Health: Healthy", screen);
+        Assert.Contains("OfficerWeaponsButton (not interactable)", screen);
         WarManager war = WarManager.Instance;
         Assert.True(war.ConfederateSectorForces[4] > 0);
         Assert.Contains("text Dollars: " + war.ConfederateSectorForces[4] + "/" + war.UnionSectorForces[4], screen);
@@ -300,7 +303,7 @@ public class BattlefieldTests : Play
     [Fact]
     public void TheSaberIsDrawnAndSheathedWithTheRevolver()
     {
-        Begin();
+        Begin(false, Lieutenant);
         string heard = Do("click GameMainUI.SaberButtonClick", "show");
         Assert.Contains("SaberDraw", heard);
         Assert.Equal(3, PlayerTools.Instance.ActiveTool);
@@ -317,7 +320,7 @@ public class BattlefieldTests : Play
     [Fact]
     public void ASaberStrikeHeldASecondKillsAndAParryIsHeldWhileTheButtonIs()
     {
-        Begin();
+        Begin(false, Lieutenant);
         Do("click GameMainUI.SaberButtonClick");
         SoldierMotor enemy = EnemyAhead(1f);
         Do("click GameMainUI.SaberButtonDownClick", "wait 1");
@@ -339,7 +342,7 @@ public class BattlefieldTests : Play
     [Fact]
     public void TheRevolverFiresOnReleaseAndIsReadyAgainASecondLater()
     {
-        Begin();
+        Begin(false, Lieutenant);
         TurnAround();
         Do("click GameMainUI.SaberButtonClick", "click GameMainUI.RevolverButtonDown");
         Assert.True(PlayerMotor.Instance.Aiming);

@@ -17,11 +17,15 @@ public class MenuTests : Play
         Assert.Contains("text StartSectorCSADisplay: Sector 5", screen);
         Assert.Contains("text ModeDisplay: Mode Low", screen);
         Assert.Contains("text QualityLevelDisplay: Low", screen);
+        Assert.Contains("StartYearUpButton, StartSectorDownButton", screen);
+        Assert.DoesNotContain("StartYearDownButton", screen);
     }
 
     [Fact]
     public void StartYearButtonsStepTheYearWithinItsRange()
     {
+        Assert.Contains("StartYearDownButton is hidden", Do("click StartMenuControl.StartYearDownClick"));
+        Assert.Equal(1860, GameManager.Instance.StartYear);
         for (int i = 0; i < 4; i++) Do("click StartMenuControl.StartYearUpClick");
         Assert.Equal(1864, GameManager.Instance.StartYear);
         Assert.Equal("1864", Menu.StartYearDisplay.text);
@@ -111,12 +115,15 @@ public class MenuTests : Play
         Assert.Equal("Play Time: 00:05:07", Menu.HoFTimePlayed.text);
         Do("click StartMenuControl.HoFBackButtonClick");
         Assert.True(Menu.MainMenu.activeSelf);
+        Assert.DoesNotContain("text HoFKills", Do("show"));
     }
 
     [Fact]
     public void SettingsAreNavigatedAndSurviveARestartOnceSaved()
     {
-        Do("click StartMenuControl.SettingsButtonClick", "click StartMenuControl.ControlSettingsButtonClick");
+        Do("click StartMenuControl.SettingsButtonClick");
+        Assert.True(Menu.SettingsMainMenu.activeInHierarchy);
+        Do("click StartMenuControl.ControlSettingsButtonClick");
         Assert.True(Menu.ControlsSettingsMenu.activeSelf);
         Do("click StartMenuControl.ControlsInvertUpClick", "click StartMenuControl.ControlsSensitivityAimUpClick",
             "click StartMenuControl.SettingsSubBackButtonClick", "click StartMenuControl.PerformanceSettingsButtonClick",
@@ -137,10 +144,14 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void DeletingAllSavesForgetsTheSavedGames()
+    public void DeletingAllSavesForgetsTheSavedGamesAfterAQuitToo()
     {
         PlayerPrefs.SetInt("GameSavedCSA", 1);
-        Do("click StartMenuControl.DeleteAllSaveGames", "click StartMenuControl.LoadGameButtonClick");
+        PlayerPrefs.Save();
+        Restart();
+        Do("click StartMenuControl.DeleteAllSaveGames");
+        Restart();
+        Do("click StartMenuControl.LoadGameButtonClick");
         Assert.True(Menu.NoSavedCSAGamesText.activeSelf);
     }
 }

@@ -17,11 +17,17 @@ public abstract class Play : IDisposable
     protected Play()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Prefs);
-        Restart();
+        Start();
     }
 
-    /// <summary>Quits and starts the program again: what was saved to disk comes back.</summary>
+    /// <summary>Quits and starts the program again: what was saved to disk, on the way or at the quit, comes back.</summary>
     protected void Restart()
+    {
+        Commands.Quit();
+        Start();
+    }
+
+    void Start()
     {
         Engine.Reset();
         Engine.Errors = 0;

@@ -14,6 +14,7 @@ public class SavedGameTests : Play
             "stick 1 0", "wait 0.5", "stick 0 1", "wait 1", "stick 0 0", "wait 1");
         SkillManager.Instance.Xp = 12.5f;
         PlayerStats.Instance.Kills = 3;
+        PlayerStats.Instance.Health = 60;
         var quit = (Player.position, Player.eulerAngles.y);
         Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         return quit;
@@ -57,6 +58,7 @@ public class SavedGameTests : Play
         Assert.Equal(2, SkillManager.Instance.Rank);
         Assert.Equal(12.5f, SkillManager.Instance.Xp);
         Assert.Equal(3, PlayerStats.Instance.Kills);
-        Assert.Equal(100, PlayerStats.Instance.Health);
+        Assert.Equal(60, PlayerStats.Instance.Health);
+        Assert.Equal("Lightly Injured", GameMainUI.Instance.Health.text);
     }
 }
