@@ -261,8 +261,7 @@ public class FormationMotor : MonoBehaviour {
     {
         if (LineLerp) {
             t += Time.deltaTime * 0.1f;
-            // Line lerp starts at 1, so slot 0 is never moved by it.
-            for (int i = 1; i <= 15; i++) {
+            for (int i = 0; i <= 15; i++) {
                 // Lerping from the current position toward the target each frame compounds, so
                 // motion eases faster than SmoothStep alone.
                 UnitPositions[i].transform.localPosition = Vector3.Lerp(UnitPositions[i].transform.localPosition, UnitLinePositions[i], Mathf.SmoothStep(0f, 1f, t));

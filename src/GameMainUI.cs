@@ -801,8 +801,8 @@ public class GameMainUI : MonoBehaviour
 
     public void BuildButton4Click()
     {
-        // Unlike the other choices, this one leaves Dig as it was.
         BuildManager.Instance.ActivePrefab = BuildManager.Instance.RiflePit;
+        BuildManager.Instance.Dig = false;
         BuildBackButtonClick();
     }
 

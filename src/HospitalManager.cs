@@ -23,6 +23,7 @@ public class HospitalManager : MonoBehaviour
 	{
 		// Set player stats
 		PlayerStats.Instance.Deaths += 1;
+		GameManager.Instance.TotalDeaths += 1;
 		if (PlayerStats.Instance.KillStreak > GameManager.Instance.TopKillStreak)
 			GameManager.Instance.TopKillStreak = PlayerStats.Instance.KillStreak;
 

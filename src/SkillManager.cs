@@ -125,6 +125,8 @@ public class SkillManager : MonoBehaviour
         {
             RankName = "General";
         }
+        if (Rank > GameManager.Instance.TopRank)
+            GameManager.Instance.TopRank = Rank;
 
     }
 

@@ -129,6 +129,7 @@ public class StartMenuControl : MonoBehaviour
     /// </summary>
     public void PlayButtonClick()
     {
+        LoadManager.Instance.LoadingGame = false;
         LoadingIntroScreen.SetActive(true);
         NewGameMenu.SetActive(false);
         LoadScreenTipText.gameObject.SetActive(false);

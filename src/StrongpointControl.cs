@@ -15,6 +15,8 @@ public class StrongpointControl : MonoBehaviour {
     public List<GameObject> ConfederateSoldiersNear = new List<GameObject> ();
     public List<GameObject> UnionSoldiersNear = new List<GameObject> ();
 
+    bool PlayerNear;
+
     /// <summary>
     /// A side with soldiers here while the other has none takes the stronghold. Moving it between
     /// the StrongholdManager lists of its sector is what marks the change of holder.
@@ -114,8 +116,19 @@ public class StrongpointControl : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// The stronghold the standing order marks tells OrdersManager whether the player stands in
+    /// it, which a defend order's reward reads.
+    /// </summary>
+    void Update () {
+        if (OrdersManager.Instance.OrderMarkedStronghold == gameObject) {
+            OrdersManager.Instance.AtDefendStronghold = PlayerNear;
+        }
+    }
+
     void OnTriggerEnter (Collider target) {
         if (target.tag == "Player") {
+            PlayerNear = true;
             StrongholdManager.Instance.ActiveStronghold = gameObject;
             GameMainUI.Instance.FortUI.SetActive (true);
         }
@@ -127,6 +140,7 @@ public class StrongpointControl : MonoBehaviour {
 
     void OnTriggerExit (Collider target) {
         if (target.tag == "Player") {
+            PlayerNear = false;
             GameMainUI.Instance.FortUI.SetActive (false);
         }
         else if (target.GetComponent<SoldierMotor> () != null) {

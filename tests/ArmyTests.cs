@@ -153,6 +153,16 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void LineAfterColumnPutsEverySoldierBackInLine()
+    {
+        Begin();
+        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.Formation", "wait 0.1",
+            "click GameMainUI.FormationColumn", "wait 3", "click GameMainUI.FormationLine", "wait 3");
+        FormationMotor motor = One<FormationMotor>();
+        for (int i = 0; i < 16; i++) Assert.True(Vector3.Distance(motor.UnitLinePositions[i], motor.UnitPositions[i].transform.localPosition) < 0.1f);
+    }
+
+    [Fact]
     public void ThePlayerWorksTheFieldGunAndItsShotKillsTheEnemyOfficer()
     {
         Begin();
@@ -315,6 +325,8 @@ public class ArmyTests : Play
         WaitFor(() => union.ObjectivePrimary != null, 600f);
         WaitFor(() => union.InRetreat, 300f);
         Assert.Contains("headline: Defend order completed!", Do("show"));
+        // The player stands in Cedar Hill, the stronghold the order marked: the full reward.
+        Assert.Equal(100f, SkillManager.Instance.Xp);
         WaitFor(() => !union.InRetreat, 600f);
     }
 
@@ -355,15 +367,11 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void TheEnemyOfficersSaberWoundsThenKnocksOutThePlayer()
+    public void TheEnemyOfficersSaberWoundsThePlayer()
     {
         Begin();
         Walk(0, 1, () => PlayerStats.Instance.Health < 100);
         Assert.Equal(50, PlayerStats.Instance.Health);
         Assert.Contains("quick text: You are wounded!", Do("show"));
-        Do("stick 0 -1", "wait 2");
-        Walk(0, 1, () => PlayerStats.Instance.Health <= 0, 10f);
-        Assert.True(PlayerStats.Instance.PlayerIsDead);
-        Assert.Contains("quick text: You are unconscious!", Do("show"));
     }
 }

@@ -100,6 +100,27 @@ public class BattlefieldTests : Play
     }
 
     [Fact]
+    public void SeatedOrLyingThePlayerStaysPutUntilHeStandsUp()
+    {
+        Begin();
+        Vector3 at = Player.position;
+        PlayerMotor.Instance.SitDown();
+        Do("stick 0 1", "wait 1", "stick 0 0");
+        Assert.Equal(at, Player.position);
+        Assert.Equal(0.9f, PlayerMotor.Instance.Head.transform.localPosition.y, 2);
+        PlayerMotor.Instance.StandUp();
+        PlayerMotor.Instance.LieDown();
+        Assert.Equal(270f, Player.eulerAngles.x, 1);
+        Do("stick 1 1", "wait 1", "stick 0 0");
+        Assert.Equal(at, Player.position);
+        PlayerMotor.Instance.StandUp();
+        Assert.Equal(0f, Player.eulerAngles.x, 1);
+        Assert.Equal(1.7f, PlayerMotor.Instance.Head.transform.localPosition.y, 2);
+        Do("stick 0 1", "wait 1", "stick 0 0");
+        Assert.True(Vector3.Distance(at, Player.position) > 1f);
+    }
+
+    [Fact]
     public void TheTerrainUnderThePlayerIsFoundOnceASecond()
     {
         Begin();
@@ -242,7 +263,8 @@ public class BattlefieldTests : Play
         for (int shot = 1; shot <= 4; shot++)
         {
             Do("wait " + (shot == 1 ? 0 : 7), "click GameMainUI.FireCannonButtonDown", "wait 0.5");
-            while (UI.ProjectileFuseTime.text != "Fuse Timer: 1.0") Do("wait 0.02");
+            for (float t = 0f; t < 5f && UI.ProjectileFuseTime.text != "Fuse Timer: 1.0"; t += 0.02f) Do("wait 0.02");
+            Assert.Equal("Fuse Timer: 1.0", UI.ProjectileFuseTime.text);
             seen = Do("click GameMainUI.FireCannonButtonUp", "wait 1.2", "show");
             Assert.Contains(shot < 4 ? "text QuickText: Target Hit" : "text QuickText: Saving...", seen);
             Assert.Equal(shot, BootCampManager.Instance.ArtilleryRangeTargetsHit);
@@ -452,6 +474,15 @@ public class BattlefieldTests : Play
     }
 
     [Fact]
+    public void TheRiflePitChosenAfterDiggingIsBuilt()
+    {
+        Begin();
+        Do("wait 1", "click GameMainUI.HammerButtonClick", "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton3Click",
+            "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton4Click", "click GameMainUI.BuildMainButtonClick");
+        Assert.Single(Built("RiflePit"));
+    }
+
+    [Fact]
     public void AFieldOfEachCropIsLaidOutWhereThePlayerStands()
     {
         Begin();
@@ -547,6 +578,7 @@ public class BattlefieldTests : Play
         Assert.Contains("headline: You survived!", screen);
         Assert.Contains("text Health: Lightly Injured", screen);
         Assert.Equal(1, PlayerStats.Instance.Deaths);
+        Assert.Equal(1, GameManager.Instance.TotalDeaths);
         Assert.Equal(HospitalManager.Instance.ConfederateFieldHospitals[4].transform.position.x, Player.position.x, 1);
         Assert.Equal(HospitalManager.Instance.ConfederateFieldHospitals[4].transform.position.z, Player.position.z, 1);
         Assert.True(UI.FadeToBlack.activeSelf);
@@ -571,6 +603,7 @@ public class BattlefieldTests : Play
         Assert.Contains("headline: Congratulations! \n You've been promoted!", screen);
         Assert.Contains("BugleAttention", screen);
         Assert.Contains("text Rank: 2. Lieutenant", screen);
+        Assert.Equal(2, GameManager.Instance.TopRank);
         Assert.True(UI.OfficerWeaponsButton.interactable);
         Assert.Contains("headline: New rank: \n 2. Lieutenant", Do("wait 4", "show"));
         Assert.Equal(2, PlayerPrefs.GetInt("CRank"));

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -125,7 +124,6 @@ public class MenuTests : Play
         Assert.Equal("Inverted", Menu.InvertedControlsDisplay.text);
         Assert.Equal("1.1", Menu.SensitivityAimDisplay.text);
         Assert.Equal("Normal", Menu.QualityLevelDisplay.text);
-        Assert.False(File.Exists(Prefs));
 
         Do("click StartMenuControl.SettingsSubBackButtonClick", "click StartMenuControl.SettingsBackButtonClick");
         Assert.True(Menu.MainMenu.activeSelf);

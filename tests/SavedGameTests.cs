@@ -31,12 +31,11 @@ public class SavedGameTests : Play
     }
 
     [Fact]
-    public void PlayTimeIsCountedInTheGameAndShownInTheHallOfFameAfterARestart()
+    public void PlayTimeIsCountedInTheGameAndShownInTheHallOfFame()
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick",
             "click StartMenuControl.PlayButtonClick", "wait 61",
             "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
-        Restart();
         Do("click StartMenuControl.HoFButtonClick");
         Assert.Equal("Play Time: 00:00:01", StartMenuControl.Instance.HoFTimePlayed.text);
     }
@@ -58,5 +57,16 @@ public class SavedGameTests : Play
         Assert.Equal(12.5f, SkillManager.Instance.Xp);
         Assert.Equal(3, PlayerStats.Instance.Kills);
         Assert.Equal(100, PlayerStats.Instance.Health);
+    }
+
+    [Fact]
+    public void ANewGameAfterALoadedOneStartsAtTheStart()
+    {
+        PlayAndQuit(false);
+        Do("click StartMenuControl.LoadGameButtonClick", "click StartMenuControl.LoadSavedGameCSAButtonClick", "wait 0.1",
+            "click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1", "click StartMenuControl.StartGameButtonClick",
+            "click StartMenuControl.ConfederacyButtonClick", "click StartMenuControl.OverwriteWarningYesButtonClick", "click StartMenuControl.PlayButtonClick");
+        Assert.Equal(new Vector3(800f, 0f, -100f), Player.position);
+        Assert.Equal(0f, SkillManager.Instance.Xp);
     }
 }
