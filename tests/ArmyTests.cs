@@ -316,6 +316,7 @@ public class ArmyTests : Play
     [Fact]
     public void AfterFourMinutesTheRangesCloseAndAFailedUnionAttackEndsInARetreatThatEnds()
     {
+        UnityEngine.Random.InitState(2);
         Begin();
         Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
         Do("wait " + (241f - Time.time));
