@@ -136,10 +136,13 @@ public class ArmyTests : Play
         Assert.True(UI.FormationCommandUI.activeSelf);
         Assert.Equal(16, stats.SoldierHealth.Count);
 
-        Assert.Contains("BugleByLeftWheel", Do("click GameMainUI.FormationColumn", "show"));
-        Assert.Equal(2, formation.GetComponent<FormationMotor>().FormationState);
-        Assert.Contains("BugleByRightWheel", Do("click GameMainUI.FormationLine", "show"));
-        Assert.Equal(1, formation.GetComponent<FormationMotor>().FormationState);
+        FormationMotor motor = formation.GetComponent<FormationMotor>();
+        Assert.Contains("BugleByLeftWheel", Do("click GameMainUI.FormationColumn", "wait 3", "show"));
+        Assert.Equal(2, motor.FormationState);
+        // Line after column puts every slot, the first too, back in line.
+        Assert.Contains("BugleByRightWheel", Do("click GameMainUI.FormationLine", "wait 3", "show"));
+        Assert.Equal(1, motor.FormationState);
+        for (int i = 0; i < 16; i++) Assert.True(Vector3.Distance(motor.UnitLinePositions[i], motor.UnitPositions[i].transform.localPosition) < 0.1f);
         Do("click GameMainUI.Formation1Click");
         Assert.Same(formation, FormationManager.Instance.ActiveFormation);
 
@@ -155,16 +158,6 @@ public class ArmyTests : Play
         Assert.Empty(FormationManager.Instance.Formations);
         Assert.Equal(4, Soldiers.SoldiersFollowing.Count);
         Assert.All(Soldiers.SoldiersFollowing, s => Assert.False(s.GetComponent<SoldierMotor>().InFormation));
-    }
-
-    [Fact]
-    public void LineAfterColumnPutsEverySoldierBackInLine()
-    {
-        Begin();
-        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.Formation", "wait 0.1",
-            "click GameMainUI.FormationColumn", "wait 3", "click GameMainUI.FormationLine", "wait 3");
-        FormationMotor motor = One<FormationMotor>();
-        for (int i = 0; i < 16; i++) Assert.True(Vector3.Distance(motor.UnitLinePositions[i], motor.UnitPositions[i].transform.localPosition) < 0.1f);
     }
 
     [Fact]
