@@ -92,12 +92,17 @@ public class Gun42PounderControl : MonoBehaviour {
         }
     }
 
+    /// <summary>Twelve balls leave from one point and pass through each other.</summary>
     void Scatter (Vector3 position, Vector3 direction) {
 
+        Collider[] balls = new Collider[12];
         for (int i = 0; i < 12; i++) {
             GameObject ball = Instantiate (BallPrefab, position, Quaternion.LookRotation (direction) * Quaternion.Euler (Random.Range (-4f, 4f), Random.Range (-4f, 4f), 0));
             ball.GetComponent<Rigidbody> ().velocity = ball.transform.forward * MuzzleVelocity;
             ball.GetComponent<MusketProjectile> ().ShotByPlayer = PlayerOperating;
+            balls[i] = ball.GetComponent<Collider> ();
+            for (int j = 0; j < i; j++)
+                Physics.IgnoreCollision (balls[i], balls[j]);
         }
     }
 

@@ -203,6 +203,21 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void ACaseShotRoundBurstsBeforeASoldierInFrontOfTheGunAndKillsHim()
+    {
+        UnityEngine.Random.InitState(1);
+        Begin();
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        Do("click GameMainUI.OperateCannon", "click GameMainUI.CannonChangeProjectile", "click GameMainUI.CannonChangeProjectile");
+        Assert.Equal("Case Shot (Frag.)", UI.ProjectileType.text);
+        SoldierMotor enemy = Enemy;
+        Transform gun = ArtilleryManager.Instance.ActiveCannon.transform;
+        enemy.transform.position = gun.position + gun.forward * 66f;
+        Do("click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 1");
+        Assert.True(enemy.Dead);
+    }
+
+    [Fact]
     public void SoldiersCrewACapturedGunThatFiresOnTheEnemy()
     {
         Begin();
@@ -257,6 +272,43 @@ public class ArmyTests : Play
         Assert.False(horse.PlayerIsRiding);
         Assert.Null(PlayerMotor.Instance.transform.parent);
         Assert.InRange(Vector3.Distance(Player, horse.transform.position), 1.4f, 1.6f);
+    }
+
+    [Fact]
+    public void ABallFiredAtThePlayersHorseWoundsIt()
+    {
+        Begin();
+        HorseControl horse = Named("Horse").GetComponent<HorseControl>();
+        GameObject ball = UnityEngine.Object.Instantiate(PlayerTools.Instance.Musket.GetComponent<MusketToolControl>().BulletPrefab,
+            horse.transform.position + new Vector3(0f, 0.5f, 5f), Quaternion.identity);
+        ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, -200f);
+        Do("wait 0.1");
+        Assert.Equal(50f, horse.Health);
+    }
+
+    [Fact]
+    public void OneBallKillsOneSoldierOfTwoInLine()
+    {
+        Begin();
+        List<SoldierMotor> line = Troops().Take(2).ToList();
+        line[0].transform.position = Player + forward * 4f;
+        line[1].transform.position = Player + forward * 5f;
+        Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
+        Assert.True(line[0].Dead);
+        Assert.False(line[1].Dead);
+    }
+
+    [Fact]
+    public void ACorpseInViewStaysAndOneOutOfViewIsRemovedAfterItsDelay()
+    {
+        Begin();
+        SoldierMotor enemy = Enemy;
+        enemy.transform.position = Player + forward * 10f;
+        Do("click GameMainUI.GunButtonClick", "key space", "wait 181");
+        Assert.True(enemy.Dead);
+        Assert.True(enemy);
+        Do("stick 1 0", "wait 1.8", "stick 0 0", "wait 181");
+        Assert.False(enemy);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: animators, audio, cameras, renderers and particles as plain state that scripts set and read back.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -52,12 +53,16 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float farClipPlane = 1000f;
+
+        /// <summary>Within the far clip plane and a cone of the field of view.</summary>
+        internal bool Sees(Vector3 p) => Vector3.Distance(transform.position, p) <= farClipPlane && Vector3.Angle(transform.forward, p - transform.position) <= fieldOfView / 2f;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        /// <summary>Shown, and its position in the view of an enabled camera.</summary>
+        public bool isVisible => enabled && gameObject.activeInHierarchy && Engine.Active<Camera>().Any(c => c.enabled && c.Sees(transform.position));
     }
 
     public class MeshRenderer : Renderer { }

@@ -99,12 +99,6 @@ namespace UnityEngine
 
         internal static void RequestScene(int scene) { pendingScene = scene; }
 
-        /// <summary>Runs frames for that much game time.</summary>
-        public static void Run(float seconds)
-        {
-            for (float t = 0f; t < seconds - 1e-4f; t += Step) Frame();
-        }
-
         public static void Frame()
         {
             Time.deltaTime = Step;

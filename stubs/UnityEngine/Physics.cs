@@ -158,6 +158,7 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly HashSet<Rigidbody> grounded = new HashSet<Rigidbody>();
+        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 
         static List<T> Active<T>() where T : Component => Engine.Active<T>();
 
@@ -190,26 +191,45 @@ namespace UnityEngine
             // The bounds of this step, swept from the last position, taken in order along x.
             var boxes = colliders.Select(c => (c, bounds: c.Bounds, body: Body(c))).OrderBy(x => x.bounds.min.x).ToList();
             foreach (Collider c in colliders) c.moved = false;
-            var now = new HashSet<(Collider, Collider)>();
+            ignored.RemoveWhere(p => !p.Item1 || !p.Item2);
+            var pairs = new List<(int, int)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count && boxes[j].bounds.min.x <= boxes[i].bounds.max.x; j++)
                 {
                     Collider a = boxes[i].c, b = boxes[j].c;
-                    if (a.gameObject == b.gameObject || boxes[i].body != null && boxes[i].body == boxes[j].body || !Overlap(boxes[i].bounds, boxes[j].bounds)) continue;
-                    if (touching.Contains((b, a))) (a, b) = (b, a);
-                    now.Add((a, b));
-                    if (touching.Contains((a, b))) continue;
-                    if (a.isTrigger || b.isTrigger)
-                    {
-                        Engine.Send(a.gameObject, "OnTriggerEnter", b);
-                        Engine.Send(b.gameObject, "OnTriggerEnter", a);
-                    }
-                    else
-                    {
-                        Engine.Send(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
-                        Engine.Send(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
-                    }
+                    if (a.gameObject == b.gameObject || boxes[i].body != null && boxes[i].body == boxes[j].body || ignored.Contains((a, b)) || ignored.Contains((b, a))
+                        || !Overlap(boxes[i].bounds, boxes[j].bounds)) continue;
+                    pairs.Add((i, j));
                 }
+            // A fast body, one that moves farther than its own thickness, meets only the first solid collider on its path.
+            var first = new Dictionary<Collider, (Collider c, float d)>();
+            foreach ((int i, int j) in pairs)
+                foreach (var (x, y) in new[] { (boxes[i], boxes[j]), (boxes[j], boxes[i]) })
+                    if (!x.c.isTrigger && !y.c.isTrigger && Fast(x.c))
+                    {
+                        float d = Entry(x.c, y.bounds);
+                        if (!first.TryGetValue(x.c, out var f) || d < f.d) first[x.c] = (d < float.MaxValue ? y.c : null, d);
+                    }
+            var now = new HashSet<(Collider, Collider)>();
+            foreach ((int i, int j) in pairs)
+            {
+                Collider a = boxes[i].c, b = boxes[j].c;
+                if (!a.isTrigger && !b.isTrigger && (first.TryGetValue(a, out var f) && f.c != b || first.TryGetValue(b, out f) && f.c != a)) continue;
+                if (touching.Contains((b, a))) (a, b) = (b, a);
+                now.Add((a, b));
+                if (touching.Contains((a, b))) continue;
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Engine.Send(a.gameObject, "OnTriggerEnter", b);
+                    Engine.Send(b.gameObject, "OnTriggerEnter", a);
+                }
+                else
+                {
+                    // As in Unity, the object hit is that of the other collider's body, else the collider's own.
+                    Engine.Send(a.gameObject, "OnCollisionEnter", new Collision { gameObject = (Body(b) ?? (Component)b).gameObject });
+                    Engine.Send(b.gameObject, "OnCollisionEnter", new Collision { gameObject = (Body(a) ?? (Component)a).gameObject });
+                }
+            }
             foreach ((Collider a, Collider b) in touching)
                 if (!now.Contains((a, b)) && a && b && a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy
                     && (a.isTrigger || b.isTrigger))
@@ -222,6 +242,23 @@ namespace UnityEngine
         }
 
         static Rigidbody Body(Collider c) => c.GetComponentInParent<Rigidbody>();
+
+        static bool Fast(Collider c)
+        {
+            Vector3 e = c.Extents;
+            return (c.transform.position - c.lastPosition).magnitude > 2f * Math.Min(e.x, Math.Min(e.y, e.z));
+        }
+
+        /// <summary>How far along its step the collider's path enters the bounds, or MaxValue if it misses them.</summary>
+        static float Entry(Collider c, (Vector3 min, Vector3 max) other)
+        {
+            Vector3 path = c.transform.position - c.lastPosition, e = c.Extents;
+            bool hit = RayBox(c.lastPosition + c.transform.rotation * c.center, path.normalized, other.min - e, other.max + e, out float d, out _);
+            return hit && d <= path.magnitude ? d : float.MaxValue;
+        }
+
+        /// <summary>The two colliders pass through each other from now on.</summary>
+        public static void IgnoreCollision(Collider collider1, Collider collider2) { ignored.Add((collider1, collider2)); }
 
         static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
