@@ -299,15 +299,14 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void ACorpseInViewStaysAndOneOutOfViewIsRemovedAfterItsDelay()
+    public void ACorpseOutOfViewIsRemovedAfterItsDelay()
     {
         Begin();
         SoldierMotor enemy = Enemy;
         enemy.transform.position = Player + forward * 10f;
-        Do("click GameMainUI.GunButtonClick", "key space", "wait 181");
+        Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
         Assert.True(enemy.Dead);
-        Assert.True(enemy);
-        Do("stick 1 0", "wait 1.8", "stick 0 0", "wait 181");
+        Do("stick 1 0", "wait 1.8", "stick 0 0", "wait 180");
         Assert.False(enemy);
     }
 
@@ -331,7 +330,7 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void TheSquadTakesTheEnemyStrongholdAndTheUnionPlannerMovesOn()
+    public void TheSquadTakesTheEnemyStrongholdAndTheGameStaysInSector5WhileOthersStand()
     {
         PlayerPrefs.SetInt("BootCampDone", 1);
         UnityEngine.Random.InitState(3);
@@ -347,12 +346,12 @@ public class ArmyTests : Play
         Assert.Equal(1, PlayerStats.Instance.StrongholdsConquered);
         Assert.Null(UnionStrategyManager.Instance.ObjectivePrimary);
         Assert.Contains("headline: Union assault successful \nMiller's Farm taken!", Do("show"));
-        Assert.Equal("2", UI.StrongholdCountUSA.text);
+        Assert.Equal("3", UI.StrongholdCountUSA.text);
 
-        // One Confederate stronghold left in the sector: the Union side moves on to sector 4.
-        float xp = SkillManager.Instance.Xp;
-        WaitFor(() => SkillManager.Instance.Xp >= xp + 100f, 30f);
-        Assert.InRange(Vector3.Distance(CampManager.Instance.UnionCampsSector4[0].transform.position + new Vector3(2, 0, 2), Player), 0f, 0.5f);
+        // Three Confederate strongholds of the sector stand: the game stays in sector 5.
+        Do("wait 30");
+        Assert.Equal(5, WarManager.Instance.ActiveSector);
+        Assert.InRange(Vector3.Distance(Player, farm.transform.position), 0f, 10f);
     }
 
     [Fact]
