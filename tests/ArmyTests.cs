@@ -203,18 +203,18 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void ACaseShotRoundBurstsBeforeASoldierInFrontOfTheGunAndKillsHim()
+    public void ACaseShotRoundBurstsBeforeTheEnemyInFrontOfTheGunAndKillsHim()
     {
         UnityEngine.Random.InitState(1);
         Begin();
         Walk(0, 1, () => UI.CannonUI.activeSelf);
-        Do("click GameMainUI.OperateCannon", "click GameMainUI.CannonChangeProjectile", "click GameMainUI.CannonChangeProjectile");
-        Assert.Equal("Case Shot (Frag.)", UI.ProjectileType.text);
-        SoldierMotor enemy = Enemy;
         Transform gun = ArtilleryManager.Instance.ActiveCannon.transform;
-        enemy.transform.position = gun.position + gun.forward * 66f;
-        Do("click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 1");
-        Assert.True(enemy.Dead);
+        Do("click GameMainUI.MoveCannon");
+        Walk(0, -1, () => Ahead(gun.position) < -12f);
+        Do("click GameMainUI.MoveCannonStop", "click GameMainUI.OperateCannon", "click GameMainUI.CannonChangeProjectile", "click GameMainUI.CannonChangeProjectile");
+        Assert.Equal("Case Shot (Frag.)", UI.ProjectileType.text);
+        Assert.Contains("quick text: Union Soldier Killed!", Do("click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 1", "show"));
+        Assert.True(Enemy.Dead);
     }
 
     [Fact]
@@ -275,14 +275,13 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void ABallFiredAtThePlayersHorseWoundsIt()
+    public void AShotOfTheFieldGunTurnedOntoThePlayersHorseWoundsIt()
     {
         Begin();
         HorseControl horse = Named("Horse").GetComponent<HorseControl>();
-        GameObject ball = UnityEngine.Object.Instantiate(PlayerTools.Instance.Musket.GetComponent<MusketToolControl>().BulletPrefab,
-            horse.transform.position + new Vector3(0f, 0.5f, 5f), Quaternion.identity);
-        ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, -200f);
-        Do("wait 0.1");
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        Do("click GameMainUI.OperateCannon", "stick -1 0", "wait 7.2", "stick 0 -1", "wait 1", "stick 0 0");
+        Do("click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 0.5");
         Assert.Equal(50f, horse.Health);
     }
 
