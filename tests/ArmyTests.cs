@@ -211,6 +211,21 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void ACaseShotRoundBurstsBeforeTheEnemyInFrontOfTheGunAndKillsHim()
+    {
+        UnityEngine.Random.InitState(1);
+        Begin();
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        Transform gun = ArtilleryManager.Instance.ActiveCannon.transform;
+        Do("click GameMainUI.MoveCannon");
+        Walk(0, -1, () => Ahead(gun.position) < -12f);
+        Do("click GameMainUI.MoveCannonStop", "click GameMainUI.OperateCannon", "click GameMainUI.CannonChangeProjectile", "click GameMainUI.CannonChangeProjectile");
+        Assert.Equal("Case Shot (Frag.)", UI.ProjectileType.text);
+        Assert.Contains("quick text: Union Soldier Killed!", Do("click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 1", "show"));
+        Assert.True(Enemy.Dead);
+    }
+
+    [Fact]
     public void SoldiersCrewACapturedGunThatFiresOnTheEnemy()
     {
         Begin();
@@ -268,6 +283,41 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void AShotOfTheFieldGunTurnedOntoThePlayersHorseWoundsIt()
+    {
+        Begin();
+        HorseControl horse = Named("Horse").GetComponent<HorseControl>();
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        Do("click GameMainUI.OperateCannon", "stick -1 0", "wait 7.2", "stick 0 -1", "wait 1", "stick 0 0");
+        Do("click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 0.5");
+        Assert.Equal(50f, horse.Health);
+    }
+
+    [Fact]
+    public void OneBallKillsOneSoldierOfTwoInLine()
+    {
+        Begin();
+        List<SoldierMotor> line = Troops().Take(2).ToList();
+        line[0].transform.position = Player + forward * 4f;
+        line[1].transform.position = Player + forward * 5f;
+        Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
+        Assert.True(line[0].Dead);
+        Assert.False(line[1].Dead);
+    }
+
+    [Fact]
+    public void ACorpseOutOfViewIsRemovedAfterItsDelay()
+    {
+        Begin();
+        SoldierMotor enemy = Enemy;
+        enemy.transform.position = Player + forward * 10f;
+        Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
+        Assert.True(enemy.Dead);
+        Do("stick 1 0", "wait 1.8", "stick 0 0", "wait 180");
+        Assert.False(enemy);
+    }
+
+    [Fact]
     public void FortButtonsActOnTheStrongholdAtHand()
     {
         Begin();
@@ -287,7 +337,7 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void TheSquadTakesTheEnemyStrongholdAndTheUnionPlannerMovesOn()
+    public void TheSquadTakesTheEnemyStrongholdAndTheGameStaysInSector5WhileOthersStand()
     {
         PlayerPrefs.SetInt("BootCampDone", 1);
         UnityEngine.Random.InitState(3);
@@ -303,12 +353,12 @@ public class ArmyTests : Play
         Assert.Equal(1, PlayerStats.Instance.StrongholdsConquered);
         Assert.Null(UnionStrategyManager.Instance.ObjectivePrimary);
         Assert.Contains("headline: Union assault successful \nMiller's Farm taken!", Do("show"));
-        Assert.Equal("2", UI.StrongholdCountUSA.text);
+        Assert.Equal("3", UI.StrongholdCountUSA.text);
 
-        // One Confederate stronghold left in the sector: the Union side moves on to sector 4.
-        float xp = SkillManager.Instance.Xp;
-        WaitFor(() => SkillManager.Instance.Xp >= xp + 100f, 30f);
-        Assert.InRange(Vector3.Distance(CampManager.Instance.UnionCampsSector4[0].transform.position + new Vector3(2, 0, 2), Player), 0f, 0.5f);
+        // Three Confederate strongholds of the sector stand: the game stays in sector 5.
+        Do("wait 30");
+        Assert.Equal(5, WarManager.Instance.ActiveSector);
+        Assert.InRange(Vector3.Distance(Player, farm.transform.position), 0f, 10f);
     }
 
     [Fact]
