@@ -17,6 +17,8 @@ public abstract class Play : IDisposable
     protected Play()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Prefs);
+        // The same chances on every run, whatever ran before.
+        UnityEngine.Random.InitState(0);
         Start();
     }
 
