@@ -21,6 +21,8 @@ public static class Commands
     /// </summary>
     static readonly Dictionary<string, string[]> Wired = new Dictionary<string, string[]>
     {
+        ["StartSectorUpClick"] = new[] { "StartSectorUpButton", "StartSectorUpUSAButton" },
+        ["StartSectorDownClick"] = new[] { "StartSectorDownButton", "StartSectorDownUSAButton" },
         ["ControlsSensitivityAimUpClick"] = new[] { "SensitivityAimUpButton" }, ["ControlsSensitivityAimDownClick"] = new[] { "SensitivityAimDownButton" },
         ["SaberButtonClick"] = new[] { "OfficerWeaponsButton" }, ["ToolsButtonClick"] = new[] { "ToolButton" },
         ["BuildTypeButtonClick"] = new[] { "BuildTypeTButton" }, ["BuildMainButtonClick"] = new[] { "BuildButton" },

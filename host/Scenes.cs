@@ -33,8 +33,8 @@ public static class Scenes
 
     /// <summary>
     /// Scene 1: the start menu with its panels, of which the main menu shows first. The Down buttons
-    /// of the start year, mode, debug rank and quality are hidden at their minimum; the settings
-    /// open on their main page; the saved games' and the hall of fame's texts sit in their menus.
+    /// of the start year, mode, debug rank and quality are hidden at their minimum; the new game and
+    /// the settings open on their main pages; buttons and texts sit in the menus they belong to.
     /// </summary>
     public static void Menu()
     {
@@ -50,7 +50,19 @@ public static class Scenes
         menu.MenuScreenNorthSouth.SetActive(true);
         foreach (GameObject down in new[] { menu.StartYearDownButton, menu.ModeDownButton, menu.RankDownButton, menu.QualityLevelDownButton })
             down.SetActive(false);
+        Under(menu.NewGameMenu, menu.NewGameMenuMain, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA);
+        menu.NewGameMenuMain.SetActive(true);
+        Under(menu.NewGameMenuMain, menu.StartYearUpButton, menu.StartYearDownButton, menu.StartYearDisplay.gameObject, menu.DifficultyUpButton,
+            menu.DifficultyDownButton, menu.ModeUpButton, menu.ModeDownButton, menu.ModeDisplay.gameObject, menu.RankUpButton, menu.RankDownButton,
+            menu.RankDebugDisplay.gameObject, menu.InvertedControlsDisplay.gameObject);
+        Under(menu.SelectStartSectorMenuCSA, menu.StartSectorUpButton, menu.StartSectorDownButton, menu.StartSectorCSADisplay.gameObject,
+            menu.GoToFrontCSAButton.gameObject, menu.LockedIconCSA);
+        Under(menu.SelectStartSectorMenuUSA, menu.StartSectorUpUSAButton, menu.StartSectorDownUSAButton, menu.StartSectorUSADisplay.gameObject,
+            menu.GoToFrontUnionButton.gameObject, menu.LockedIconUSA);
         Under(menu.SettingsMenu, menu.SettingsMainMenu, menu.GameSettingsMenu, menu.ControlsSettingsMenu, menu.PerformanceSettingsMenu);
+        Under(menu.ControlsSettingsMenu, menu.SensitivityAimUpButton, menu.SensitivityAimDownButton, menu.SensitivityAimDisplay.gameObject,
+            menu.InvertedControlsInSettingsDisplay.gameObject);
+        Under(menu.PerformanceSettingsMenu, menu.QualityLevelUpButton, menu.QualityLevelDownButton, menu.QualityLevelDisplay.gameObject);
         menu.SettingsMainMenu.SetActive(true);
         Under(menu.LoadGameMenu, menu.NoSavedCSAGamesText, menu.NoSavedUnionGamesText, menu.SavedCSAGameName, menu.SavedUnionGameName,
             menu.SavedGameCSAInfo.gameObject, menu.SavedGameUnionInfo.gameObject);

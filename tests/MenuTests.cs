@@ -13,16 +13,19 @@ public class MenuTests : Play
         string screen = Do("show");
         Assert.Contains("panels: MainMenu, MenuScreenNorthSouth", screen);
         Assert.Contains("text VersionText: Pre-Alpha V" + Application.version, screen);
-        Assert.Contains("text StartSectorCSADisplay: Sector 5", screen);
-        Assert.Contains("text ModeDisplay: Mode Low", screen);
-        Assert.Contains("text QualityLevelDisplay: Low", screen);
-        Assert.Contains("StartYearUpButton, StartSectorDownButton", screen);
-        Assert.DoesNotContain("StartYearDownButton", screen);
+        Assert.DoesNotContain("StartYearUpButton", screen);
+        Assert.Equal("Sector 5", Menu.StartSectorCSADisplay.text);
+        Assert.Equal("Mode Low", Menu.ModeDisplay.text);
+        Assert.Equal("Low", Menu.QualityLevelDisplay.text);
     }
 
     [Fact]
     public void StartYearButtonsStepTheYearWithinItsRange()
     {
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick");
+        string screen = Do("show");
+        Assert.Contains("buttons: StartYearUpButton,", screen);
+        Assert.DoesNotContain("StartYearDownButton", screen);
         Assert.Contains("StartYearDownButton is hidden", Do("click StartMenuControl.StartYearDownClick"));
         Assert.Equal(1860, GameManager.Instance.StartYear);
         for (int i = 0; i < 4; i++) Do("click StartMenuControl.StartYearUpClick");
@@ -75,6 +78,7 @@ public class MenuTests : Play
     [Fact]
     public void ModeAndDebugRankStepThroughTheirValues()
     {
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick");
         Do("click StartMenuControl.ModeUpClick");
         Assert.Equal("Epic", Menu.ModeDisplay.text);
         Do("click StartMenuControl.ModeUpClick");
