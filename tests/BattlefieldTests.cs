@@ -463,7 +463,7 @@ public class BattlefieldTests : Play
     public void DiggingLowersAndRepaintsTheGroundAhead()
     {
         Begin();
-        Do("wait 1", "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton3Click");
+        Do("wait 1", "click GameMainUI.HammerButtonClick", "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton3Click");
         Assert.True(BuildManager.Instance.Dig);
         Vector3 spot = Player.position + Player.forward * 2f;
         Terrain terrain = One<Terrain>();
