@@ -86,10 +86,10 @@ public static class Army
         forts.Strongholds(enemy, sector).Add(Stronghold("Miller's Farm", 0f, 25f));
         forts.Strongholds(1, sector).Add(Stronghold("Stone Bridge", 60f, 300f));
 
-        // Strongholds of sectors 3 to 5 far from the start: two Confederate ones 500 and 700 behind
-        // a sector's Confederate start, a Union one 500 behind its Union start.
+        // Strongholds of the other sectors of 3 to 5: two Confederate ones 500 and 700 behind a
+        // sector's Confederate start, a Union one 500 behind its Union start.
         StartManager starts = Engine.All<StartManager>()[0];
-        for (int n = 3; n <= 5; n++)
+        foreach (int n in new[] { 3, 4, 5 }.Where(n => n != sector))
             foreach (var (side, name, x, z) in new[] { (1, "Pine Ridge ", -80f, -500f), (1, "Rocky Ford ", 80f, -700f), (2, "Union Redoubt ", 0f, 500f) })
             {
                 GameObject fort = Stronghold(name + n, 0f, 0f);

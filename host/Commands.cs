@@ -21,6 +21,7 @@ public static class Commands
     /// </summary>
     static readonly Dictionary<string, string[]> Wired = new Dictionary<string, string[]>
     {
+        ["PlayButtonClick"] = new[] { "GoToFrontCSAButton", "GoToFrontUnionButton" },
         ["StartSectorUpClick"] = new[] { "StartSectorUpButton", "StartSectorUpUSAButton" },
         ["StartSectorDownClick"] = new[] { "StartSectorDownButton", "StartSectorDownUSAButton" },
         ["ControlsSensitivityAimUpClick"] = new[] { "SensitivityAimUpButton" }, ["ControlsSensitivityAimDownClick"] = new[] { "SensitivityAimDownButton" },

@@ -23,7 +23,7 @@ public class ArmyTests : Play
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick");
         Do(menu);
-        Do("click StartMenuControl.PlayButtonClick", "wait 1");
+        Do("click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 1");
         start = Player;
         forward = PlayerMotor.Instance.transform.forward;
     }
@@ -339,34 +339,38 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void TheSquadTakesTheEnemyStrongholdAndTheGameStaysInSector5WhileOthersStand()
+    public void TheSquadTakesTheEnemyStrongholdAndTheTransferEndsInSector5WhileItsOwnStand()
     {
         PlayerPrefs.SetInt("BootCampDone", 1);
+        PlayerPrefs.SetInt("USectorUnlocked3", 1);
         UnityEngine.Random.InitState(3);
-        Begin(true);
+        Begin(true, "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.StartSectorDownClick", "click StartMenuControl.StartSectorDownClick");
         GameObject farm = Named("Miller's Farm");
-        int sector = GameManager.Instance.StartSector;
+        Assert.Equal(3, WarManager.Instance.ActiveSector);
         Do("click GameMainUI.SoldiersNearFollowButtonClick");
         Walk(0, 1, () => StrongholdManager.Instance.ActiveStronghold == farm);
         Do("click GameMainUI.SetArmyTarget");
         Assert.Same(farm, UnionStrategyManager.Instance.ObjectivePrimary);
-        Walk(0, 1, () => StrongholdManager.Instance.Strongholds(2, sector).Contains(farm), 20f);
-        Assert.DoesNotContain(farm, StrongholdManager.Instance.Strongholds(1, sector));
+        Walk(0, 1, () => StrongholdManager.Instance.Strongholds(2, 3).Contains(farm), 20f);
+        Assert.DoesNotContain(farm, StrongholdManager.Instance.Strongholds(1, 3));
         Assert.Equal(1, PlayerStats.Instance.StrongholdsConquered);
         Assert.Null(UnionStrategyManager.Instance.ObjectivePrimary);
         Assert.Contains("headline: Union assault successful \nMiller's Farm taken!", Do("show"));
-        Assert.Equal("3", UI.StrongholdCountUSA.text);
+        Assert.Equal("2", UI.StrongholdCountUSA.text);
 
-        // Three Confederate strongholds of the sector stand: the game stays in sector 5.
+        // One Confederate stronghold of sector 3 is left: the army moves on to sector 5, whose
+        // Confederate strongholds stand, and stays there.
+        WaitFor(() => WarManager.Instance.ActiveSector == 5, 20f);
+        Assert.Equal(100f, SkillManager.Instance.Xp);
         Do("wait 30");
         Assert.Equal(5, WarManager.Instance.ActiveSector);
-        Assert.InRange(Vector3.Distance(Player, farm.transform.position), 0f, 10f);
+        Assert.Equal(100f, SkillManager.Instance.Xp);
     }
 
     [Fact]
     public void AfterFourMinutesTheRangesCloseAndAFailedUnionAttackEndsInARetreatThatEnds()
     {
-        UnityEngine.Random.InitState(8);
+        UnityEngine.Random.InitState(6);
         Begin();
         Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
         Do("wait " + (241f - Time.time));

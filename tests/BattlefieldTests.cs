@@ -23,12 +23,13 @@ public class BattlefieldTests : Play
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick");
         Do(menu);
-        Do("click StartMenuControl.PlayButtonClick", "wait 0.5");
+        Do("click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 0.5");
     }
 
     [Fact]
     public void ANewGamePlacesThePlayerAtTheStartOfTheChosenSideAndSector()
     {
+        PlayerPrefs.SetInt("USectorUnlocked4", 1);
         Begin();
         Assert.Equal(new Vector3(800f, 0f, -100f), Player.position);
         Assert.Equal(0f, Player.eulerAngles.y, 1);

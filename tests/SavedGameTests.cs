@@ -10,7 +10,7 @@ public class SavedGameTests : Play
     (Vector3 position, float facing) PlayAndQuit(bool union)
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick",
-            "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick", "click StartMenuControl.PlayButtonClick", "wait 0.5",
+            "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick", "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 0.5",
             "stick 1 0", "wait 0.5", "stick 0 1", "wait 1", "stick 0 0", "wait 1");
         SkillManager.Instance.Xp = 12.5f;
         PlayerStats.Instance.Kills = 3;
@@ -35,7 +35,7 @@ public class SavedGameTests : Play
     public void PlayTimeIsCountedInTheGameAndShownInTheHallOfFame()
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick",
-            "click StartMenuControl.PlayButtonClick", "wait 61",
+            "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 61",
             "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         Do("click StartMenuControl.HoFButtonClick");
         Assert.Equal("Play Time: 00:00:01", StartMenuControl.Instance.HoFTimePlayed.text);
@@ -67,7 +67,7 @@ public class SavedGameTests : Play
         PlayAndQuit(false);
         Do("click StartMenuControl.LoadGameButtonClick", "click StartMenuControl.LoadSavedGameCSAButtonClick", "wait 0.1",
             "click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1", "click StartMenuControl.StartGameButtonClick",
-            "click StartMenuControl.ConfederacyButtonClick", "click StartMenuControl.OverwriteWarningYesButtonClick", "click StartMenuControl.PlayButtonClick");
+            "click StartMenuControl.ConfederacyButtonClick", "click StartMenuControl.OverwriteWarningYesButtonClick", "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick");
         Assert.Equal(new Vector3(800f, 0f, -100f), Player.position);
         Assert.Equal(0f, SkillManager.Instance.Xp);
     }
