@@ -4,9 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The army half of scene 2: the soldier, officer and cavalry prefabs of both sides, the
 /// projectile, burst, shell impact and formation prefabs, and what stands near the player's start:
-/// a squad with its flag bearer, one enemy officer, a field gun of the player's side, an enemy
-/// 42-pounder without crew, a horse and three strongholds of the start sector. Offsets are in the
-/// start's frame: x to the right, z ahead.
+/// a squad with its flag bearer, one enemy officer, a small Union force on the Union side, a field
+/// gun of the player's side, an enemy 42-pounder without crew, a horse and three strongholds of
+/// the start sector. Offsets are in the start's frame: x to the right, z ahead.
 /// </summary>
 public static class Army
 {
@@ -43,12 +43,17 @@ public static class Army
         // The squad stands its ground (mode 2) round the start, its flag bearer among them and a
         // trooper behind; the enemy officer does the same 55 ahead, out of their sight
         // (SoldierDetect 30), in line with the field gun.
-        GameObject bearer = Place(union ? soldiers.FlagbearerNorthPrefab : soldiers.FlagbearerSouthPrefab, -2f, 1f, sector);
+        Place(union ? soldiers.FlagbearerNorthPrefab : soldiers.FlagbearerSouthPrefab, -2f, 1f, sector);
         foreach (Vector2 spot in new[] { new Vector2(-3f, -1f), new Vector2(2f, -1f), new Vector2(3f, 1f) })
-            Place(soldiers.SoldierPrefab, spot.x, spot.y, sector).GetComponent<SoldierMotor>().FlagBearerNear = bearer;
+            Place(soldiers.SoldierPrefab, spot.x, spot.y, sector);
         Place(union ? soldiers.CavalryNorthPrefab : soldiers.CavalrySouthPrefab, 4f, -3f, sector);
-        Engine.All<PlayerStats>()[0].FlagBearerNear = bearer;
         Place(union ? soldiers.OfficerSouthPrefab : soldiers.OfficerNorthPrefab, 0f, 55f, sector);
+
+        // A Union force of three soldiers and an officer 40 north of the Union start and 40 to
+        // its side, which the Union strategy's attacks send out.
+        float north = union ? -40f : 240f;
+        foreach (float right in new[] { 38f, 40f, 42f }) Place(soldiers.UnionSoldierPrefab, right, north, sector);
+        Place(soldiers.OfficerNorthPrefab, 40f, north + (union ? -2f : 2f), sector);
 
         // Guns: shot and case-shot balls resolve hits as musket balls, a shell bursts as a grenade.
         GameObject shot = Prefab(Ball("CannonShot", 0.15f));
@@ -170,6 +175,7 @@ public static class Army
         ai.DisplayText.AddComponent<TextMesh>().text = "Pvt.";
         ai.DisplayStateText = Child(go, "DisplayStateText", new Vector3(0f, 2.5f, 0f), false);
         ai.DisplayStateText.AddComponent<TextMesh>();
+        ai.BulletPrefab = Engine.All<MusketToolControl>()[0].BulletPrefab;
         ai.SoldierDetect = Child(go, "SoldierDetect", Vector3.zero);
         SphereCollider sight = ai.SoldierDetect.AddComponent<SphereCollider>();
         sight.radius = 30f;
@@ -199,7 +205,9 @@ public static class Army
         }
         motor.Pistol = Child(motor.SoldierMesh, "Pistol", new Vector3(0.3f, 0.3f, 0.3f));
         motor.Saber = Child(motor.SoldierMesh, "Saber", new Vector3(0.3f, 1f - motor.SoldierMesh.transform.localPosition.y, 0.8f));
-        motor.Saber.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+        BoxCollider blade = motor.Saber.AddComponent<BoxCollider>();
+        blade.size = Vector3.one * 0.5f;
+        blade.enabled = false;
         SaberDmgColNPC saber = motor.Saber.AddComponent<SaberDmgColNPC>();
         if (!cavalry) {
             saber.FromOfficerAI = (OfficerAI)ai;

@@ -45,7 +45,7 @@ public class Gun42PounderControl : MonoBehaviour {
             GameObject projectile = Instantiate (ProjectileType == 1 ? ShotPrefab : ShellPrefab, Muzzle.position, Muzzle.rotation);
             projectile.GetComponent<Rigidbody> ().velocity = Muzzle.forward * MuzzleVelocity;
             if (ProjectileType == 1)
-                projectile.GetComponent<MusketProjectile> ().ShotByPlayer = PlayerOperating;
+                Credit (projectile.GetComponent<MusketProjectile> ());
             else
                 StartCoroutine (Burst (projectile, fuseTime, ProjectileType == 3, Muzzle.forward));
         }
@@ -97,8 +97,18 @@ public class Gun42PounderControl : MonoBehaviour {
         for (int i = 0; i < 12; i++) {
             GameObject ball = Instantiate (BallPrefab, position, Quaternion.LookRotation (direction) * Quaternion.Euler (Random.Range (-4f, 4f), Random.Range (-4f, 4f), 0));
             ball.GetComponent<Rigidbody> ().velocity = ball.transform.forward * MuzzleVelocity;
-            ball.GetComponent<MusketProjectile> ().ShotByPlayer = PlayerOperating;
+            Credit (ball.GetComponent<MusketProjectile> ());
         }
+    }
+
+    /// <summary>
+    /// A ball's kills go to the player operating the gun, or count for his command when his
+    /// soldier is the gunner.
+    /// </summary>
+    void Credit (MusketProjectile ball) {
+
+        ball.ShotByPlayer = PlayerOperating;
+        ball.ShotBySoldierUnderCommand = CrewGunner != null && CrewGunner.GetComponent<SoldierAI> ().CommandedByPlayer;
     }
 
     void Update () {

@@ -1,13 +1,18 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Decisions of an NPC soldier; its SoldierMotor carries them out. Once a second it takes the
 /// nearest living enemy (soldier, officer, cavalryman or the player of the other Faction) within
 /// the radius of the SoldierDetect sphere as TargetMain and switches the motor to the fight mode,
-/// returning to the previous mode once the motor has stopped aiming at nothing. It also sends
-/// artillerists to their crew position. StrongholdNear and Stronghold are set by the
-/// StrongpointControl whose trigger area the figure is in.
+/// returning to the previous mode once the motor has stopped aiming at nothing. In the fight it
+/// fires its loaded musket (an officer his pistol), charges a target within a few paces with the
+/// bayonet and, as officer or trooper, strikes one within reach with the saber. With no fight on
+/// hand it carries out its side's orders (UnionStrategyManager, ConfederacyStrategyManager). It
+/// sees its comrades fall (morale) and a flag bearer of its side near. It also sends artillerists
+/// to their crew position. StrongholdNear and Stronghold are set by the StrongpointControl whose
+/// trigger area the figure is in.
 /// </summary>
 public class SoldierAI : MonoBehaviour {
 
@@ -24,25 +29,25 @@ public class SoldierAI : MonoBehaviour {
     public GameObject DisplayStateText;
     public GameObject SoldierDetect;
     public SoldierCTRL FromSoldierCTRL;
+    // The ball of the musket or pistol (MusketProjectile), as MusketToolControl's.
+    public GameObject BulletPrefab;
 
     SoldierMotor FromSoldierMotor;
+    // A target nearer than this is charged with the bayonet.
+    const float ChargeDistance = 6f;
     // 2 while no fight of the AI's own is running (mode 2 may also be a standing order).
     int OpmodeBeforeFight = 2;
+    // Living comrades within sight at the last look; one fallen since costs morale.
+    List<SoldierMotor> ComradesNear = new List<SoldierMotor>();
 
     IEnumerator DetectTimer () {
         while (true) {
             yield return new WaitForSeconds (1f);
 
-            float Nearest = SoldierDetect.GetComponent<SphereCollider>().radius;
-            TargetMain = null;
-            foreach (SoldierMotor Other in FindObjectsOfType<SoldierMotor>()) {
-                if (!Other.Dead && Other.GetComponent<SoldierAI>().Faction != Faction && Vector3.Distance(Other.transform.position, transform.position) < Nearest) {
-                    Nearest = Vector3.Distance(Other.transform.position, transform.position);
-                    TargetMain = Other.gameObject;
-                }
-            }
+            Look();
+            FlagBearerNearPlayer();
             // The player is on side 2 when playing the Union, else on side 1.
-            if (!PlayerStats.Instance.PlayerIsDead && (GameManager.Instance.UnionFaction ? 2 : 1) != Faction && Vector3.Distance(PlayerMotor.PlayerPos, transform.position) < Nearest) {
+            if (!PlayerStats.Instance.PlayerIsDead && PlayerSide() != Faction && Vector3.Distance(PlayerMotor.PlayerPos, transform.position) < Nearest()) {
                 TargetMain = PlayerMotor.Instance.gameObject;
             }
 
@@ -51,11 +56,11 @@ public class SoldierAI : MonoBehaviour {
                 Waypoint = CannonCrewPos.transform.position;
             }
             else if (TargetMain != null) {
-                // Panicked figures and bayonet chargers keep their mode.
-                if (FromSoldierMotor.Opmode != 2 && FromSoldierMotor.Opmode != 10 && !FromSoldierMotor.BayonetCharge) {
-                    OpmodeBeforeFight = FromSoldierMotor.Opmode;
-                    FromSoldierMotor.Opmode2();
-                }
+                Fight();
+            }
+            else if (FromSoldierMotor.BayonetCharge) {
+                // The charged target is gone.
+                StopBayonetCharge();
             }
             else if (FromSoldierMotor.Opmode == 2 && OpmodeBeforeFight != 2 && !FromSoldierMotor.Aiming) {
                 // The motor's own tick calls StopAiming first. Mode 5 (holding DefendPosition)
@@ -65,6 +70,191 @@ public class SoldierAI : MonoBehaviour {
                 else { FromSoldierMotor.Opmode0(); }
                 OpmodeBeforeFight = 2;
             }
+            else {
+                MarchOnSideGoal();
+            }
+        }
+    }
+
+    float Nearest () {
+        return TargetMain == null ? SoldierDetect.GetComponent<SphereCollider>().radius : Vector3.Distance(TargetMain.transform.position, transform.position);
+    }
+
+    int PlayerSide () {
+        return GameManager.Instance.UnionFaction ? 2 : 1;
+    }
+
+    /// <summary>
+    /// One look round within sight: the nearest living enemy becomes TargetMain, a living flag
+    /// bearer of the side the motor's FlagBearerNear (morale +4 a tick), and each comrade seen
+    /// alive at the last look that has fallen since costs 30 morale, so that three fallen bring a
+    /// soldier at full morale to the motor's panic (25 or below after its tick's +1 or +4).
+    /// </summary>
+    void Look () {
+        float Range = SoldierDetect.GetComponent<SphereCollider>().radius;
+        foreach (SoldierMotor Comrade in ComradesNear) {
+            if (Comrade.Dead) { FromSoldierMotor.Morale -= 30f; }
+        }
+        ComradesNear.Clear();
+        TargetMain = null;
+        FromSoldierMotor.FlagBearerNear = null;
+        foreach (SoldierMotor Other in FindObjectsOfType<SoldierMotor>()) {
+            if (Other.Dead || Other == FromSoldierMotor || Vector3.Distance(Other.transform.position, transform.position) >= Range) {
+                continue;
+            }
+            if (Other.GetComponent<SoldierAI>().Faction != Faction) {
+                if (Vector3.Distance(Other.transform.position, transform.position) < Nearest()) { TargetMain = Other.gameObject; }
+            }
+            else {
+                ComradesNear.Add(Other);
+                if (Other.FlagBearer) { FromSoldierMotor.FlagBearerNear = Other.gameObject; }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A flag bearer of the player's side within its sight of the player is the player's
+    /// FlagBearerNear (which the cavalry call sends); one out of sight or fallen is taken away.
+    /// </summary>
+    void FlagBearerNearPlayer () {
+        GameObject Bearer = PlayerStats.Instance.FlagBearerNear;
+        if (FromSoldierMotor.FlagBearer && PlayerSide() == Faction && Vector3.Distance(PlayerMotor.PlayerPos, transform.position) < SoldierDetect.GetComponent<SphereCollider>().radius) {
+            PlayerStats.Instance.FlagBearerNear = gameObject;
+        }
+        else if (Bearer == gameObject || Bearer != null && Bearer.GetComponent<SoldierMotor>().Dead) {
+            PlayerStats.Instance.FlagBearerNear = null;
+        }
+    }
+
+    /// <summary>
+    /// The fight with TargetMain: the motor is switched to mode 2, which aims; a charge follows
+    /// its target. In mode 2 a soldier charges a target within a few paces, an officer or trooper
+    /// strikes one within reach, else a loaded weapon aimed at it is fired.
+    /// </summary>
+    void Fight () {
+        float Distance = Vector3.Distance(TargetMain.transform.position, transform.position);
+        if (FromSoldierMotor.BayonetCharge) {
+            // A charge follows its target while it is within a few paces.
+            if (Distance < ChargeDistance) { Waypoint = TargetMain.transform.position; }
+            else { StopBayonetCharge(); }
+        }
+        else if (FromSoldierMotor.Opmode == 10) {
+            // Panicked figures keep their mode.
+        }
+        else if (FromSoldierMotor.Opmode != 2) {
+            OpmodeBeforeFight = FromSoldierMotor.Opmode;
+            FromSoldierMotor.Opmode2();
+        }
+        else if (!FromSoldierMotor.Officer && !FromSoldierMotor.InFormation && Distance < ChargeDistance) {
+            StartBayonetCharge();
+        }
+        else if (FromSoldierMotor.Officer && Distance < 2f && !FromSoldierMotor.SaberAttack) {
+            SaberSwing();
+        }
+        else if (FromSoldierMotor.Aiming && FromSoldierMotor.MusketLoaded && !FromSoldierMotor.Artillerist) {
+            Fire();
+        }
+    }
+
+    /// <summary>
+    /// Fires the musket (an officer's pistol) as MusketToolControl does for the player: the ball
+    /// leaves two units ahead along the aimed barrel on the physics layer of the side, with the
+    /// shot sound and a moment of fire and smoke, and the weapon loads again in 5 to 6 seconds.
+    /// </summary>
+    void Fire () {
+        Transform Barrel = FromSoldierMotor.Officer ? FromSoldierMotor.Pistol.transform : FromSoldierMotor.Musket.transform;
+        FromSoldierMotor.MusketAudioSource.PlayOneShot(SoundClips.Instance.MusketSpringfieldFire);
+        GameObject Bullet = Instantiate(BulletPrefab, Barrel.position + Barrel.forward * 2, Barrel.rotation);
+        Bullet.GetComponent<Rigidbody>().AddForce(Bullet.transform.forward * 1000f);
+        // Kills by a soldier of the player's own command earn him skill.
+        Bullet.GetComponent<MusketProjectile>().ShotBySoldierUnderCommand = CommandedByPlayer;
+        Bullet.layer = Faction == 1 ? 17 : 18;
+        FromSoldierMotor.MusketLoaded = false;
+        FromSoldierMotor.MusketFireSmoke.SetActive(true);
+        FromSoldierMotor.MusketFireParticles.SetActive(true);
+        FromSoldierMotor.MusketSmokeCloudParticles.SetActive(true);
+        Invoke("FireParticlesOff", 1f);
+        Invoke("SmokeCloudOff", 5f);
+        Invoke("Reloaded", Random.Range(5, 6f));
+    }
+
+    void FireParticlesOff () {
+        FromSoldierMotor.MusketFireSmoke.SetActive(false);
+        FromSoldierMotor.MusketFireParticles.SetActive(false);
+    }
+
+    void SmokeCloudOff () {
+        FromSoldierMotor.MusketSmokeCloudParticles.SetActive(false);
+    }
+
+    void Reloaded () {
+        FromSoldierMotor.MusketLoaded = true;
+    }
+
+    /// <summary>
+    /// Runs at the target with the bayonet out (motor mode 3 with BayonetCharge; Fight keeps the
+    /// Waypoint on the target). MusketBayonetAttackColNPC ends it on a hit, DetectTimer once the
+    /// target is gone.
+    /// </summary>
+    void StartBayonetCharge () {
+        FromSoldierMotor.StopAiming();
+        FromSoldierMotor.BayonetCharge = true;
+        FromSoldierMotor.BayonetDmgCol.SetActive(true);
+        Waypoint = TargetMain.transform.position;
+        FromSoldierMotor.Opmode3();
+    }
+
+    /// <summary>
+    /// One stroke of the saber: its collider (SaberDmgColNPC) is on for half a second, put away
+    /// by an Invoke that also runs after the wielder's death.
+    /// </summary>
+    void SaberSwing () {
+        FromSoldierMotor.SaberAttack = true;
+        FromSoldierMotor.Saber.GetComponent<Collider>().enabled = true;
+        FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.SaberSwing);
+        Invoke("SaberSwingEnd", 0.5f);
+    }
+
+    void SaberSwingEnd () {
+        FromSoldierMotor.Saber.GetComponent<Collider>().enabled = false;
+        FromSoldierMotor.SaberAttack = false;
+    }
+
+    /// <summary>
+    /// Where the side's strategy sends a figure that the player does not command: a trooper to
+    /// the side's ObjectiveSecondary (the flag bearer that called the cavalry), a Union figure to
+    /// its side's camp of its sector while the Union side retreats, else to the side's
+    /// ObjectivePrimary. Null when there is no such order.
+    /// </summary>
+    GameObject SideGoal () {
+        GameObject Secondary = Faction == 1 ? ConfederacyStrategyManager.Instance.ObjectiveSecondary : UnionStrategyManager.Instance.ObjectiveSecondary;
+        if (CommandedByPlayer) {
+            return null;
+        }
+        if (this is CavalryAI && Secondary != null && !Secondary.GetComponent<SoldierMotor>().Dead) {
+            return Secondary;
+        }
+        if (Faction == 2 && UnionStrategyManager.Instance.InRetreat) {
+            List<GameObject>[] Camps = { CampManager.Instance.UnionCampsSector1, CampManager.Instance.UnionCampsSector2, CampManager.Instance.UnionCampsSector3, CampManager.Instance.UnionCampsSector4, CampManager.Instance.UnionCampsSector5 };
+            return Camps[FromSoldierMotor.Sector - 1][0];
+        }
+        return Faction == 1 ? ConfederacyStrategyManager.Instance.ObjectivePrimary : UnionStrategyManager.Instance.ObjectivePrimary;
+    }
+
+    /// <summary>
+    /// Marches a figure with no fight on hand on its side's goal (motor mode 3) while it is more
+    /// than the 6 units off where the motor's march ends. Followers and defenders (modes 1 and 5),
+    /// gun crews, the panicked and figures in formation keep to what they do.
+    /// </summary>
+    void MarchOnSideGoal () {
+        GameObject Goal = SideGoal();
+        int Mode = FromSoldierMotor.Opmode;
+        if (Goal == null || FromSoldierMotor.InFormation || FromSoldierMotor.Aiming || Mode != 0 && Mode != 2 && Mode != 3) {
+            return;
+        }
+        if (Vector3.Distance(Goal.transform.position, transform.position) > 6f) {
+            Waypoint = Goal.transform.position;
+            FromSoldierMotor.Opmode3();
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,9 +40,18 @@ public class ArmyTests : Play
 
     void WaitFor(Func<bool> until, float seconds) => Walk(0, 0, until, seconds);
 
+    /// <summary>Turns the player (or his horse) with the stick to face a point.</summary>
+    void Face(Transform turning, Vector3 point)
+    {
+        Vector3 to = point - turning.position;
+        float turn = Mathf.DeltaAngle(turning.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
+        Do("stick " + (turn < 0 ? -1 : 1) + " 0", "wait " + (Math.Abs(turn) / 100f).ToString(CultureInfo.InvariantCulture), "stick 0 0");
+    }
+
     /// <summary>The living soldiers of a tag (SoldierS or SoldierN).</summary>
     static List<SoldierMotor> Troops(string tag = "SoldierS") => UnityEngine.Object.FindObjectsOfType<SoldierMotor>().Where(s => s.tag == tag).ToList();
-    static SoldierMotor Enemy => UnityEngine.Object.FindObjectsOfType<SoldierMotor>().Single(s => s.name.StartsWith("Officer"));
+    /// <summary>The officer nearest the player: the enemy officer ahead of the start.</summary>
+    static SoldierMotor Enemy => UnityEngine.Object.FindObjectsOfType<SoldierMotor>().Where(s => s.name.StartsWith("Officer")).OrderBy(s => Vector3.Distance(s.transform.position, Player)).First();
     static GameObject Named(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
 
     [Fact]
@@ -203,8 +213,9 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void SoldiersCrewACapturedGunThatFiresOnTheEnemy()
+    public void SoldiersCrewACapturedGunThatFiresOnTheEnemyUntilTheLastOfTheUnionForcePanics()
     {
+        UnityEngine.Random.InitState(1);
         Begin();
         Gun42PounderControl gun = Named("Gun42Pounder").GetComponent<Gun42PounderControl>();
         Assert.Equal(2, gun.Faction);
@@ -223,6 +234,12 @@ public class ArmyTests : Play
         Assert.Contains("CannonFire", Do("wait 17", "show"));
         Assert.True(enemy.Dead);
         Assert.InRange(Vector3.Distance(gun.CrewGunner.transform.position, gun.CrewPosGunner.transform.position), 0f, 1.5f);
+
+        // The Union force falls shot by shot; the last one standing has seen three fall.
+        WaitFor(() => Troops("SoldierN").Count == 1, 60f);
+        SoldierMotor last = Troops("SoldierN")[0];
+        WaitFor(() => last.Opmode == 10, 4f);
+        Assert.Equal("!", last.FromSoldierAI.DisplayStateText.GetComponent<TextMesh>().text);
     }
 
     [Fact]
@@ -306,6 +323,7 @@ public class ArmyTests : Play
     [Fact]
     public void AfterFourMinutesTheRangesCloseAndAFailedUnionAttackEndsInARetreatThatEnds()
     {
+        UnityEngine.Random.InitState(1);
         Begin();
         Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
         Do("wait " + (241f - Time.time));
@@ -341,29 +359,92 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void SoldiersOfBothSidesFindEachOtherAndTakeAim()
+    public void TheUnionAttackMeetsTheSquadAndBothSidesFireUntilTheUnionForceHasFallen()
     {
+        PlayerPrefs.SetInt("BootCampDone", 1);
+        UnityEngine.Random.InitState(3);
         Begin();
-        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.SoldiersChargeForward");
-        List<SoldierMotor> squad = Troops();
-        SoldierMotor enemy = Enemy;
-        WaitFor(() => squad.All(s => s.FromSoldierAI.TargetMain == enemy.gameObject && s.Opmode == 2), 30f);
-        Assert.Equal(1, enemy.FromOfficerAI.TargetMain.GetComponent<SoldierAI>().Faction);
-        Do("wait 4");
-        Assert.True(enemy.Aiming);
-        Assert.Contains(squad, s => s.Aiming);
+        int sector = GameManager.Instance.StartSector;
+        Assert.Equal("5/5", UI.Dollars.text);
+        string heard = "";
+        for (float t = 0f; t < 300f && WarManager.Instance.UnionSectorForces[sector - 1] > 0; t += 5f) heard += Do("wait 5", "show");
+        Assert.Contains("MusketSpringfieldFire", heard);
+        Assert.Equal(5, WarManager.Instance.UnionSectorDeathsInf[sector - 1]);
+        Assert.Matches("^[1-4]/0$", UI.Dollars.text);
+        Assert.Equal(0, PlayerStats.Instance.Kills);
     }
 
     [Fact]
-    public void TheEnemyOfficersSaberWoundsThenKnocksOutThePlayer()
+    public void RecruitsLedAtTheEnemyOfficerShootHimForTheirCommandersSkill()
     {
+        UnityEngine.Random.InitState(1);
+        Begin(false, "click StartMenuControl.RankUpClick");
+        Do("click SoldierManager.NewRecuitsAtCamp");
+        Transform camp = CampManager.Instance.ActiveCamp.transform;
+        Face(PlayerMotor.Instance.transform, camp.position);
+        Walk(0, 1, () => Soldiers.SoldiersNear.Count(s => Soldiers.SoldiersCommanded.Contains(s)) >= 4);
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
+        Assert.All(Soldiers.SoldiersFollowing, s => Assert.True(s.GetComponent<SoldierAI>().CommandedByPlayer));
+        SoldierMotor enemy = Enemy;
+        float xp = SkillManager.Instance.Xp;
+        Face(PlayerMotor.Instance.transform, enemy.transform.position);
+        Walk(0, 1, () => enemy.Dead, 90f);
+        Assert.Equal(xp + 2f, SkillManager.Instance.Xp);
+        Assert.Equal(4, WarManager.Instance.UnionSectorForces[GameManager.Instance.StartSector - 1]);
+    }
+
+    [Fact]
+    public void AnEnemyReachedOnHorsebackChargesWithTheBayonetAndHits()
+    {
+        UnityEngine.Random.InitState(1);
         Begin();
+        HorseControl horse = Named("Horse").GetComponent<HorseControl>();
+        Do("stick -1 0", "wait 0.9");
+        Walk(0, 1, () => UI.HorseUI.activeSelf, 10f);
+        Do("click GameMainUI.MountHorse");
+        Face(horse.transform, Troops("SoldierN").First(s => s.name == "UnionSoldier").transform.position);
+        Walk(0, 1, () => Troops("SoldierN").Any(s => s.name == "UnionSoldier" && Vector3.Distance(horse.transform.position, s.transform.position) < 7f));
+        WaitFor(() => Troops("SoldierN").Any(s => s.BayonetCharge && s.BayonetDmgCol.activeSelf), 5f);
+        int health = PlayerStats.Instance.Health;
+        WaitFor(() => PlayerStats.Instance.Health < health, 5f);
+        Assert.Equal(health - 40, PlayerStats.Instance.Health);
+    }
+
+    [Fact]
+    public void TheEnemyOfficersSaberWoundsOnlyWhileHeSwingsIt()
+    {
+        UnityEngine.Random.InitState(1);
+        Begin();
+        SoldierMotor officer = Enemy;
+        Collider blade = officer.Saber.GetComponent<Collider>();
+        Assert.False(blade.enabled);
         Walk(0, 1, () => PlayerStats.Instance.Health < 100);
+        Assert.True(officer.SaberAttack);
         Assert.Equal(50, PlayerStats.Instance.Health);
         Assert.Contains("quick text: You are wounded!", Do("show"));
-        Do("stick 0 -1", "wait 2");
+        Do("stick 0 -1", "wait 2", "stick 0 0");
+        Assert.False(blade.enabled);
         Walk(0, 1, () => PlayerStats.Instance.Health <= 0, 10f);
         Assert.True(PlayerStats.Instance.PlayerIsDead);
         Assert.Contains("quick text: You are unconscious!", Do("show"));
+    }
+
+    [Fact]
+    public void AUnionAttackOfTheStrategyTakesAConfederateStrongholdAndTheDefendOrderFails()
+    {
+        PlayerPrefs.SetInt("BootCampDone", 1);
+        UnityEngine.Random.InitState(4);
+        Begin();
+        UnionStrategyManager union = UnionStrategyManager.Instance;
+        WaitFor(() => union.ObjectivePrimary != null, 300f);
+        GameObject target = union.ObjectivePrimary;
+        Assert.Equal("Stone Bridge", target.name);
+        Assert.True(OrdersManager.Instance.OrderStanding);
+        Assert.Equal(2, OrdersManager.Instance.OrderType);
+        Assert.Same(target, OrdersManager.Instance.OrderMarkedStronghold);
+        WaitFor(() => StrongholdManager.Instance.Strongholds(2, GameManager.Instance.StartSector).Contains(target), 120f);
+        Assert.Contains("headline: Union assault successful \nStone Bridge taken!", Do("show"));
+        Assert.False(OrdersManager.Instance.OrderStanding);
+        Assert.Equal(0, PlayerStats.Instance.OrdersCompleted);
     }
 }
