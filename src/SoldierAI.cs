@@ -77,7 +77,11 @@ public class SoldierAI : MonoBehaviour {
     }
 
     float Nearest () {
-        return TargetMain == null ? SoldierDetect.GetComponent<SphereCollider>().radius : Vector3.Distance(TargetMain.transform.position, transform.position);
+        return TargetMain == null ? SightRange() : Vector3.Distance(TargetMain.transform.position, transform.position);
+    }
+
+    float SightRange () {
+        return SoldierDetect.GetComponent<SphereCollider>().radius;
     }
 
     int PlayerSide () {
@@ -91,7 +95,6 @@ public class SoldierAI : MonoBehaviour {
     /// soldier at full morale to the motor's panic (25 or below after its tick's +1 or +4).
     /// </summary>
     void Look () {
-        float Range = SoldierDetect.GetComponent<SphereCollider>().radius;
         foreach (SoldierMotor Comrade in ComradesNear) {
             if (Comrade.Dead) { FromSoldierMotor.Morale -= 30f; }
         }
@@ -99,7 +102,7 @@ public class SoldierAI : MonoBehaviour {
         TargetMain = null;
         FromSoldierMotor.FlagBearerNear = null;
         foreach (SoldierMotor Other in FindObjectsOfType<SoldierMotor>()) {
-            if (Other.Dead || Other == FromSoldierMotor || Vector3.Distance(Other.transform.position, transform.position) >= Range) {
+            if (Other.Dead || Other == FromSoldierMotor || Vector3.Distance(Other.transform.position, transform.position) >= SightRange()) {
                 continue;
             }
             if (Other.GetComponent<SoldierAI>().Faction != Faction) {
@@ -118,7 +121,7 @@ public class SoldierAI : MonoBehaviour {
     /// </summary>
     void FlagBearerNearPlayer () {
         GameObject Bearer = PlayerStats.Instance.FlagBearerNear;
-        if (FromSoldierMotor.FlagBearer && PlayerSide() == Faction && Vector3.Distance(PlayerMotor.PlayerPos, transform.position) < SoldierDetect.GetComponent<SphereCollider>().radius) {
+        if (FromSoldierMotor.FlagBearer && PlayerSide() == Faction && Vector3.Distance(PlayerMotor.PlayerPos, transform.position) < SightRange()) {
             PlayerStats.Instance.FlagBearerNear = gameObject;
         }
         else if (Bearer == gameObject || Bearer != null && Bearer.GetComponent<SoldierMotor>().Dead) {

@@ -22,9 +22,8 @@ public class ArmyTests : Play
     /// <summary>Starts a new game on one side, with the menu clicks given before Play.</summary>
     void Begin(bool union = false, params string[] menu)
     {
-        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick");
-        Do(menu);
-        Do("click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 1");
+        NewGame(union, menu);
+        Do("wait 1");
         start = Player;
         forward = PlayerMotor.Instance.transform.forward;
     }

@@ -40,6 +40,14 @@ public abstract class Play : IDisposable
 
     protected string Do(params string[] commands) => string.Concat(commands.Select(Commands.Execute));
 
+    /// <summary>Starts a new game on one side from the menu: the clicks given, then Join Army and Go to front.</summary>
+    protected void NewGame(bool union, params string[] menu)
+    {
+        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick");
+        Do(menu);
+        Do("click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick");
+    }
+
     protected static T One<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Single();
 
     public void Dispose()

@@ -9,9 +9,8 @@ public class SavedGameTests : Play
     /// <summary>Plays a new game on that side: turns and walks a little, then quits to the menu, which saves.</summary>
     (Vector3 position, float facing) PlayAndQuit(bool union)
     {
-        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl." + (union ? "Union" : "Confederacy") + "ButtonClick",
-            "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick", "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 0.5",
-            "stick 1 0", "wait 0.5", "stick 0 1", "wait 1", "stick 0 0", "wait 1");
+        NewGame(union, "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick");
+        Do("wait 0.5", "stick 1 0", "wait 0.5", "stick 0 1", "wait 1", "stick 0 0", "wait 1");
         SkillManager.Instance.Xp = 12.5f;
         PlayerStats.Instance.Kills = 3;
         PlayerStats.Instance.Health = 60;
@@ -34,9 +33,8 @@ public class SavedGameTests : Play
     [Fact]
     public void PlayTimeIsCountedInTheGameAndShownInTheHallOfFame()
     {
-        Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick",
-            "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick", "wait 61",
-            "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        NewGame(false);
+        Do("wait 61", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         Do("click StartMenuControl.HoFButtonClick");
         Assert.Equal("Play Time: 00:00:01", StartMenuControl.Instance.HoFTimePlayed.text);
     }
@@ -66,8 +64,8 @@ public class SavedGameTests : Play
     {
         PlayAndQuit(false);
         Do("click StartMenuControl.LoadGameButtonClick", "click StartMenuControl.LoadSavedGameCSAButtonClick", "wait 0.1",
-            "click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1", "click StartMenuControl.StartGameButtonClick",
-            "click StartMenuControl.ConfederacyButtonClick", "click StartMenuControl.OverwriteWarningYesButtonClick", "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.PlayButtonClick");
+            "click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        NewGame(false, "click StartMenuControl.OverwriteWarningYesButtonClick");
         Assert.Equal(new Vector3(800f, 0f, -100f), Player.position);
         Assert.Equal(0f, SkillManager.Instance.Xp);
     }
