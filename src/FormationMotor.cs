@@ -187,14 +187,17 @@ public class FormationMotor : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Removes this formation from the manager's near list before refreshing the buttons, so the
-    /// buttons no longer list it.
+    /// Removes this formation from the manager's lists and as its active one before refreshing the
+    /// buttons, so the buttons no longer list it.
     /// </summary>
     public void DestroyFormation()
     {
         FormationManager.Instance.FormationsNear.Remove(this.gameObject);
-        FormationManager.Instance.UddateFormationButtons();
         FormationManager.Instance.Formations.Remove(this.gameObject);
+        if (FormationManager.Instance.ActiveFormation == gameObject) {
+            FormationManager.Instance.ActiveFormation = null;
+        }
+        FormationManager.Instance.UddateFormationButtons();
         Destroy(gameObject);
     }
     /// <summary>

@@ -409,7 +409,7 @@ public class SoldierMotor : MonoBehaviour
     }
     /// <summary>
     /// Death cleanup must mirror Start: each force count added there is subtracted here, once.
-    /// Sector arrays are indexed with ActiveSector - 1, so ActiveSector must be 1-based and within
+    /// Sector arrays are indexed with Sector - 1, so Sector must be 1-based and within
     /// the array length.
     /// </summary>
     public void SoldierDeath()
@@ -467,32 +467,32 @@ public class SoldierMotor : MonoBehaviour
             }
             if (FromSoldierAI.Faction == 1)
             {
-                WarManager.Instance.ConfederateSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
+                WarManager.Instance.ConfederateSectorDeaths[Sector - 1]++;
                 WarManager.Instance.ConfederateForceCount--;
-                WarManager.Instance.ConfederateSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.ConfederateSectorForces[Sector - 1]--;
 
                 if (Artillerist || ArtilleryOfficer)
                 {
-                    WarManager.Instance.ConfederateSectorDeathsArt[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.ConfederateSectorDeathsArt[Sector - 1]++;
                 }
                 else
                 {
-                    WarManager.Instance.ConfederateSectorDeathsInf[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.ConfederateSectorDeathsInf[Sector - 1]++;
 
                 }
             }
             else
             {
-                WarManager.Instance.UnionSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
+                WarManager.Instance.UnionSectorDeaths[Sector - 1]++;
                 WarManager.Instance.UnionForceCount--;
-                WarManager.Instance.UnionSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.UnionSectorForces[Sector - 1]--;
                 if (Artillerist || ArtilleryOfficer)
                 {
-                    WarManager.Instance.UnionSectorDeathsArt[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.UnionSectorDeathsArt[Sector - 1]++;
                 }
                 else
                 {
-                    WarManager.Instance.UnionSectorDeathsInf[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.UnionSectorDeathsInf[Sector - 1]++;
                 }
             }
 
@@ -525,31 +525,31 @@ public class SoldierMotor : MonoBehaviour
             }
             if (FromOfficerAI.Faction == 1)
             {
-                WarManager.Instance.ConfederateSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
+                WarManager.Instance.ConfederateSectorDeaths[Sector - 1]++;
                 WarManager.Instance.ConfederateForceCount--;
-                WarManager.Instance.ConfederateSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.ConfederateSectorForces[Sector - 1]--;
                 if (Artillerist || ArtilleryOfficer)
                 {
-                    WarManager.Instance.ConfederateSectorDeathsArt[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.ConfederateSectorDeathsArt[Sector - 1]++;
                 }
                 else
                 {
-                    WarManager.Instance.ConfederateSectorDeathsInf[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.ConfederateSectorDeathsInf[Sector - 1]++;
 
                 }
             }
             else
             {
-                WarManager.Instance.UnionSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
+                WarManager.Instance.UnionSectorDeaths[Sector - 1]++;
                 WarManager.Instance.UnionForceCount--;
-                WarManager.Instance.UnionSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.UnionSectorForces[Sector - 1]--;
                 if (Artillerist || ArtilleryOfficer)
                 {
-                    WarManager.Instance.UnionSectorDeathsArt[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.UnionSectorDeathsArt[Sector - 1]++;
                 }
                 else
                 {
-                    WarManager.Instance.UnionSectorDeathsInf[WarManager.Instance.ActiveSector - 1]++;
+                    WarManager.Instance.UnionSectorDeathsInf[Sector - 1]++;
                 }
             }
             if (FromOfficerAI.CommandedByPlayer)

@@ -110,6 +110,7 @@ public class StartMenuControl : MonoBehaviour
     /// </summary>
     public void JoinArmyButtonClick()
     {
+        UpdateStartSectorDisplay();
         if (!GameManager.Instance.UnionFaction)
         {
             SelectStartSectorMenuCSA.SetActive(true);

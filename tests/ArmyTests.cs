@@ -170,6 +170,24 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void ClicksAfterAFormationIsWipedOutThrowNothingAndItsButtonsAreGone()
+    {
+        Begin();
+        Walk(0, 1, () => Soldiers.CavalryNear.Count == 0);
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
+        Walk(0, -1, () => UI.FormationCreateButton.activeSelf, 5f);
+        Do("click GameMainUI.Formation");
+        FormationStats formation = FormationManager.Instance.Formations[0].GetComponent<FormationStats>();
+        Walk(0, 1, () => Vector3.Distance(Player, formation.transform.position) > 12f);
+        Face(PlayerMotor.Instance.transform, formation.transform.position);
+        for (int i = 0; i < 3; i++) Do("click GameMainUI.HandGrenadeButtonDown", "wait 1", "click GameMainUI.HandGrenadeButtonUp", "wait 10");
+        Assert.False(formation);
+        Do("click GameMainUI.Formation1Click", "click GameMainUI.FormationLine");
+        Assert.False(UI.FormationCommandUI.activeSelf);
+        Assert.False(FormationManager.Instance.Formation1Button.activeSelf);
+    }
+
+    [Fact]
     public void ThePlayerWorksTheFieldGunAndItsShotKillsTheEnemyOfficer()
     {
         Begin();
@@ -321,6 +339,20 @@ public class ArmyTests : Play
         Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
         Assert.True(line[0].Dead);
         Assert.False(line[1].Dead);
+    }
+
+    [Fact]
+    public void ADeathInTheSectorThePlayerLeftIsBookedThereNotInHis()
+    {
+        Begin();
+        Do("stick -1 0", "wait 0.9");
+        Walk(0, 1, () => WarManager.Instance.ActiveSector == 4, 100f);
+        SoldierMotor enemy = Enemy;
+        enemy.transform.position = Player + PlayerMotor.Instance.transform.forward * 10f;
+        Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
+        Assert.True(enemy.Dead);
+        Assert.Equal("0/0", UI.Dollars.text);
+        Assert.Equal(4, WarManager.Instance.UnionSectorForces[4]);
     }
 
     [Fact]

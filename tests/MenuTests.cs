@@ -60,6 +60,18 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void TheUnionSideAfterAConfederateGameInSector3CantPlaySector3()
+    {
+        PlayerPrefs.SetInt("CSectorUnlocked3", 1);
+        NewGame(false, "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.StartSectorDownClick", "click StartMenuControl.StartSectorDownClick");
+        Assert.Equal(2, Engine.Scene);
+        Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        NewGame(true);
+        Assert.Equal(1, Engine.Scene);
+        Assert.True(Menu.LockedIconUSA.activeSelf);
+    }
+
+    [Fact]
     public void AnExistingSaveAsksBeforeItIsOverwritten()
     {
         PlayerPrefs.SetInt("GameSavedCSA", 1);
