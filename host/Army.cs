@@ -41,12 +41,14 @@ public static class Army
         soldiers.SoldierPrefab = union ? soldiers.UnionSoldierPrefab : soldiers.ConfederateSoldierPrefab;
 
         // The squad stands its ground (mode 2) round the start, its flag bearer among them and a
-        // trooper behind; the enemy officer does the same 55 ahead, out of their sight
-        // (SoldierDetect 30), in line with the field gun.
+        // trooper behind, within their flanks: on either side a foot soldier, not the trooper, is the
+        // last to come into the player's reach, so the create button he offers stays. The enemy
+        // officer does the same 55 ahead, out of their sight (SoldierDetect 30), in line with the
+        // field gun.
         Place(union ? soldiers.FlagbearerNorthPrefab : soldiers.FlagbearerSouthPrefab, -2f, 1f, sector);
         foreach (Vector2 spot in new[] { new Vector2(-3f, -1f), new Vector2(2f, -1f), new Vector2(3f, 1f) })
             Place(soldiers.SoldierPrefab, spot.x, spot.y, sector);
-        Place(union ? soldiers.CavalryNorthPrefab : soldiers.CavalrySouthPrefab, 4f, -3f, sector);
+        Place(union ? soldiers.CavalryNorthPrefab : soldiers.CavalrySouthPrefab, 2f, -3f, sector);
         Place(union ? soldiers.OfficerSouthPrefab : soldiers.OfficerNorthPrefab, 0f, 55f, sector);
 
         // A Union force of three soldiers and an officer 40 north of the Union start and 40 to
@@ -173,10 +175,11 @@ public static class Army
         body.mass = cavalry ? 150f : 80f;
         body.drag = 2f;
         body.constraints = RigidbodyConstraints.FreezeRotation;
+        // A trooper's own capsule is the rider's, seated 1 unit up above his horse's body.
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
-        capsule.radius = cavalry ? 0.8f : 0.4f;
-        capsule.height = cavalry ? 2.6f : 1.8f;
-        capsule.center = new Vector3(0f, capsule.height / 2f, 0f);
+        capsule.radius = 0.4f;
+        capsule.height = 1.8f;
+        capsule.center = new Vector3(0f, (cavalry ? 1f : 0f) + 0.9f, 0f);
         go.AddComponent<HumanStats>();
 
         SoldierAI ai = cavalry ? go.AddComponent<CavalryAI>() : officer ? go.AddComponent<OfficerAI>() : go.AddComponent<SoldierAI>();
@@ -214,7 +217,10 @@ public static class Army
             motor.BayonetDmgCol.AddComponent<MusketBayonetAttackColNPC>().FromSoldierAI = ai;
             return go;
         }
-        motor.Pistol = Child(motor.SoldierMesh, "Pistol", new Vector3(0.3f, 0.3f, 0.3f));
+        // SoldierMotor turns the pistol 1 degree right of the body's facing: it sits left of the
+        // centre line by tan(1) x half his sight, so its line crosses that line 15 ahead and the
+        // ball passes within 0.26 of what he faces anywhere within his sight.
+        motor.Pistol = Child(motor.SoldierMesh, "Pistol", new Vector3(-(float)System.Math.Tan(Mathf.Deg2Rad) * sight.radius / 2f, 0.3f, 0.3f));
         motor.Saber = Child(motor.SoldierMesh, "Saber", new Vector3(0.3f, 1f - motor.SoldierMesh.transform.localPosition.y, 0.8f));
         BoxCollider blade = motor.Saber.AddComponent<BoxCollider>();
         blade.size = Vector3.one * 0.5f;
@@ -229,7 +235,10 @@ public static class Army
         horse.Mounted = true;
         horse.FromCavalryMotor = (CavalryMotor)motor;
         horse.SpeedMultiplier = 1f;
+        // The horse's body has a kinematic body of its own, as a prefab's horse would: a ball on it
+        // reports the horse, not its rider.
         horse.HorseBodyCol.gameObject.tag = "Horse";
+        horse.HorseBodyCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         return go;
     }
 

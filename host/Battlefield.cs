@@ -315,11 +315,13 @@ public static class Battlefield
         Army.AfterFill();
 
         // Buttons hidden at start: the grenade buttons until GameMainUI.Start shows the side's own,
-        // and those that wait for a cannon, a report or soldiers. Officer weapons come at rank 2. The
-        // buttons of the gun, the hand weapons, the hammer, the map and the formations sit in their
-        // panels, the stats texts in theirs.
+        // the musket's reload until a shot, and those that wait for a cannon, a report or soldiers.
+        // Officer weapons come at rank 2. The buttons of the gun, the hand weapons, the hammer, the
+        // map and the formation commands sit in their panels, the stats texts in theirs; join and
+        // create sit beside the soldier panel, which PlayerDetectCommand shows with them.
         foreach (GameObject button in new[] { ui.GrenadeThrowCSAButton, ui.GrenadeThrowUnionButton, ui.PlaceCannonButton, ui.ReportButton,
-            ui.FormationButton, ui.FormationCreateButton, ui.FormationLineButton, formations.Formation1Button, formations.Formation2Button })
+            ui.MusketReloadButton.gameObject, ui.FormationButton, ui.FormationCreateButton, ui.FormationLineButton, formations.Formation1Button,
+            formations.Formation2Button })
             button.SetActive(false);
         ui.OfficerWeaponsButton.interactable = false;
         Scenes.Under(ui.CannonNearUI, ui.UseCannonButton, ui.MoveCannonButton, ui.PlaceCannonButton);
@@ -328,7 +330,6 @@ public static class Battlefield
         Scenes.Under(ui.OfficerUI, ui.RevolverFireButton.gameObject, ui.RevolverReloadButton.gameObject);
         Scenes.Under(ui.HammerUI, ui.BuildButton.gameObject, ui.BuildTypeTButton.gameObject);
         Scenes.Under(ui.MapUI, ui.MapZoomInButton, ui.MapZoomOutButton);
-        Scenes.Under(ui.FormationUI, ui.FormationButton, ui.FormationCreateButton);
         Scenes.Under(ui.FormationCommandUI, ui.FormationLineButton, ui.FormationColumnButton);
         Scenes.Under(ui.StatsUI, ui.StatsText.gameObject, ui.StatsSkills.gameObject);
     }

@@ -16,8 +16,9 @@ public static class Commands
     static string lastQuickText = "", lastHeadline = "";
 
     /// <summary>
-    /// Handlers whose button field is named otherwise (ManCannon's has none: the panel it sits on);
-    /// the click goes through when any one of them is shown and interactable.
+    /// Handlers whose button field is named otherwise; for those whose button is no field (ManCannon,
+    /// QuitToMenuButtonClick, ...), the panel the game shows it on. The click goes through when any
+    /// one of them is shown and interactable.
     /// </summary>
     static readonly Dictionary<string, string[]> Wired = new Dictionary<string, string[]>
     {
@@ -34,6 +35,20 @@ public static class Commands
         ["Formation"] = new[] { "FormationButton", "FormationCreateButton" },
         ["OperateCannon"] = new[] { "UseCannonButton" }, ["ManCannon"] = new[] { "CannonNearUI" }, ["MoveCannonStop"] = new[] { "PlaceCannonButton" },
         ["FireCannonButtonDown"] = new[] { "FireCannonButton" }, ["FireCannonButtonUp"] = new[] { "FireCannonButton" },
+        ["ExitCannon"] = new[] { "CannonOperateUI" }, ["CannonChangeProjectile"] = new[] { "CannonOperateUI" }, ["MountHorse"] = new[] { "HorseUI" },
+        ["MusketMeleeAttackButtonClick"] = new[] { "MusketUI" }, ["MusketBayonetAttackButtonClick"] = new[] { "MusketUI" },
+        ["SaberButtonDownClick"] = new[] { "OfficerUI" }, ["SaberButtonUpClick"] = new[] { "OfficerUI" },
+        ["SaberParryButtonDownClick"] = new[] { "OfficerUI" }, ["SaberParryButtonUpClick"] = new[] { "OfficerUI" },
+        ["TakeLandMineFromSupplyCrate"] = new[] { "LandMineSupplyCrateUI" }, ["PlaceLandMine"] = new[] { "LandMineUI" },
+        ["FortButtonClick"] = new[] { "FortUI" }, ["RequestReinforcementsToStronghold"] = new[] { "FortManageUI" },
+        ["ManDefenses"] = new[] { "FortManageUI" }, ["FortStandGround"] = new[] { "FortManageUI" }, ["OrderButtonClick"] = new[] { "OrdersUI" },
+        ["QuitToMenuButtonClick"] = new[] { "MenuUI" }, ["StatsBackButton"] = new[] { "StatsUI" },
+        ["BuildButton1Click"] = new[] { "BuildUI" }, ["BuildButton2Click"] = new[] { "BuildUI" }, ["BuildButton3Click"] = new[] { "BuildUI" },
+        ["BuildButton4Click"] = new[] { "BuildUI" }, ["BuildButton5Click"] = new[] { "BuildUI" }, ["BuildButton6Click"] = new[] { "BuildUI" },
+        ["BuildButton7Click"] = new[] { "BuildUI" }, ["BuildButton8Click"] = new[] { "BuildUI" }, ["BuildBackButtonClick"] = new[] { "BuildUI" },
+        ["OverwriteWarningYesButtonClick"] = new[] { "OverwriteWarning", "OverwriteWarningUnion" },
+        ["OverwriteWarningNoButtonClick"] = new[] { "OverwriteWarning", "OverwriteWarningUnion" },
+        ["LoadSavedGameCSAButtonClick"] = new[] { "SavedCSAGameName" }, ["LoadSavedGameUSAButtonClick"] = new[] { "SavedUnionGameName" },
     };
 
     /// <summary>Registers a builder for each scene and loads scene 0; its splash opens the menu.</summary>

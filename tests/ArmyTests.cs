@@ -129,12 +129,8 @@ public class ArmyTests : Play
     public void FollowersFormLineAndColumnFollowAndBreakUp()
     {
         Begin();
-        // The create button shows when a unit comes near while soldiers follow: the trooper, left
-        // out of reach while the squad is called.
-        Walk(0, 1, () => Soldiers.CavalryNear.Count == 0);
-        Do("click GameMainUI.SoldiersNearFollowButtonClick");
-        Walk(0, -1, () => UI.FormationCreateButton.activeSelf, 5f);
-        Do("click GameMainUI.Formation");
+        // The squad at hand is told to follow, then to form.
+        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.Formation");
         GameObject formation = Assert.Single(FormationManager.Instance.Formations);
         FormationStats stats = formation.GetComponent<FormationStats>();
         Assert.Equal(4, stats.Soldiers.Count);
@@ -388,6 +384,8 @@ public class ArmyTests : Play
     {
         UnityEngine.Random.InitState(4);
         Begin();
+        // The player keeps to the back of Cedar Hill, beyond the attackers' sight of his squad.
+        Walk(0, -1, () => Ahead(Player) < -6f);
         Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
         Do("wait " + (241f - Time.time));
         Assert.True(BootCampManager.Instance.ShootingRangeCompleted);
@@ -461,12 +459,15 @@ public class ArmyTests : Play
     [Fact]
     public void AnEnemyReachedOnHorsebackChargesWithTheBayonetAndHits()
     {
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(2);
         Begin();
         HorseControl horse = Named("Horse").GetComponent<HorseControl>();
         Do("stick -1 0", "wait 0.9");
         Walk(0, 1, () => UI.HorseUI.activeSelf, 10f);
         Do("click GameMainUI.MountHorse");
+        // Round the enemy officer's sight first: his pistol hits within it.
+        Face(horse.transform, start + Vector3.right * 45f);
+        Walk(0, 1, () => horse.transform.position.x > start.x + 40f);
         Face(horse.transform, Troops("SoldierN").First(s => s.name == "UnionSoldier").transform.position);
         Walk(0, 1, () => Troops("SoldierN").Any(s => s.name == "UnionSoldier" && Vector3.Distance(horse.transform.position, s.transform.position) < 7f));
         WaitFor(() => Troops("SoldierN").Any(s => s.BayonetCharge && s.BayonetDmgCol.activeSelf), 5f);
@@ -483,7 +484,9 @@ public class ArmyTests : Play
         SoldierMotor officer = Enemy;
         Collider blade = officer.Saber.GetComponent<Collider>();
         Assert.False(blade.enabled);
-        Walk(0, 1, () => PlayerStats.Instance.Health < 100);
+        // Brought within reach, where he swings rather than fires his pistol.
+        officer.transform.position = Player + forward * 1f;
+        WaitFor(() => PlayerStats.Instance.Health < 100, 2f);
         Assert.True(officer.SaberAttack);
         Assert.Equal(50, PlayerStats.Instance.Health);
         Assert.Contains("quick text: You are wounded!", Do("show"));

@@ -33,7 +33,7 @@ public class BattlefieldTests : Play
         Assert.Equal(new Vector3(800f, 0f, -100f), Player.position);
         Assert.Equal(0f, Player.eulerAngles.y, 1);
 
-        Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        Do("click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         Begin(true, "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.StartSectorDownClick");
         Assert.Equal(new Vector3(400f, 0f, 100f), Player.position);
         Assert.Equal(180f, Player.eulerAngles.y, 1);

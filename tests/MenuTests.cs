@@ -103,6 +103,15 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void TheLoadOfASaveNotShownDoesNothing()
+    {
+        Do("click StartMenuControl.LoadGameButtonClick");
+        Assert.Contains("SavedCSAGameName is hidden", Do("click StartMenuControl.LoadSavedGameCSAButtonClick", "wait 0.1"));
+        Assert.Equal(1, Engine.Scene);
+        Assert.True(Menu.LoadGameMenu.activeSelf);
+    }
+
+    [Fact]
     public void HallOfFameShowsTheStoredTotalsAfterARestart()
     {
         PlayerPrefs.SetInt("TopRank", 4);

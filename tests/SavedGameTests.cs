@@ -15,7 +15,7 @@ public class SavedGameTests : Play
         PlayerStats.Instance.Kills = 3;
         PlayerStats.Instance.Health = 60;
         var quit = (Player.position, Player.eulerAngles.y);
-        Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        Do("click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         return quit;
     }
 
@@ -34,7 +34,7 @@ public class SavedGameTests : Play
     public void PlayTimeIsCountedInTheGameAndShownInTheHallOfFame()
     {
         NewGame(false);
-        Do("wait 61", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        Do("wait 61", "click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         Do("click StartMenuControl.HoFButtonClick");
         Assert.Equal("Play Time: 00:00:01", StartMenuControl.Instance.HoFTimePlayed.text);
     }
