@@ -65,7 +65,7 @@ public class MenuTests : Play
         PlayerPrefs.SetInt("CSectorUnlocked3", 1);
         NewGame(false, "click StartMenuControl.JoinArmyButtonClick", "click StartMenuControl.StartSectorDownClick", "click StartMenuControl.StartSectorDownClick");
         Assert.Equal(2, Engine.Scene);
-        Do("click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
+        Do("click GameMainUI.MenuButtonClick", "click GameMainUI.QuitToMenuButtonClick", "wait 1.1");
         NewGame(true);
         Assert.Equal(1, Engine.Scene);
         Assert.True(Menu.LockedIconUSA.activeSelf);
