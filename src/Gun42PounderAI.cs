@@ -26,7 +26,7 @@ public class Gun42PounderAI : MonoBehaviour {
 
             yield return new WaitForSeconds (FromGunControl.ReloadTime);
 
-            if (FromGunControl.CrewGunner != null && !FromGunControl.PlayerOperating && !FromGunControl.PlayerMoving) {
+            if (FromGunControl.CrewGunner != null && !FromGunControl.CrewGunner.GetComponent<SoldierMotor> ().Dead && !FromGunControl.PlayerOperating && !FromGunControl.PlayerMoving) {
 
                 // Faction 1 (Confederate) fires on Union soldiers, faction 2 on Confederates.
                 string enemyTag = FromGunControl.Faction == 1 ? "SoldierN" : "SoldierS";

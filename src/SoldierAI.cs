@@ -209,7 +209,7 @@ public class SoldierAI : MonoBehaviour {
 
     /// <summary>
     /// One stroke of the saber: its collider (SaberDmgColNPC) is on for half a second, put away
-    /// by an Invoke that also runs after the wielder's death.
+    /// by an Invoke, or at once by the wielder's death (SoldierMotor.SoldierDeath).
     /// </summary>
     void SaberSwing () {
         FromSoldierMotor.SaberAttack = true;
@@ -273,12 +273,13 @@ public class SoldierAI : MonoBehaviour {
 
     /// <summary>
     /// Ends a bayonet charge (motor mode 3 with BayonetCharge): the bayonet collider is put away
-    /// and the figure stands.
+    /// and the figure stands in the fight mode, from which DetectTimer returns it to its mode
+    /// before the fight once no target is left.
     /// </summary>
     public void StopBayonetCharge () {
         FromSoldierMotor.BayonetCharge = false;
         FromSoldierMotor.BayonetDmgCol.SetActive(false);
-        FromSoldierMotor.Opmode0();
+        FromSoldierMotor.Opmode2();
     }
 
     void Awake () {

@@ -560,6 +560,7 @@ public class SoldierMotor : MonoBehaviour
             FromOfficerAI.SoldierDetect.SetActive(false);
             FromOfficerAI.enabled = false;
             FromOfficerAI.StopAllCoroutines();
+            Saber.GetComponent<Collider>().enabled = false;
             // check for if cannon crew - no use of cannon if no officers
             if (Artillerist || ArtilleryOfficer)
             {

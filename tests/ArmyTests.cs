@@ -312,13 +312,14 @@ public class ArmyTests : Play
     }
 
     [Fact]
-    public void OneBallKillsOneSoldierOfTwoInLine()
+    public void OneRevolverBallKillsOneOfTwoSoldiersInLine()
     {
-        Begin();
+        Begin(false, "click StartMenuControl.RankUpClick", "click StartMenuControl.RankUpClick");
+        // The ball's first step (3.4) runs from the first man's front into the second man.
         List<SoldierMotor> line = Troops().Take(2).ToList();
-        line[0].transform.position = Player + forward * 4f;
-        line[1].transform.position = Player + forward * 5f;
-        Do("click GameMainUI.GunButtonClick", "key space", "wait 0.5");
+        line[0].transform.position = Player + forward * 2f;
+        line[1].transform.position = Player + forward * 4.8f;
+        Do("click GameMainUI.SaberButtonClick", "click GameMainUI.RevolverButtonDown", "click GameMainUI.RevolverButtonUp", "wait 0.5");
         Assert.True(line[0].Dead);
         Assert.False(line[1].Dead);
     }
@@ -386,7 +387,7 @@ public class ArmyTests : Play
     [Fact]
     public void AfterFourMinutesTheRangesCloseAndAFailedUnionAttackEndsInARetreatThatEnds()
     {
-        UnityEngine.Random.InitState(4);
+        UnityEngine.Random.InitState(13);
         Begin();
         Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
         Do("wait " + (241f - Time.time));

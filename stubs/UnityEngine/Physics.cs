@@ -201,20 +201,27 @@ namespace UnityEngine
                         || !Overlap(boxes[i].bounds, boxes[j].bounds)) continue;
                     pairs.Add((i, j));
                 }
-            // A fast body, one that moves farther than its own thickness, meets only the first solid collider on its path.
+            // A fast body, one that moves farther than its own thickness, meets only the first solid collider on its path
+            // that it did not touch already, and its step ends there.
             var first = new Dictionary<Collider, (Collider c, float d)>();
             foreach ((int i, int j) in pairs)
                 foreach (var (x, y) in new[] { (boxes[i], boxes[j]), (boxes[j], boxes[i]) })
-                    if (!x.c.isTrigger && !y.c.isTrigger && Fast(x.c))
+                    if (!x.c.isTrigger && !y.c.isTrigger && Fast(x.c) && !Touches(x.c, y.c))
                     {
                         float d = Entry(x.c, y.bounds);
                         if (!first.TryGetValue(x.c, out var f) || d < f.d) first[x.c] = (d < float.MaxValue ? y.c : null, d);
                     }
+            foreach (var body in first.Where(f => f.Value.c != null).GroupBy(f => Body(f.Key)))
+            {
+                var (c, (_, d)) = body.OrderBy(f => f.Value.d).First();
+                Vector3 path = c.transform.position - c.lastPosition;
+                body.Key.transform.position -= path.normalized * (path.magnitude - d);
+            }
             var now = new HashSet<(Collider, Collider)>();
             foreach ((int i, int j) in pairs)
             {
                 Collider a = boxes[i].c, b = boxes[j].c;
-                if (!a.isTrigger && !b.isTrigger && (first.TryGetValue(a, out var f) && f.c != b || first.TryGetValue(b, out f) && f.c != a)) continue;
+                if (!a.isTrigger && !b.isTrigger && !Touches(a, b) && (first.TryGetValue(a, out var f) && f.c != b || first.TryGetValue(b, out f) && f.c != a)) continue;
                 if (touching.Contains((b, a))) (a, b) = (b, a);
                 now.Add((a, b));
                 if (touching.Contains((a, b))) continue;
@@ -242,6 +249,8 @@ namespace UnityEngine
         }
 
         static Rigidbody Body(Collider c) => c.GetComponentInParent<Rigidbody>();
+
+        static bool Touches(Collider a, Collider b) => touching.Contains((a, b)) || touching.Contains((b, a));
 
         static bool Fast(Collider c)
         {
