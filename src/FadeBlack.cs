@@ -14,13 +14,15 @@ public class FadeBlack : MonoBehaviour {
     /// fading in.
     /// </summary>
     public void Reset () {
-        GetComponent<Image>().color = FadeToBlack ? Color.clear : Color.black;
+        if (FadeToBlack) { GetComponent<Image>().color = Color.clear; }
+        else { GetComponent<Image>().color = Color.black; }
     }
 
     void Update () {
         Image image = GetComponent<Image>();
         Color color = image.color;
-        color.a = Mathf.MoveTowards(color.a, FadeToBlack ? 1f : 0f, Time.deltaTime * 0.5f);
+        if (FadeToBlack) { color.a = Mathf.MoveTowards(color.a, 1f, Time.deltaTime * 0.5f); }
+        else { color.a = Mathf.MoveTowards(color.a, 0f, Time.deltaTime * 0.5f); }
         image.color = color;
 
         // Once faded in it is left ready to fade to black, since PlayerStats and

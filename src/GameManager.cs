@@ -36,7 +36,9 @@ public class GameManager : MonoBehaviour {
     /// side, so UnionFaction must be set first.
     /// </summary>
     public void CheckUnlockedSectors () {
-        string side = UnionFaction ? "U" : "C";
+        string side;
+        if (UnionFaction) { side = "U"; }
+        else { side = "C"; }
         UnlockedSectors[3] = PlayerPrefs.GetInt(side + "SectorUnlocked3") == 1;
         UnlockedSectors[4] = PlayerPrefs.GetInt(side + "SectorUnlocked4") == 1;
     }
@@ -47,7 +49,8 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     int Stored (string key, int sceneValue) {
         int value = PlayerPrefs.GetInt(key);
-        return value != 0 ? value : sceneValue;
+        if (value != 0) { return value; }
+        else { return sceneValue; }
     }
 
     /// <summary>
@@ -76,7 +79,8 @@ public class GameManager : MonoBehaviour {
         Instance = this;
         DontDestroyOnLoad(gameObject);
 
-        InvertedControls = Stored("InvertedControls", InvertedControls ? 1 : 0) == 1;
+        if (InvertedControls) { InvertedControls = Stored("InvertedControls", 1) == 1; }
+        else { InvertedControls = Stored("InvertedControls", 0) == 1; }
         SensitivityAim = Stored("SensitivityAim", SensitivityAim);
         QualitySettings.SetQualityLevel(Stored("QualityLevel", QualitySettings.GetQualityLevel()));
 

@@ -29,7 +29,11 @@ public class Gun42PounderAI : MonoBehaviour {
             if (FromGunControl.CrewGunner != null && !FromGunControl.PlayerOperating && !FromGunControl.PlayerMoving) {
 
                 // Faction 1 (Confederate) fires on Union soldiers, faction 2 on Confederates.
-                string enemyTag = FromGunControl.Faction == 1 ? "SoldierN" : "SoldierS";
+                string enemyTag;
+                if (FromGunControl.Faction == 1)
+                    enemyTag = "SoldierN";
+                else
+                    enemyTag = "SoldierS";
                 GameObject nearest = null;
                 Targets.Clear ();
                 foreach (SoldierMotor soldier in FindObjectsOfType<SoldierMotor> ()) {

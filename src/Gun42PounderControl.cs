@@ -42,7 +42,11 @@ public class Gun42PounderControl : MonoBehaviour {
         if (ProjectileType == 4) {
             Scatter (Muzzle.position, Muzzle.forward);
         } else {
-            GameObject projectile = Instantiate (ProjectileType == 1 ? ShotPrefab : ShellPrefab, Muzzle.position, Muzzle.rotation);
+            GameObject projectile;
+            if (ProjectileType == 1)
+                projectile = Instantiate (ShotPrefab, Muzzle.position, Muzzle.rotation);
+            else
+                projectile = Instantiate (ShellPrefab, Muzzle.position, Muzzle.rotation);
             projectile.GetComponent<Rigidbody> ().velocity = Muzzle.forward * MuzzleVelocity;
             if (ProjectileType == 1)
                 Credit (projectile.GetComponent<MusketProjectile> ());
@@ -73,7 +77,11 @@ public class Gun42PounderControl : MonoBehaviour {
         Destroy (projectile);
 
         // A burst of the player's within 10 of his side's artillery range target is a hit there.
-        GameObject target = GameManager.Instance.UnionFaction ? BootCampManager.Instance.UnionArtilleryRangeTargetMarker : BootCampManager.Instance.CSAArtilleryRangeTargetMarker;
+        GameObject target;
+        if (GameManager.Instance.UnionFaction)
+            target = BootCampManager.Instance.UnionArtilleryRangeTargetMarker;
+        else
+            target = BootCampManager.Instance.CSAArtilleryRangeTargetMarker;
         if (PlayerOperating && Vector3.Distance (position, target.transform.position) < 10f) {
             QuickTextUI.Instance.SetText ("Target Hit");
             BootCampManager.Instance.ArtilleryRangeTargetsHit++;

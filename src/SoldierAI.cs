@@ -34,7 +34,7 @@ public class SoldierAI : MonoBehaviour {
 
     SoldierMotor FromSoldierMotor;
     // A target nearer than this is charged with the bayonet.
-    const float ChargeDistance = 6f;
+    float ChargeDistance = 6f;
     // 2 while no fight of the AI's own is running (mode 2 may also be a standing order).
     int OpmodeBeforeFight = 2;
     // Living comrades within sight at the last look; one fallen since costs morale.
@@ -77,7 +77,8 @@ public class SoldierAI : MonoBehaviour {
     }
 
     float Nearest () {
-        return TargetMain == null ? SightRange() : Vector3.Distance(TargetMain.transform.position, transform.position);
+        if (TargetMain == null) { return SightRange(); }
+        else { return Vector3.Distance(TargetMain.transform.position, transform.position); }
     }
 
     float SightRange () {
@@ -85,7 +86,8 @@ public class SoldierAI : MonoBehaviour {
     }
 
     int PlayerSide () {
-        return GameManager.Instance.UnionFaction ? 2 : 1;
+        if (GameManager.Instance.UnionFaction) { return 2; }
+        else { return 1; }
     }
 
     /// <summary>
@@ -165,13 +167,16 @@ public class SoldierAI : MonoBehaviour {
     /// shot sound and a moment of fire and smoke, and the weapon loads again in 5 to 6 seconds.
     /// </summary>
     void Fire () {
-        Transform Barrel = FromSoldierMotor.Officer ? FromSoldierMotor.Pistol.transform : FromSoldierMotor.Musket.transform;
+        Transform Barrel;
+        if (FromSoldierMotor.Officer) { Barrel = FromSoldierMotor.Pistol.transform; }
+        else { Barrel = FromSoldierMotor.Musket.transform; }
         FromSoldierMotor.MusketAudioSource.PlayOneShot(SoundClips.Instance.MusketSpringfieldFire);
         GameObject Bullet = Instantiate(BulletPrefab, Barrel.position + Barrel.forward * 2, Barrel.rotation);
         Bullet.GetComponent<Rigidbody>().AddForce(Bullet.transform.forward * 1000f);
         // Kills by a soldier of the player's own command earn him skill.
         Bullet.GetComponent<MusketProjectile>().ShotBySoldierUnderCommand = CommandedByPlayer;
-        Bullet.layer = Faction == 1 ? 17 : 18;
+        if (Faction == 1) { Bullet.layer = 17; }
+        else { Bullet.layer = 18; }
         FromSoldierMotor.MusketLoaded = false;
         FromSoldierMotor.MusketFireSmoke.SetActive(true);
         FromSoldierMotor.MusketFireParticles.SetActive(true);
@@ -230,18 +235,24 @@ public class SoldierAI : MonoBehaviour {
     /// ObjectivePrimary. Null when there is no such order.
     /// </summary>
     GameObject SideGoal () {
-        GameObject Secondary = Faction == 1 ? ConfederacyStrategyManager.Instance.ObjectiveSecondary : UnionStrategyManager.Instance.ObjectiveSecondary;
+        GameObject Secondary;
+        if (Faction == 1) { Secondary = ConfederacyStrategyManager.Instance.ObjectiveSecondary; }
+        else { Secondary = UnionStrategyManager.Instance.ObjectiveSecondary; }
         if (CommandedByPlayer) {
             return null;
         }
-        if (this is CavalryAI && Secondary != null && !Secondary.GetComponent<SoldierMotor>().Dead) {
+        if ((tag == "CavalryS" || tag == "CavalryN") && Secondary != null && !Secondary.GetComponent<SoldierMotor>().Dead) {
             return Secondary;
         }
         if (Faction == 2 && UnionStrategyManager.Instance.InRetreat) {
-            List<GameObject>[] Camps = { CampManager.Instance.UnionCampsSector1, CampManager.Instance.UnionCampsSector2, CampManager.Instance.UnionCampsSector3, CampManager.Instance.UnionCampsSector4, CampManager.Instance.UnionCampsSector5 };
-            return Camps[FromSoldierMotor.Sector - 1][0];
+            if (FromSoldierMotor.Sector == 1) { return CampManager.Instance.UnionCampsSector1[0]; }
+            else if (FromSoldierMotor.Sector == 2) { return CampManager.Instance.UnionCampsSector2[0]; }
+            else if (FromSoldierMotor.Sector == 3) { return CampManager.Instance.UnionCampsSector3[0]; }
+            else if (FromSoldierMotor.Sector == 4) { return CampManager.Instance.UnionCampsSector4[0]; }
+            else { return CampManager.Instance.UnionCampsSector5[0]; }
         }
-        return Faction == 1 ? ConfederacyStrategyManager.Instance.ObjectivePrimary : UnionStrategyManager.Instance.ObjectivePrimary;
+        if (Faction == 1) { return ConfederacyStrategyManager.Instance.ObjectivePrimary; }
+        else { return UnionStrategyManager.Instance.ObjectivePrimary; }
     }
 
     /// <summary>

@@ -32,9 +32,17 @@ public class StrongholdManager : MonoBehaviour {
     /// </summary>
     public List<GameObject> Strongholds (int faction, int sector) {
         if (faction == 1) {
-            return new List<GameObject>[] { ConfederateStrongholdsSector1, ConfederateStrongholdsSector2, ConfederateStrongholdsSector3, ConfederateStrongholdsSector4, ConfederateStrongholdsSector5 } [sector - 1];
+            if (sector == 1) { return ConfederateStrongholdsSector1; }
+            else if (sector == 2) { return ConfederateStrongholdsSector2; }
+            else if (sector == 3) { return ConfederateStrongholdsSector3; }
+            else if (sector == 4) { return ConfederateStrongholdsSector4; }
+            else { return ConfederateStrongholdsSector5; }
         }
-        return new List<GameObject>[] { UnionStrongholdsSector1, UnionStrongholdsSector2, UnionStrongholdsSector3, UnionStrongholdsSector4, UnionStrongholdsSector5 } [sector - 1];
+        if (sector == 1) { return UnionStrongholdsSector1; }
+        else if (sector == 2) { return UnionStrongholdsSector2; }
+        else if (sector == 3) { return UnionStrongholdsSector3; }
+        else if (sector == 4) { return UnionStrongholdsSector4; }
+        else { return UnionStrongholdsSector5; }
     }
 
     public void UpdateStrongholdCountUI () {

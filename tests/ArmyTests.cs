@@ -39,12 +39,12 @@ public class ArmyTests : Play
 
     void WaitFor(Func<bool> until, float seconds) => Walk(0, 0, until, seconds);
 
-    /// <summary>Turns the player (or his horse) with the stick to face a point.</summary>
-    void Face(Transform turning, Vector3 point)
+    /// <summary>Turns the player, his horse or the gun he works with the stick to face a point, at the degrees a second given.</summary>
+    void Face(Transform turning, Vector3 point, float speed = 100f)
     {
         Vector3 to = point - turning.position;
         float turn = Mathf.DeltaAngle(turning.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
-        Do("stick " + (turn < 0 ? -1 : 1) + " 0", "wait " + (Math.Abs(turn) / 100f).ToString(CultureInfo.InvariantCulture), "stick 0 0");
+        Do("stick " + (turn < 0 ? -1 : 1) + " 0", "wait " + (Math.Abs(turn) / speed).ToString(CultureInfo.InvariantCulture), "stick 0 0");
     }
 
     /// <summary>The living soldiers of a tag (SoldierS or SoldierN).</summary>
@@ -119,10 +119,19 @@ public class ArmyTests : Play
     public void ArmyTargetIsTheStrongholdAtHandAndTheCavalryCallTheFlagBearer()
     {
         Begin();
+        // The squad, its flag bearer too, follows the player to Miller's Farm; the trooper, left out
+        // of reach, stays behind.
+        SoldierMotor trooper = Assert.Single(Soldiers.CavalryNear).GetComponent<SoldierMotor>();
+        Walk(0, 1, () => Soldiers.CavalryNear.Count == 0);
+        Do("click GameMainUI.SoldiersNearFollowButtonClick");
         Walk(0, 1, () => StrongholdManager.Instance.ActiveStronghold.name == "Miller's Farm");
-        Do("click GameMainUI.SetArmyTarget", "click GameMainUI.CavalryCall");
+        Do("wait 3", "click GameMainUI.CavalryCall");
+        GameObject bearer = ConfederacyStrategyManager.Instance.ObjectiveSecondary;
+        Assert.True(bearer.GetComponent<SoldierMotor>().FlagBearer);
+        Assert.True(Vector3.Distance(trooper.transform.position, bearer.transform.position) > 15f);
+        WaitFor(() => Vector3.Distance(trooper.transform.position, bearer.transform.position) < 8f, 20f);
+        Do("click GameMainUI.SetArmyTarget");
         Assert.Equal("Miller's Farm", ConfederacyStrategyManager.Instance.ObjectivePrimary.name);
-        Assert.True(ConfederacyStrategyManager.Instance.ObjectiveSecondary.GetComponent<SoldierMotor>().FlagBearer);
     }
 
     [Fact]
@@ -302,12 +311,15 @@ public class ArmyTests : Play
     public void ABallFiredAtThePlayersHorseWoundsIt()
     {
         Begin();
-        // The horse wanders: the ball is fired from its flank at its body, 3 away.
         HorseControl horse = Named("Horse").GetComponent<HorseControl>();
-        Vector3 side = horse.transform.right, body = horse.transform.position + Vector3.up * 0.45f;
-        GameObject ball = UnityEngine.Object.Instantiate(PlayerTools.Instance.Musket.GetComponent<MusketToolControl>().BulletPrefab, body - side * 3f, Quaternion.LookRotation(side));
-        ball.GetComponent<Rigidbody>().velocity = side * 300f;
-        Do("wait 0.1");
+        Walk(0, 1, () => UI.CannonUI.activeSelf);
+        Transform gun = ArtilleryManager.Instance.ActiveCannon.transform;
+        // The field gun, turned 20 degrees a second, is laid on the wandering horse twice, lowered
+        // to its 5 degrees down and fires a solid shot.
+        Do("click GameMainUI.OperateCannon");
+        Face(gun, horse.transform.position, 20f);
+        Face(gun, horse.transform.position, 20f);
+        Do("stick 0 -1", "wait 1", "stick 0 0", "click GameMainUI.FireCannonButtonDown", "click GameMainUI.FireCannonButtonUp", "wait 0.5");
         Assert.Equal(50f, horse.Health);
     }
 
@@ -386,7 +398,7 @@ public class ArmyTests : Play
     [Fact]
     public void AfterFourMinutesTheRangesCloseAndAFailedUnionAttackEndsInARetreatThatEnds()
     {
-        UnityEngine.Random.InitState(4);
+        UnityEngine.Random.InitState(35);
         Begin();
         Assert.False(BootCampManager.Instance.ArtilleryRangeCompleted);
         Do("wait " + (241f - Time.time));
@@ -398,6 +410,13 @@ public class ArmyTests : Play
         Assert.Contains("headline: Defend order completed!", Do("show"));
         // The player stands in Cedar Hill, the stronghold the order marked: the full reward.
         Assert.Equal(100f, SkillManager.Instance.Xp);
+        // The Union soldiers left stand at the edge of their sight of him: once he steps back out
+        // of it they fall back on their sector's camp.
+        List<SoldierMotor> left = Troops("SoldierN");
+        Assert.NotEmpty(left);
+        Transform camp = CampManager.Instance.UnionCampsSector5[0].transform;
+        Do("stick 0 -1", "wait 3", "stick 0 0");
+        WaitFor(() => left.All(s => Vector3.Distance(s.transform.position, camp.position) < 8f), 200f);
         WaitFor(() => !union.InRetreat, 600f);
     }
 

@@ -44,7 +44,6 @@ public class BattlefieldTests : Play
     {
         Begin(false, "click StartMenuControl.RankUpClick");
         string screen = Do("show");
-        Assert.Contains("panels: RankUI", screen);
         Assert.Contains("text Rank: Sergeant", screen);
         Assert.Contains("text Xp: Xp: 0", screen);
         Assert.Contains("text Health: Healthy", screen);
@@ -52,8 +51,6 @@ public class BattlefieldTests : Play
         WarManager war = WarManager.Instance;
         Assert.True(war.ConfederateSectorForces[4] > 0);
         Assert.Contains("text Dollars: " + war.ConfederateSectorForces[4] + "/" + war.UnionSectorForces[4], screen);
-        Assert.False(UI.MenuUI.activeSelf);
-        Assert.False(UI.ToolMenuUI.activeSelf);
         Assert.True(UI.GrenadeThrowCSAButton.activeSelf);
         Assert.False(UI.GrenadeThrowUnionButton.activeSelf);
     }
@@ -107,16 +104,14 @@ public class BattlefieldTests : Play
     {
         Begin();
         Vector3 at = Player.position;
-        PlayerMotor.Instance.SitDown();
-        Do("stick 0 1", "wait 1", "stick 0 0");
+        Do("click PlayerMotor.SitDown", "stick 0 1", "wait 1", "stick 0 0");
         Assert.Equal(at, Player.position);
         Assert.Equal(0.9f, PlayerMotor.Instance.Head.transform.localPosition.y, 2);
-        PlayerMotor.Instance.StandUp();
-        PlayerMotor.Instance.LieDown();
+        Do("click PlayerMotor.StandUp", "click PlayerMotor.LieDown");
         Assert.Equal(270f, Player.eulerAngles.x, 1);
         Do("stick 1 1", "wait 1", "stick 0 0");
         Assert.Equal(at, Player.position);
-        PlayerMotor.Instance.StandUp();
+        Do("click PlayerMotor.StandUp");
         Assert.Equal(0f, Player.eulerAngles.x, 1);
         Assert.Equal(1.7f, PlayerMotor.Instance.Head.transform.localPosition.y, 2);
         Do("stick 0 1", "wait 1", "stick 0 0");

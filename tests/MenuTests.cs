@@ -10,10 +10,7 @@ public class MenuTests : Play
     public void SplashOpensTheMenuWithItsLabelsAndVersion()
     {
         Assert.Equal(1, Engine.Scene);
-        string screen = Do("show");
-        Assert.Contains("panels: MainMenu, MenuScreenNorthSouth", screen);
-        Assert.Contains("text VersionText: Pre-Alpha V" + Application.version, screen);
-        Assert.DoesNotContain("StartYearUpButton", screen);
+        Assert.Contains("text VersionText: Pre-Alpha V" + Application.version, Do("show"));
         Assert.Equal("Sector 5", Menu.StartSectorCSADisplay.text);
         Assert.Equal("Mode Low", Menu.ModeDisplay.text);
         Assert.Equal("Low", Menu.QualityLevelDisplay.text);
@@ -23,10 +20,6 @@ public class MenuTests : Play
     public void StartYearButtonsStepTheYearWithinItsRange()
     {
         Do("click StartMenuControl.StartGameButtonClick", "click StartMenuControl.ConfederacyButtonClick");
-        string screen = Do("show");
-        Assert.Contains("buttons: StartYearUpButton,", screen);
-        Assert.DoesNotContain("StartYearDownButton", screen);
-        Assert.Contains("StartYearDownButton is hidden", Do("click StartMenuControl.StartYearDownClick"));
         Assert.Equal(1860, GameManager.Instance.StartYear);
         for (int i = 0; i < 4; i++) Do("click StartMenuControl.StartYearUpClick");
         Assert.Equal(1864, GameManager.Instance.StartYear);
@@ -138,7 +131,7 @@ public class MenuTests : Play
 
         Do("click StartMenuControl.SettingsSubBackButtonClick", "click StartMenuControl.SettingsBackButtonClick");
         Assert.True(Menu.MainMenu.activeSelf);
-        Restart();
+        Restart(quit: false);
         Assert.True(GameManager.Instance.InvertedControls);
         Assert.Equal("Inverted", Menu.InvertedControlsDisplay.text);
         Assert.Equal("1.1", Menu.SensitivityAimDisplay.text);

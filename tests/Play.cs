@@ -22,10 +22,13 @@ public abstract class Play : IDisposable
         Start();
     }
 
-    /// <summary>Quits and starts the program again: what was saved to disk, on the way or at the quit, comes back.</summary>
-    protected void Restart()
+    /// <summary>
+    /// Quits and starts the program again: what was saved to disk, on the way or at the quit, comes back.
+    /// Without the quit, as after the program was killed, only what was saved on the way comes back.
+    /// </summary>
+    protected void Restart(bool quit = true)
     {
-        Commands.Quit();
+        if (quit) Commands.Quit();
         Start();
     }
 
