@@ -178,10 +178,7 @@ public class ArmyTests : Play
     public void ClicksAfterAFormationIsWipedOutThrowNothingAndItsButtonsAreGone()
     {
         Begin();
-        Walk(0, 1, () => Soldiers.CavalryNear.Count == 0);
-        Do("click GameMainUI.SoldiersNearFollowButtonClick");
-        Walk(0, -1, () => UI.FormationCreateButton.activeSelf, 5f);
-        Do("click GameMainUI.Formation");
+        Do("click GameMainUI.SoldiersNearFollowButtonClick", "click GameMainUI.Formation");
         FormationStats formation = FormationManager.Instance.Formations[0].GetComponent<FormationStats>();
         Walk(0, 1, () => Vector3.Distance(Player, formation.transform.position) > 12f);
         Face(PlayerMotor.Instance.transform, formation.transform.position);
