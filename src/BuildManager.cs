@@ -189,7 +189,7 @@ public class BuildManager : MonoBehaviour {
 
             // Small heading changes under 30 degrees bend the line; larger ones keep the old
             // heading so a glance aside does not twist the fence.
-            if (Mathf.Abs (LineRotationY - PlayerMotor.Instance.transform.eulerAngles.y) < 30) {
+            if (Mathf.Abs (Mathf.DeltaAngle (LineRotationY, PlayerMotor.Instance.transform.eulerAngles.y)) < 30) {
 
                 LineRotationY = PlayerMotor.Instance.transform.eulerAngles.y;
 

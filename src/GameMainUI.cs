@@ -258,14 +258,15 @@ public class GameMainUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The lamp has no panel and no toggle; every click selects tool 2. Unlike the other handlers,
-    /// it does not reset the far clip plane after binoculars.
+    /// The lamp has no panel and no toggle; every click selects tool 2.
     /// </summary>
     public void LampButtonClick()
     {
         if (PlayerTools.Instance.ActiveTool == 4 || PlayerTools.Instance.ActiveTool == 5)
         {
             PlayerMotor.Instance.Head.GetComponentInChildren<Camera>().fieldOfView = 60;
+            CameraManager.Instance.CameraMain.farClipPlane = CameraMainControl.Instance.FarClipPlane;
+            BinocularsUI.SetActive(false);
             PlayerMotor.Instance.Aiming = false;
             PlayerMotor.Instance.AimCorrecting = true;
             

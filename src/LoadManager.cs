@@ -30,6 +30,7 @@ public class LoadManager : MonoBehaviour
         {
             StartMenuControl.Instance.NoSavedCSAGamesText.SetActive(false);
             StartMenuControl.Instance.SavedCSAGameName.SetActive(true);
+            StartMenuControl.Instance.SavedGameCSAInfo.gameObject.SetActive(true);
             StartMenuControl.Instance.SavedGameCSAInfo.text = "Rank: " + PlayerPrefs.GetInt("CRank").ToString() + " Xp: " + PlayerPrefs.GetFloat("CXp").ToString() + " Time: " + PlayerPrefs.GetString("CSaveTime");
         }
         else
@@ -43,6 +44,7 @@ public class LoadManager : MonoBehaviour
         {
             StartMenuControl.Instance.NoSavedUnionGamesText.SetActive(false);
             StartMenuControl.Instance.SavedUnionGameName.SetActive(true);
+            StartMenuControl.Instance.SavedGameUnionInfo.gameObject.SetActive(true);
             StartMenuControl.Instance.SavedGameUnionInfo.text = "Rank: " + PlayerPrefs.GetInt("URank").ToString() + " Xp: " + PlayerPrefs.GetFloat("UXp").ToString() + " Time: " + PlayerPrefs.GetString("USaveTime");
         }
         else

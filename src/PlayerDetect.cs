@@ -13,9 +13,12 @@ public class PlayerDetect : MonoBehaviour {
 			if (!GameMainUI.Instance.OverseerUI.activeSelf)
 			{
 				GameMainUI.Instance.OverseerUI.SetActive(true);	
-				// An overseer always takes over ActiveSlave, even if a slave was already selected.
-				// A slave only fills an empty slot.
-				SlaveManager.Instance.ActiveSlave = target.gameObject;
+				// An overseer, like a slave, only fills an empty slot, so a slave already selected
+				// stays active and its panel closes when the player leaves it.
+				if (SlaveManager.Instance.ActiveSlave == null)
+				{
+					SlaveManager.Instance.ActiveSlave = target.gameObject;
+				}
 			}
 		}
 		

@@ -158,10 +158,9 @@ public class PlayerDetectCommand : MonoBehaviour
             if (target.gameObject.tag == "SoldierS")
             {
                 SoldierManager.Instance.SoldiersNear.Remove(target.gameObject);
-                // The soldier panel stays open while any soldier follows or is near; cavalry are
-                // not counted here, so a soldier leaving can close it while cavalry are still
-                // near.
-                if (GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0)
+                // The soldier panel stays open while any soldier or cavalry follows or is near.
+                if (GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0
+                    && SoldierManager.Instance.CavalryFollowing.Count <= 0 && SoldierManager.Instance.CavalryNear.Count <= 0)
                 {
                     GameMainUI.Instance.SoldierUI.SetActive(false);
                     GameMainUI.Instance.FormationUI.SetActive(false);
@@ -184,9 +183,8 @@ public class PlayerDetectCommand : MonoBehaviour
             {
                 FormationManager.Instance.FormationsNear.Remove(target.gameObject);
                 FormationManager.Instance.UddateFormationButtons();
-                // The active formation is cleared whichever formation leaves, so with two near,
-                // the first one leaving closes the formation panels although one remains.
-                if (FormationManager.Instance.ActiveFormation)
+                // Only the active formation leaving clears it and closes the formation panels.
+                if (FormationManager.Instance.ActiveFormation == target.gameObject)
                 {
                     FormationManager.Instance.ActiveFormation = null;
                     // Close Formation UI
@@ -209,7 +207,8 @@ public class PlayerDetectCommand : MonoBehaviour
             if (target.gameObject.tag == "SoldierN")
             {
                 SoldierManager.Instance.SoldiersNear.Remove(target.gameObject);
-                if (GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0)
+                if (GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0
+                    && SoldierManager.Instance.CavalryFollowing.Count <= 0 && SoldierManager.Instance.CavalryNear.Count <= 0)
                 {
                     GameMainUI.Instance.SoldierUI.SetActive(false);
                     GameMainUI.Instance.FormationUI.SetActive(false);
@@ -230,7 +229,7 @@ public class PlayerDetectCommand : MonoBehaviour
             {
                 FormationManager.Instance.FormationsNear.Remove(target.gameObject);
                 FormationManager.Instance.UddateFormationButtons();
-                if (FormationManager.Instance.ActiveFormation)
+                if (FormationManager.Instance.ActiveFormation == target.gameObject)
                 {
                     FormationManager.Instance.ActiveFormation = null;
                     // Close Formation UI

@@ -312,7 +312,11 @@ public class PlayerMotor : MonoBehaviour
             #region FootStepsSound
             // Pitch and volume follow the speed: at speed 2 the pitch is 0.9 and the volume 0.06.
             SoundManager.Instance.FootStepsSource.pitch = 0.4f + Speed * 0.25f;
-            SoundManager.Instance.FootStepsSource.volume = 0.03f + Speed * 0.015f;
+            // Not while fading out below, or each frame would undo the fade.
+            if (Speed >= 0.1 || h >= 0.1)
+            {
+                SoundManager.Instance.FootStepsSource.volume = 0.03f + Speed * 0.015f;
+            }
 
             // When nearly still, only a turn with positive h keeps the steps playing; its pitch is
             // set to h, and turning left fades the sound out.

@@ -55,9 +55,13 @@ public class PlayerTools : MonoBehaviour {
         Instance.Musket.SetActive (false);
         Instance.Saber.SetActive (false);
         Instance.RevolverLeMat.SetActive (false);
+        Instance.RevolverColt.SetActive (false);
+        Instance.Hammer.SetActive (false);
+        Instance.Lamp.SetActive (false);
 
         GameMainUI.Instance.MusketUI.SetActive (false);
         GameMainUI.Instance.OfficerUI.SetActive (false);
+        GameMainUI.Instance.HammerUI.SetActive (false);
         GameMainUI.Instance.CannonUI.SetActive (false);
     }
 

@@ -38,7 +38,7 @@ public class SaveManager : MonoBehaviour
             // cleared here.
             PlayerPrefs.SetInt("GameSavedCSA", 1);
             // time
-            PlayerPrefs.SetString("CSaveTime", System.DateTime.Now.Month.ToString() + "/" + System.DateTime.Now.Day.ToString() + "/" + System.DateTime.Now.Year.ToString() + " " + System.DateTime.Now.Hour.ToString() + ":" + System.DateTime.Now.Minute.ToString());
+            PlayerPrefs.SetString("CSaveTime", System.DateTime.Now.Month.ToString() + "/" + System.DateTime.Now.Day.ToString() + "/" + System.DateTime.Now.Year.ToString() + " " + System.DateTime.Now.Hour.ToString() + ":" + System.DateTime.Now.Minute.ToString("00"));
             PlayerPrefs.SetInt("CGameMonths", TimeManager.Instance.GameMonths);
             PlayerPrefs.SetInt("CGameDays", TimeManager.Instance.GameDays);
             PlayerPrefs.SetInt("CGameHours", TimeManager.Instance.GameHours);
@@ -99,7 +99,7 @@ public class SaveManager : MonoBehaviour
 
             PlayerPrefs.SetInt("GameSavedUSA", 1);
             // time
-            PlayerPrefs.SetString("USaveTime", System.DateTime.Now.Month.ToString() + "/" + System.DateTime.Now.Day.ToString() + "/" + System.DateTime.Now.Year.ToString() + " " + System.DateTime.Now.Hour.ToString() + ":" + System.DateTime.Now.Minute.ToString());
+            PlayerPrefs.SetString("USaveTime", System.DateTime.Now.Month.ToString() + "/" + System.DateTime.Now.Day.ToString() + "/" + System.DateTime.Now.Year.ToString() + " " + System.DateTime.Now.Hour.ToString() + ":" + System.DateTime.Now.Minute.ToString("00"));
             PlayerPrefs.SetInt("UGameMonths", TimeManager.Instance.GameMonths);
             PlayerPrefs.SetInt("UGameDays", TimeManager.Instance.GameDays);
             PlayerPrefs.SetInt("UGameHours", TimeManager.Instance.GameHours);

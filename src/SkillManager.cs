@@ -131,9 +131,8 @@ public class SkillManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Derives NewRank from Xp using thresholds that roughly double at each rank, for example 300
-    /// to 599 XP gives rank 3. Xp from 4800 up to 9600, and 38400 or more, match no branch, so
-    /// NewRank keeps its previous value.
+    /// Derives NewRank from Xp using thresholds that double at each rank from 150, for example 300
+    /// to 599 XP gives rank 3, and 9600 or more gives rank 8, the highest reached by Xp.
     /// </summary>
     public void RankIncreaseCheck()
     {
@@ -167,18 +166,18 @@ public class SkillManager : MonoBehaviour
         {
             NewRank = 6;
         }
-        else if (Xp >= 9600 && Xp < 19200)
+        else if (Xp >= 4800 && Xp < 9600)
         {
             NewRank = 7;
         }
-        else if (Xp >= 19200 && Xp < 38400)
+        else if (Xp >= 9600)
         {
             NewRank = 8;
         }
 
-        // A computed rank of 0 never triggers this branch. If NewRank is lower than Rank, Rank is
-        // set down to it but the same promotion message still plays.
-        if (NewRank != 0 && Rank != NewRank)
+        // Only a higher rank promotes; a rank above the one the Xp gives, as a starting rank from
+        // RankDebug, is kept.
+        if (NewRank > Rank)
         {
 
             Rank = NewRank;

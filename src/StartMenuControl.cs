@@ -155,9 +155,9 @@ public class StartMenuControl : MonoBehaviour
         LoadManager.Instance.LoadingGame = true;
         GameManager.Instance.UnionFaction = false;
         LoadGameMenu.SetActive(false);
-        // Random.Range with int arguments excludes the upper bound. The tip list must hold at
-        // least one entry, or the index is out of range.
-        LoadScreenTipText.text = "Tip: " + LoadScreenTipsUI.Instance.Tips[Random.Range(0, LoadScreenTipsUI.Instance.Tips.Count - 1)];
+        // Random.Range with int arguments excludes the upper bound, so any tip can be drawn. The
+        // tip list must hold at least one entry, or the index is out of range.
+        LoadScreenTipText.text = "Tip: " + LoadScreenTipsUI.Instance.Tips[Random.Range(0, LoadScreenTipsUI.Instance.Tips.Count)];
         LoadScreenTipText.gameObject.SetActive(true);
         LoadingIntroText.gameObject.SetActive(false);
         LoadingIntroScreen.SetActive(true);
@@ -170,7 +170,7 @@ public class StartMenuControl : MonoBehaviour
         LoadManager.Instance.LoadingGame = true;
         GameManager.Instance.UnionFaction = true;
         LoadGameMenu.SetActive(false);
-        LoadScreenTipText.text = "Tip: " + LoadScreenTipsUI.Instance.Tips[Random.Range(0, LoadScreenTipsUI.Instance.Tips.Count - 1)];
+        LoadScreenTipText.text = "Tip: " + LoadScreenTipsUI.Instance.Tips[Random.Range(0, LoadScreenTipsUI.Instance.Tips.Count)];
         LoadScreenTipText.gameObject.SetActive(true);
         LoadingIntroText.gameObject.SetActive(false);
         LoadingIntroScreen.SetActive(true);

@@ -41,10 +41,10 @@ public class TerrainTextureMod : MonoBehaviour
   /// </summary>
   public void DigTextureChange(Terrain terrain){
     float[,,] t = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
-    // The loop bounds are not clamped, so a centre within 2 cells of an edge indexes outside the
-    // array and throws.
-    for (int i = DigPosY - OffSet - 2; i <= DigPosY - OffSet + 2; i++) {
-      for (int j = DigPosX - OffSet - 2; j <= DigPosX - OffSet + 2; j++) {
+    // The loop bounds are clamped to the array, so a centre near an edge paints only the cells
+    // inside it.
+    for (int i = Mathf.Max(DigPosY - OffSet - 2, 0); i <= Mathf.Min(DigPosY - OffSet + 2, t.GetLength(1) - 1); i++) {
+      for (int j = Mathf.Max(DigPosX - OffSet - 2, 0); j <= Mathf.Min(DigPosX - OffSet + 2, t.GetLength(0) - 1); j++) {
         float a = t[j,i,0];
         float b = t[j,i,1];
 
@@ -68,8 +68,8 @@ public class TerrainTextureMod : MonoBehaviour
   /// </summary>
   public void FieldTextureChange(Terrain terrain){
     float[,,] t = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
-    for (int i = DigPosY - OffSet - 6; i <= DigPosY - OffSet + 6; i++) {
-      for (int j = DigPosX - OffSet - 6; j <= DigPosX - OffSet + 6; j++) {
+    for (int i = Mathf.Max(DigPosY - OffSet - 6, 0); i <= Mathf.Min(DigPosY - OffSet + 6, t.GetLength(1) - 1); i++) {
+      for (int j = Mathf.Max(DigPosX - OffSet - 6, 0); j <= Mathf.Min(DigPosX - OffSet + 6, t.GetLength(0) - 1); j++) {
         float a = t[j,i,0];
         float b = t[j,i,1];
 

@@ -93,6 +93,8 @@ public class BattlefieldTests : Play
         Assert.True(Player.position.y > 0.1f);
         string heard = Do("wait 2", "stick 0 0", "wait 1", "show");
         Assert.Contains("FootSteps", heard);
+        Do("wait 0.5");
+        Assert.False(SoundManager.Instance.FootStepsSource.isPlaying);
         Assert.InRange(Player.position.z, -97f, -90f);
         Assert.Equal(0f, Player.position.y, 2);
         Do("stick 1 0", "wait 0.9", "stick 0 0", "wait 0.5");
@@ -400,9 +402,10 @@ public class BattlefieldTests : Play
     public void ALandMineIsTakenFromTheCrateAndPlacedAhead()
     {
         Begin();
-        Do("stick 0 -1", "wait 2.5", "stick 0 0", "wait 0.5");
+        Do("click GameMainUI.HammerButtonClick", "stick 0 -1", "wait 2.5", "stick 0 0", "wait 0.5");
         Assert.True(UI.LandMineSupplyCrateUI.activeSelf);
         Do("click GameMainUI.TakeLandMineFromSupplyCrate");
+        Assert.False(PlayerTools.Instance.Hammer.activeSelf);
         Assert.Equal(4, PlayerTools.Instance.ActiveLandMineSupply.GetComponent<LandMineSupplyCrate>().MinesInCrate);
         Assert.Equal(6, PlayerTools.Instance.ActiveTool);
         Assert.True(PlayerTools.Instance.LandMineTool.activeSelf);
@@ -472,6 +475,17 @@ public class BattlefieldTests : Play
     }
 
     [Fact]
+    public void DiggingAtTheEdgeOfTheTerrainRepaintsTheCellsWithinIt()
+    {
+        Begin();
+        Do("stick 1 0", "wait 0.9", "stick 0 1", "wait 82", "stick 0 0", "wait 1");
+        Do("click GameMainUI.HammerButtonClick", "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton3Click", "click GameMainUI.BuildMainButtonClick");
+        int x = TerrainTextureMod.Instance.DigPosY, z = TerrainTextureMod.Instance.DigPosX;
+        Assert.InRange(x, 510, 511);
+        Assert.InRange(One<Terrain>().terrainData.GetAlphamaps(x, z, 1, 1)[0, 0, 1], 0.6f, 0.8f);
+    }
+
+    [Fact]
     public void TheRiflePitChosenAfterDiggingIsBuilt()
     {
         Begin();
@@ -517,6 +531,22 @@ public class BattlefieldTests : Play
         Do("wait 30");
         Assert.Equal(energy - 8f, worker.Energy);
         Assert.Equal(loyalty - 1f, worker.Loyalty);
+    }
+
+    [Fact]
+    public void TheWorkersPanelClosesAsThePlayerLeavesHimAfterTheOverseerCameUp()
+    {
+        Begin();
+        GameObject worker = UnityEngine.Object.FindObjectsOfType<HumanMotor>().Single(h => h.tag == "Slave").gameObject;
+        WalkTo(worker.transform, () => UI.SlaveUI.activeSelf);
+        One<OverseerControl>().transform.position = Player.position;
+        Do("wait 0.1");
+        Assert.True(UI.OverseerUI.activeSelf);
+        Assert.Equal(worker, SlaveManager.Instance.ActiveSlave);
+        Do("stick 0 -1", "wait 3", "stick 0 0");
+        Assert.False(UI.SlaveUI.activeSelf);
+        Assert.False(UI.OverseerUI.activeSelf);
+        Assert.Null(SlaveManager.Instance.ActiveSlave);
     }
 
     [Fact]
@@ -609,6 +639,16 @@ public class BattlefieldTests : Play
         Assert.Contains("headline: Revolver & Saber unlocked!", Do("wait 5", "show"));
         Assert.Contains("headline: Sector 3 Unlocked!", Do("wait 4", "show"));
         Assert.True(GameManager.Instance.UnlockedSectors[3]);
+    }
+
+    [Fact]
+    public void AMusketKillPastTwiceTheXpOfRank6PromotesToRank7()
+    {
+        Begin();
+        SkillManager.Instance.Xp = 4795f;
+        EnemyAhead(20f);
+        Do("click GameMainUI.GunButtonClick", "key space");
+        Assert.Contains("text Rank: Colonel", Do("wait 1.2", "show"));
     }
 
     [Fact]
