@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Player stock or melee collider. A hit deals 50 damage, shows a wounded or killed message, and
-/// one second after a kill adjusts skills by faction.
+/// one second after a kill adjusts skills by the player's faction.
 /// </summary>
 public class MusketMeleeAttackCol : MonoBehaviour
 {
@@ -24,8 +24,15 @@ public class MusketMeleeAttackCol : MonoBehaviour
                     col.gameObject.GetComponent<SoldierMotor>().SoldierDeath();
                     QuickTextUI.Instance.SetText("Confederate Soldier Killed!");
                     // Invoke needs the method name as a string. Renaming NegativeSkillGain or
-                    // SkillGain breaks this call silently.
-                    Invoke("NegativeSkillGain", 1f);
+                    // SkillGain breaks this call silently. A kill on one's own side costs skill.
+                    if (!GameManager.Instance.UnionFaction)
+                    {
+                        Invoke("NegativeSkillGain", 1f);
+                    }
+                    else
+                    {
+                        Invoke("SkillGain", 1f);
+                    }
                 }
             }
         }
@@ -42,7 +49,14 @@ public class MusketMeleeAttackCol : MonoBehaviour
                 {
                     col.gameObject.GetComponent<SoldierMotor>().SoldierDeath();
                     QuickTextUI.Instance.SetText("Union Soldier Killed!");
-                    Invoke("SkillGain", 1f);
+                    if (!GameManager.Instance.UnionFaction)
+                    {
+                        Invoke("SkillGain", 1f);
+                    }
+                    else
+                    {
+                        Invoke("NegativeSkillGain", 1f);
+                    }
                 }
             }
         }
