@@ -34,15 +34,10 @@ public class MusketToolControl : MonoBehaviour
 
     public void FireMusket()
     {
-        PlayerMotor.Instance.MusketAudioSource.PlayOneShot(SoundClips.Instance.MusketSpringfieldFire);
-
-        // The reload skill coroutine starts on every press, even when the musket isn't loaded, and
-        // MusketReloadTimer is the only place it stops. StopCoroutine by name may stop only one of
-        // several running instances.
-        StartCoroutine("ReloadSkillGainTimer");
-
         if (ReadyToFire)
         {
+            PlayerMotor.Instance.MusketAudioSource.PlayOneShot(SoundClips.Instance.MusketSpringfieldFire);
+
             // The ball spawns two units ahead of the muzzle so it doesn't hit the shooter's own
             // colliders.
             Bullet = Instantiate(BulletPrefab, transform.position + transform.forward * 2, transform.rotation);
@@ -85,6 +80,8 @@ public class MusketToolControl : MonoBehaviour
         RamRodAnimator.SetFloat("ReloadSpeed", 1 / timer);
 
         Invoke("MusketReloadTimer", timer);
+        // The reload skill gains while reloading; MusketReloadTimer stops it.
+        StartCoroutine("ReloadSkillGainTimer");
     }
 
     void MusketReloadTimer()
