@@ -233,6 +233,20 @@ public class BattlefieldTests : Play
     }
 
     [Fact]
+    public void TheReloadSkillGainsOnlyWhileReloading()
+    {
+        Begin();
+        TurnAround();
+        Do("click GameMainUI.GunButtonClick");
+        // A reload skill chance of one each second: a gain each second the gain runs.
+        SkillManager.Instance.SkillGainFraction = 5f;
+        Do("key space", "key space", "wait 2");
+        Assert.Equal(0f, SkillManager.Instance.Reload);
+        Do("key r", "wait 6.5");
+        Assert.InRange(SkillManager.Instance.Reload, 4f, 6f);
+    }
+
+    [Fact]
     public void FourHitsOnTheTargetDummyAndFourShellBurstsAtTheArtilleryTargetUnlockSector4()
     {
         Begin();
@@ -276,10 +290,10 @@ public class BattlefieldTests : Play
         Assert.False(UI.ArtilleryRangeUI.activeSelf);
     }
 
-    /// <summary>The enemy soldier, brought up to stand that far before the player.</summary>
-    static SoldierMotor EnemyAhead(float distance)
+    /// <summary>The enemy soldier (the first of the tag), brought up to stand that far before the player.</summary>
+    static SoldierMotor EnemyAhead(float distance, string tag = "SoldierN")
     {
-        SoldierMotor enemy = UnityEngine.Object.FindObjectsOfType<SoldierMotor>().First(s => s.tag == "SoldierN");
+        SoldierMotor enemy = UnityEngine.Object.FindObjectsOfType<SoldierMotor>().First(s => s.tag == tag);
         enemy.transform.position = Player.position + Player.forward * distance;
         return enemy;
     }
@@ -295,6 +309,18 @@ public class BattlefieldTests : Play
         Do("wait 1");
         Assert.False(MusketToolControl.Instance.MusketMeleeAttackCol.activeSelf);
         Assert.Contains("quick text: Union Soldier Killed!", Do("click GameMainUI.MusketMeleeAttackButtonClick", "show"));
+        Assert.True(enemy.Dead);
+        Do("wait 1.2");
+        Assert.Equal(10f, SkillManager.Instance.Xp);
+    }
+
+    [Fact]
+    public void AUnionPlayersStockKillOfTheConfederateOfficerBringsXp()
+    {
+        Begin(true);
+        Do("click GameMainUI.GunButtonClick");
+        SoldierMotor enemy = EnemyAhead(1.2f, "SoldierS");
+        Do("click GameMainUI.MusketMeleeAttackButtonClick", "wait 1", "click GameMainUI.MusketMeleeAttackButtonClick");
         Assert.True(enemy.Dead);
         Do("wait 1.2");
         Assert.Equal(10f, SkillManager.Instance.Xp);
