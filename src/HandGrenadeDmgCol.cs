@@ -13,13 +13,14 @@ public class HandGrenadeDmgCol : MonoBehaviour
     void OnTriggerEnter(Collider target)
     {
         if (target.tag == "SoldierS") {
-            // Ragdoll parts lack SoldierMotor, so force goes to the parent rigidbody instead.
+            // Ragdoll parts lack SoldierMotor, so force goes to the parent rigidbody instead, and
+            // health and death are those of the soldier the part belongs to.
             if (target.GetComponent<SoldierMotor>() != null)
                 target.GetComponent<Rigidbody>().AddExplosionForce(5000, this.transform.position, 8, 1f);
             else
                 target.GetComponentInParent<Rigidbody>().AddExplosionForce(5000, this.transform.position, 8, 1f);
 
-            var _Soldier = target.GetComponent<HumanStats>();
+            var _Soldier = target.GetComponentInParent<HumanStats>();
             var distance = (target.transform.position - this.transform.position).magnitude;
             if (!UnionTypeGrenade) {
                 // Damage falls off as 1/distance clamped to 0.25 to 3: 125 at 1 unit, 500 at or
@@ -38,8 +39,8 @@ public class HandGrenadeDmgCol : MonoBehaviour
             }
             else {
                 // Checks Dead so repeated trigger hits never kill or count the same soldier twice.
-                if (!target.gameObject.GetComponent<SoldierMotor>().Dead) {
-                    target.gameObject.GetComponent<SoldierMotor>().SoldierDeath();
+                if (!target.GetComponentInParent<SoldierMotor>().Dead) {
+                    target.GetComponentInParent<SoldierMotor>().SoldierDeath();
                     if (ShotByPlayer) {
                         QuickTextUI.Instance.SetText("Confederate Soldier Killed!");
                         // Killing an enemy of the player's faction counts as a kill; killing one's
@@ -62,7 +63,7 @@ public class HandGrenadeDmgCol : MonoBehaviour
             else
                 target.GetComponentInParent<Rigidbody>().AddExplosionForce(5000, this.transform.position, 8, 1f);
 
-            var _Soldier = target.GetComponent<HumanStats>();
+            var _Soldier = target.GetComponentInParent<HumanStats>();
             var distance = (target.transform.position - this.transform.position).magnitude;
             if (!UnionTypeGrenade) {
                 _Soldier.Health -= 125f / Mathf.Clamp(distance, 0.25f, 3f);
@@ -77,8 +78,8 @@ public class HandGrenadeDmgCol : MonoBehaviour
                     QuickTextUI.Instance.SetText("Union Soldier Wounded!");
             }
             else {
-                if (!target.gameObject.GetComponent<SoldierMotor>().Dead) {
-                    target.gameObject.GetComponent<SoldierMotor>().SoldierDeath();
+                if (!target.GetComponentInParent<SoldierMotor>().Dead) {
+                    target.GetComponentInParent<SoldierMotor>().SoldierDeath();
                     if (ShotByPlayer) {
                         QuickTextUI.Instance.SetText("Union Soldier Killed!");
                         if (!GameManager.Instance.UnionFaction)
