@@ -82,9 +82,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                 FromCavalryMotor = target.gameObject.GetComponent<CavalryMotor>();
                 FromHumanStats = target.gameObject.GetComponent<HumanStats>();
 
-                // Cavalry hit by the bayonet die at once without losing health. The Health check
-                // below then passes only if health was already zero or below.
-                FromCavalryMotor.SoldierDeath();
+                FromHumanStats.Health -= 100;
             }
 
             FromSoldierAI.StopBayonetCharge();
@@ -92,8 +90,6 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
             {
                 if (FromCavalryMotor != null && !FromCavalryMotor.Dead)
                 {
-                    // Here SoldierDeath can run a second time for the same rider if Dead stays
-                    // false after the first call.
                     FromCavalryMotor.SoldierDeath();
                     if (Random.value > 0.2f)
                     {
@@ -144,9 +140,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                 FromCavalryMotor = target.gameObject.GetComponent<CavalryMotor>();
                 FromHumanStats = target.gameObject.GetComponent<HumanStats>();
 
-                // This mirrors the CavalryS branch: an immediate SoldierDeath with no health
-                // reduction.
-                FromCavalryMotor.SoldierDeath();
+                FromHumanStats.Health -= 100;
             }
 
             FromSoldierAI.StopBayonetCharge();
