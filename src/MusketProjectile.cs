@@ -64,7 +64,7 @@ public class MusketProjectile : MonoBehaviour
             {
                 SkillManager.Instance.MusketCommandSKillGain();
             }
-            // Voice choice uses only motors cached on this projectile. The wounded voice needs
+            // Voice choice uses only motors cached on this projectile. Here the wounded voice needs
             // FromSoldierMotor and the scream needs FromCavalryMotor, so some hits play no sound.
             if (Random.value > 0.3f)
             {
@@ -130,9 +130,9 @@ public class MusketProjectile : MonoBehaviour
             {
                 int randomIndex;
                 randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
-                if (FromSoldierMotor != null)
+                if (FromCavalryMotor != null)
                 {
-                    FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
+                    FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                 }
             }
             else if (FromCavalryMotor != null)
@@ -240,9 +240,9 @@ public class MusketProjectile : MonoBehaviour
             {
                 int randomIndex;
                 randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
-                if (FromSoldierMotor != null)
+                if (FromCavalryMotor != null)
                 {
-                    FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
+                    FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                 }
             }
             else if (FromCavalryMotor != null)
