@@ -29,6 +29,8 @@ public class SaberToolControl : MonoBehaviour {
 	/// </summary>
 	public void SaberButtonUpClick () {
 		SaberDmgCol.SetActive (true);
+		// A new strike gets its whole second, whatever an earlier one left pending.
+		CancelInvoke ("DmgColOff");
 		Invoke ("DmgColOff", 1f);
 		Debug.Log ("StrikingForce :" + StrikingForce);
 		SaberButtonIsDown = false;
