@@ -84,6 +84,6 @@ public class HandGrenade : MonoBehaviour {
     void Update()
     {
         // Tumbles the grenade 50 degrees per second about x.
-        transform.rotation = Quaternion.Euler(transform.eulerAngles.x + 50f*Time.deltaTime, transform.eulerAngles.y, transform.eulerAngles.z);
+        transform.Rotate(50f*Time.deltaTime, 0f, 0f);
     }
 }
