@@ -11,13 +11,13 @@ public class TerrainModManager : MonoBehaviour {
     public Terrain TerrainMain;
 
     /// <summary>
-    /// Lowers a 5x5 patch of heightmap samples centred on the position by amount world units. The
-    /// patch is not clamped, so digging within 2 samples of a terrain edge throws.
+    /// Lowers a 5x5 patch of heightmap samples centred on the position by amount world units. Within
+    /// 2 samples of a terrain edge the patch is moved inward, so it stays inside the heightmap.
     /// </summary>
     public void Dig (Vector3 position, Terrain terrain, float amount) {
         TerrainData data = terrain.terrainData;
-        int x = Mathf.RoundToInt((position.x - terrain.transform.position.x) / data.size.x * (data.heightmapResolution - 1));
-        int z = Mathf.RoundToInt((position.z - terrain.transform.position.z) / data.size.z * (data.heightmapResolution - 1));
+        int x = Mathf.Clamp(Mathf.RoundToInt((position.x - terrain.transform.position.x) / data.size.x * (data.heightmapResolution - 1)), 2, data.heightmapResolution - 3);
+        int z = Mathf.Clamp(Mathf.RoundToInt((position.z - terrain.transform.position.z) / data.size.z * (data.heightmapResolution - 1)), 2, data.heightmapResolution - 3);
 
         // Heights are stored [z, x] as 0..1 of size.y.
         float[,] heights = data.GetHeights(x - 2, z - 2, 5, 5);

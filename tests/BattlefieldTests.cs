@@ -504,11 +504,11 @@ public class BattlefieldTests : Play
     public void DiggingAtTheEdgeOfTheTerrainRepaintsTheCellsWithinIt()
     {
         Begin();
-        Do("stick 1 0", "wait 0.9", "stick 0 1", "wait 82", "stick 0 0", "wait 1");
+        Do("stick 1 0", "wait 0.9", "stick 0 1", "wait 84", "stick 0 0", "wait 1");
         Do("click GameMainUI.HammerButtonClick", "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton3Click", "click GameMainUI.BuildMainButtonClick");
         int x = TerrainTextureMod.Instance.DigPosY, z = TerrainTextureMod.Instance.DigPosX;
-        Assert.InRange(x, 510, 511);
-        Assert.InRange(One<Terrain>().terrainData.GetAlphamaps(x, z, 1, 1)[0, 0, 1], 0.6f, 0.8f);
+        Assert.Equal(512, x);
+        Assert.InRange(One<Terrain>().terrainData.GetAlphamaps(x - 1, z, 1, 1)[0, 0, 1], 0.6f, 0.8f);
     }
 
     [Fact]
