@@ -798,9 +798,9 @@ public class SoldierMotor : MonoBehaviour
     private void UpdateOpmode10()
     {
         RelativePos = new Vector3(FromSoldierAI.RetreatPostion.x, transform.position.y, FromSoldierAI.RetreatPostion.z) - transform.position;
+        RelativePosMagnitudeSqr = RelativePos.sqrMagnitude;
         // A zero direction is skipped so LookRotation never receives a zero vector when the figure
-        // is exactly on its retreat point. RelativePosMagnitudeSqr is not refreshed here, so mode
-        // 10 movement uses the last value set by another mode.
+        // is exactly on its retreat point.
         if (!(RelativePos == new Vector3(0, 0, 0)))
         {
             Quaternion rotation = Quaternion.LookRotation(RelativePos);
@@ -811,6 +811,7 @@ public class SoldierMotor : MonoBehaviour
     private void UpdateOpmode10Officer()
     {
         RelativePos = new Vector3(FromOfficerAI.RetreatPostion.x, transform.position.y, FromOfficerAI.RetreatPostion.z) - transform.position;
+        RelativePosMagnitudeSqr = RelativePos.sqrMagnitude;
         if (!(RelativePos == new Vector3(0, 0, 0)))
         {
             Quaternion rotation = Quaternion.LookRotation(RelativePos);

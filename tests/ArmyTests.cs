@@ -282,6 +282,10 @@ public class ArmyTests : Play
         SoldierMotor last = Troops("SoldierN")[0];
         WaitFor(() => last.Opmode == 10, 4f);
         Assert.Equal("!", last.FromSoldierAI.DisplayStateText.GetComponent<TextMesh>().text);
+        // He runs for his retreat point.
+        float far = Vector3.Distance(last.transform.position, last.FromSoldierAI.RetreatPostion);
+        Do("wait 3");
+        Assert.True(Vector3.Distance(last.transform.position, last.FromSoldierAI.RetreatPostion) < far - 3f);
     }
 
     [Fact]
