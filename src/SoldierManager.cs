@@ -143,7 +143,7 @@ public class SoldierManager : MonoBehaviour
         }
         for (int i = 0; i <= CavalryNear.Count - 1; i++)
         {
-            if (CavalryNear[i].GetComponent<CavalryMotor>() != null)
+            if (CavalryNear[i] != null && CavalryNear[i].GetComponent<CavalryMotor>() != null)
             {
                 RefCavalryMotor = CavalryNear[i].GetComponent<CavalryMotor>();
                 if (RefCavalryMotor.InFormation == false)
@@ -193,7 +193,7 @@ public class SoldierManager : MonoBehaviour
         // ones without a CavalryMotor.
         for (int i = 0; i <= CavalryFollowing.Count - 1; i++)
         {
-            if (CavalryFollowing[i].GetComponent<CavalryMotor>() != null)
+            if (CavalryFollowing[i] != null && CavalryFollowing[i].GetComponent<CavalryMotor>() != null)
             {
                 RefCavalryMotor = CavalryFollowing[i].GetComponent<CavalryMotor>();
                 if (Random.value > 0.4f)
@@ -331,7 +331,7 @@ public class SoldierManager : MonoBehaviour
             {
                 // Only the first two nearby soldiers are used. The gunner slot is filled before
                 // the artillerist slot, so the second soldier takes whichever slot remains.
-                if (Instance.SoldiersNear[0].GetComponent<SoldierAI>() != null)
+                if (Instance.SoldiersNear[0] != null && Instance.SoldiersNear[0].GetComponent<SoldierAI>() != null)
                 {
                     if (ArtilleryManager.Instance.ActiveCannon.GetComponent<CannonControl>().CrewGunner == null)
                     {
@@ -346,7 +346,7 @@ public class SoldierManager : MonoBehaviour
                         Instance.SoldiersNear[0].GetComponent<SoldierAI>().ArtilleristOperate();
                     }
                 }
-                if (Instance.SoldiersNear[1].GetComponent<SoldierAI>() != null)
+                if (Instance.SoldiersNear[1] != null && Instance.SoldiersNear[1].GetComponent<SoldierAI>() != null)
                 {
                     if (ArtilleryManager.Instance.ActiveCannon.GetComponent<CannonControl>().CrewGunner == null)
                     {
@@ -364,7 +364,7 @@ public class SoldierManager : MonoBehaviour
             }
             else
             {
-                if (Instance.SoldiersNear[0].GetComponent<SoldierAI>() != null)
+                if (Instance.SoldiersNear[0] != null && Instance.SoldiersNear[0].GetComponent<SoldierAI>() != null)
                 {
                     if (ArtilleryManager.Instance.ActiveCannon.GetComponent<Gun42PounderControl>().CrewGunner == null)
                     {
@@ -379,7 +379,7 @@ public class SoldierManager : MonoBehaviour
                         Instance.SoldiersNear[0].GetComponent<SoldierAI>().ArtilleristOperate();
                     }
                 }
-                if (Instance.SoldiersNear[1].GetComponent<SoldierAI>() != null)
+                if (Instance.SoldiersNear[1] != null && Instance.SoldiersNear[1].GetComponent<SoldierAI>() != null)
                 {
                     if (ArtilleryManager.Instance.ActiveCannon.GetComponent<Gun42PounderControl>().CrewGunner == null)
                     {
