@@ -94,13 +94,15 @@ public static class Army
         forts.Strongholds(1, sector).Add(Stronghold("Stone Bridge", 60f, 300f));
 
         // Strongholds of the other sectors of 3 to 5: two Confederate ones 500 and 700 behind a
-        // sector's Confederate start, a Union one 500 behind its Union start.
+        // sector's Confederate start, of low priority to the Union planner, a Union one 500 behind
+        // its Union start.
         StartManager starts = Engine.All<StartManager>()[0];
         foreach (int n in new[] { 3, 4, 5 }.Where(n => n != sector))
             foreach (var (side, name, x, z) in new[] { (1, "Pine Ridge ", -80f, -500f), (1, "Rocky Ford ", 80f, -700f), (2, "Union Redoubt ", 0f, 500f) })
             {
                 GameObject fort = Stronghold(name + n, 0f, 0f);
                 fort.transform.position = (side == 1 ? starts.ConfederateSectorStartLocations : starts.UnionSectorStartLocations)[n].transform.position + new Vector3(x, 0f, z);
+                fort.GetComponent<StrongpointControl>().LowPriority = side == 1;
                 forts.Strongholds(side, n).Add(fort);
             }
 

@@ -107,7 +107,7 @@ public class UnionStrategyManager : MonoBehaviour {
 
   /// <summary>
   /// Picks a random Confederate stronghold in the active sector and redraws while it is
-  /// LowPriority; an empty list throws, and an all LowPriority list recurses without end.
+  /// LowPriority, unless all of them are; an empty list throws.
   /// </summary>
   void SelectStronghold(){
     if (WarManager.Instance.ActiveSector == 1) {
@@ -127,8 +127,14 @@ public class UnionStrategyManager : MonoBehaviour {
     }
 
     // With a sector outside 1..5 ObjectivePlanned keeps its previous value, which may be null.
+    // A LowPriority pick is redrawn only while the sector has a stronghold that is not.
     if (ObjectivePlanned.GetComponent<StrongpointControl> ().LowPriority) {
-      SelectStronghold ();
+      foreach (GameObject stronghold in StrongholdManager.Instance.Strongholds (1, WarManager.Instance.ActiveSector)) {
+        if (!stronghold.GetComponent<StrongpointControl> ().LowPriority) {
+          SelectStronghold ();
+          return;
+        }
+      }
     }
   }
     

@@ -423,6 +423,10 @@ public class ArmyTests : Play
         Do("wait 30");
         Assert.Equal(5, WarManager.Instance.ActiveSector);
         Assert.Equal(100f, SkillManager.Instance.Xp);
+        // Once the ranges close, the Union planner picks one of them, though both are of low priority.
+        Do("wait " + (241f - Time.time));
+        WaitFor(() => UnionStrategyManager.Instance.ObjectivePlanned != null, 300f);
+        Assert.Contains(UnionStrategyManager.Instance.ObjectivePlanned, StrongholdManager.Instance.Strongholds(1, 5));
     }
 
     [Fact]
