@@ -55,6 +55,7 @@ public class ArtilleryManager : MonoBehaviour {
         // A new request replaces any pending or running barrage schedule.
         CancelInvoke ("StartBarrage");
         CancelInvoke ("StopBarrage");
+        StopCoroutine ("MainTimer");
 
         Invoke ("StartBarrage", BarrageRequestDelay);
 
