@@ -228,8 +228,9 @@ public class FormationMotor : MonoBehaviour {
                 if (Physics.Raycast(transform.position, -Vector3.up, out RayHitDown, 1.5f)) {
                     if (RayHitDown.transform.tag == "Terrain") {
                         // Angle between ground normal and the backward facing; 90 on flat ground.
-                        // Facing uphill raises it, so SlopeFactor 90/angle drops below 1 and slows
-                        // climbing; downhill speeds it up. Example: 120 degrees gives 0.75.
+                        // Facing uphill lowers it, so SlopeFactor 90/angle rises above 1 and pushes
+                        // harder on the climb, as for the player, horse and soldiers; downhill it
+                        // drops below 1. Example: 120 degrees (downhill) gives 0.75.
                         SlopeAngle = Vector3.Angle(RayHitDown.normal, -transform.forward);
                         // Guards against dividing by zero when the normal points straight
                         // backward.
