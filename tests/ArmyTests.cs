@@ -282,6 +282,10 @@ public class ArmyTests : Play
         SoldierMotor last = Troops("SoldierN")[0];
         WaitFor(() => last.Opmode == 10, 4f);
         Assert.Equal("!", last.FromSoldierAI.DisplayStateText.GetComponent<TextMesh>().text);
+        // He runs for his retreat point.
+        float far = Vector3.Distance(last.transform.position, last.FromSoldierAI.RetreatPostion);
+        Do("wait 3");
+        Assert.True(Vector3.Distance(last.transform.position, last.FromSoldierAI.RetreatPostion) < far - 3f);
     }
 
     [Fact]
@@ -419,6 +423,10 @@ public class ArmyTests : Play
         Do("wait 30");
         Assert.Equal(5, WarManager.Instance.ActiveSector);
         Assert.Equal(100f, SkillManager.Instance.Xp);
+        // Once the ranges close, the Union planner picks one of them, though both are of low priority.
+        Do("wait " + (241f - Time.time));
+        WaitFor(() => UnionStrategyManager.Instance.ObjectivePlanned != null, 300f);
+        Assert.Contains(UnionStrategyManager.Instance.ObjectivePlanned, StrongholdManager.Instance.Strongholds(1, 5));
     }
 
     [Fact]
