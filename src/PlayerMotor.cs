@@ -220,8 +220,8 @@ public class PlayerMotor : MonoBehaviour
         if (Physics.Raycast(transform.position, -Vector3.up, out RayHitDown, 1.5f))
         {
             // The angle is between the ground normal and the backward facing, so on flat ground it
-            // is 90 and the force factor 90/SlopeAngle is 1; facing uphill the angle grows and the
-            // push shrinks.
+            // is 90 and the force factor 90/SlopeAngle is 1; facing uphill the angle shrinks and the
+            // push grows.
             SlopeAngle = Vector3.Angle(RayHitDown.normal, -Player.transform.forward);
         }
         else
