@@ -514,6 +514,17 @@ public class ArmyTests : Play
     }
 
     [Fact]
+    public void TheSquadShootsAnOfficerBroughtBeforeItAndKeepsFacingWhereHeFell()
+    {
+        Begin(true);
+        SoldierMotor enemy = Enemy;
+        enemy.transform.position = Player + forward * 25f;
+        WaitFor(() => enemy.Dead, 5f);
+        WaitFor(() => Troops("SoldierN").All(s => !s.Aiming), 5f);
+        Assert.All(Troops("SoldierN"), s => Assert.InRange(s.transform.eulerAngles.y, 160f, 200f));
+    }
+
+    [Fact]
     public void AnEnemyReachedOnHorsebackChargesWithTheBayonetAndHits()
     {
         UnityEngine.Random.InitState(2);
