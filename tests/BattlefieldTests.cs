@@ -221,6 +221,10 @@ public class BattlefieldTests : Play
         Assert.True(UI.MusketReloadButton.gameObject.activeSelf);
         Do("key space");
         Assert.Equal(0, Balls);
+        // A reload skill chance of one each second: the reload skill gains only while reloading.
+        SkillManager.Instance.SkillGainFraction = 5f;
+        Do("wait 1");
+        Assert.Equal(0f, SkillManager.Instance.Reload);
 
         screen = Do("key r", "show");
         Assert.Contains("MusketReload", screen);
@@ -230,22 +234,9 @@ public class BattlefieldTests : Play
         Do("wait 5.5");
         Assert.True(UI.MusketFireButton.gameObject.activeSelf);
         Assert.False(MusketToolControl.Instance.RamRod.activeSelf);
+        Assert.InRange(SkillManager.Instance.Reload, 4f, 6f);
         Do("key space");
         Assert.Equal(1, Balls);
-    }
-
-    [Fact]
-    public void TheReloadSkillGainsOnlyWhileReloading()
-    {
-        Begin();
-        TurnAround();
-        Do("click GameMainUI.GunButtonClick");
-        // A reload skill chance of one each second: a gain each second the gain runs.
-        SkillManager.Instance.SkillGainFraction = 5f;
-        Do("key space", "key space", "wait 2");
-        Assert.Equal(0f, SkillManager.Instance.Reload);
-        Do("key r", "wait 6.5");
-        Assert.InRange(SkillManager.Instance.Reload, 4f, 6f);
     }
 
     [Fact]
@@ -498,17 +489,13 @@ public class BattlefieldTests : Play
         Assert.InRange(terrain.terrainData.GetAlphamaps(x, z, 1, 1)[0, 0, 1], 0.6f, 0.8f);
         Do("wait 1");
         Assert.Equal(-1f, Player.position.y, 2);
-    }
 
-    [Fact]
-    public void DiggingAtTheEdgeOfTheTerrainRepaintsTheCellsWithinIt()
-    {
-        Begin();
-        Do("stick 1 0", "wait 0.9", "stick 0 1", "wait 84", "stick 0 0", "wait 1");
-        Do("click GameMainUI.HammerButtonClick", "click GameMainUI.BuildTypeButtonClick", "click GameMainUI.BuildButton3Click", "click GameMainUI.BuildMainButtonClick");
-        int x = TerrainTextureMod.Instance.DigPosY, z = TerrainTextureMod.Instance.DigPosX;
+        // At the very edge of the terrain, the cells within it are repainted.
+        Do("stick 1 0", "wait 0.9", "stick 0 1", "wait 84", "stick 0 0", "wait 1", "click GameMainUI.BuildMainButtonClick");
+        x = TerrainTextureMod.Instance.DigPosY;
+        z = TerrainTextureMod.Instance.DigPosX;
         Assert.Equal(512, x);
-        Assert.InRange(One<Terrain>().terrainData.GetAlphamaps(x - 1, z, 1, 1)[0, 0, 1], 0.6f, 0.8f);
+        Assert.InRange(terrain.terrainData.GetAlphamaps(x - 1, z, 1, 1)[0, 0, 1], 0.6f, 0.8f);
     }
 
     [Fact]
@@ -665,15 +652,11 @@ public class BattlefieldTests : Play
         Assert.Contains("headline: Revolver & Saber unlocked!", Do("wait 5", "show"));
         Assert.Contains("headline: Sector 3 Unlocked!", Do("wait 4", "show"));
         Assert.True(GameManager.Instance.UnlockedSectors[3]);
-    }
-
-    [Fact]
-    public void AMusketKillPastTwiceTheXpOfRank6PromotesToRank7()
-    {
-        Begin();
+        // Past twice the Xp of rank 6, a kill promotes to rank 7.
+        Do("key r", "wait 6.5");
         SkillManager.Instance.Xp = 4795f;
         EnemyAhead(20f);
-        Do("click GameMainUI.GunButtonClick", "key space");
+        Do("key space");
         Assert.Contains("text Rank: Colonel", Do("wait 1.2", "show"));
     }
 
