@@ -875,21 +875,21 @@ public class GameMainUI : MonoBehaviour
 
         // Random.Range with int bounds excludes the top value, so 0 to 3 choose one of four lines
         // evenly.
-        int num = Random.Range(0, 4);
+        int FollowAudioSelector = Random.Range(0, 4);
 
-        if (num == 0)
+        if (FollowAudioSelector == 0)
         {
             SoundSources2D.Instance.PlaySound(SoundClips.Instance.FollowMe, 1, 1);
         }
-        else if (num == 1)
+        else if (FollowAudioSelector == 1)
         {
             SoundSources2D.Instance.PlaySound(SoundClips.Instance.HeyFollowMe, 1, 1);
         }
-        else if (num == 2)
+        else if (FollowAudioSelector == 2)
         {
             SoundSources2D.Instance.PlaySound(SoundClips.Instance.ThisWayFollowMe, 1, 1);
         }
-        else if (num == 3)
+        else if (FollowAudioSelector == 3)
         {
             SoundSources2D.Instance.PlaySound(SoundClips.Instance.Go, 1, 1);
         }
@@ -1071,12 +1071,12 @@ public class GameMainUI : MonoBehaviour
         FormationManager.Instance.FormationChargeForward();
         SoundSources2D.Instance.PlayBugleSound(SoundClips.Instance.BugleChargeShort, 0.4f, 1f);
 
-        int num = Random.Range(0, 2);
-        if (num == 0)
+        int ChargeAudioSelector = Random.Range(0, 2);
+        if (ChargeAudioSelector == 0)
         {
             SoundSources2D.Instance.PlaySound(SoundClips.Instance.Go, 1, 1);
         }
-        else if (num == 1)
+        else if (ChargeAudioSelector == 1)
         {
             SoundSources2D.Instance.PlaySound(SoundClips.Instance.LetsGo, 1, 1);
         }
