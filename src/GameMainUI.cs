@@ -609,7 +609,7 @@ public class GameMainUI : MonoBehaviour
 
         else
         {
-            SoundSources2D.Instance.PlaySound(SoundClips.Instance.SaberSwingAlt, Mathf.Clamp(SaberToolControl.Instance.StrikingForce, 0.5f, 1f), Random.Range(0.95f, 1.5f)); ;
+            SoundSources2D.Instance.PlaySound(SoundClips.Instance.SaberSwingAlt, Mathf.Clamp(SaberToolControl.Instance.StrikingForce, 0.5f, 1f), Random.Range(0.95f, 1.5f));
         }
     }
 
