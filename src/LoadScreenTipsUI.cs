@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Start menu singleton holding the tips shown on the loading screen (at least one; the menu
-/// never picks the last entry).
+/// picks any entry at random).
 /// </summary>
 public class LoadScreenTipsUI : MonoBehaviour {
 
