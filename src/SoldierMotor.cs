@@ -1028,14 +1028,14 @@ public class SoldierMotor : MonoBehaviour
                         // the rider rather than the horse's base.
                         if (FromSoldierAI.TargetMain.tag != "CavalryS" && FromSoldierAI.TargetMain.tag != "CavalryN")
                         {
-                            Vector3 RelativePos = FromSoldierAI.TargetMain.transform.position - transform.position;
-                            Quaternion rotation = Quaternion.LookRotation(RelativePos);
+                            Vector3 TargetDirection = FromSoldierAI.TargetMain.transform.position - transform.position;
+                            Quaternion rotation = Quaternion.LookRotation(TargetDirection);
                             transform.rotation = rotation;
                         }
                         else
                         {
-                            Vector3 RelativePos = FromSoldierAI.TargetMain.transform.position + FromSoldierAI.TargetMain.transform.up * 1.25f - transform.position;
-                            Quaternion rotation = Quaternion.LookRotation(RelativePos);
+                            Vector3 TargetDirection = FromSoldierAI.TargetMain.transform.position + FromSoldierAI.TargetMain.transform.up * 1.25f - transform.position;
+                            Quaternion rotation = Quaternion.LookRotation(TargetDirection);
                             transform.rotation = rotation;
                         }
                     }
@@ -1046,14 +1046,14 @@ public class SoldierMotor : MonoBehaviour
                     {
                         if (FromOfficerAI.TargetMain.tag != "CavalryS" && FromOfficerAI.TargetMain.tag != "CavalryN")
                         {
-                            Vector3 RelativePos = FromOfficerAI.TargetMain.transform.position - transform.position;
-                            Quaternion rotation = Quaternion.LookRotation(RelativePos);
+                            Vector3 TargetDirection = FromOfficerAI.TargetMain.transform.position - transform.position;
+                            Quaternion rotation = Quaternion.LookRotation(TargetDirection);
                             transform.rotation = rotation;
                         }
                         else
                         {
-                            Vector3 RelativePos = FromOfficerAI.TargetMain.transform.position + FromOfficerAI.TargetMain.transform.up * 1.25f - transform.position;
-                            Quaternion rotation = Quaternion.LookRotation(RelativePos);
+                            Vector3 TargetDirection = FromOfficerAI.TargetMain.transform.position + FromOfficerAI.TargetMain.transform.up * 1.25f - transform.position;
+                            Quaternion rotation = Quaternion.LookRotation(TargetDirection);
                             transform.rotation = rotation;
                         }
                     }
