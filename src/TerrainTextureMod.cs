@@ -25,13 +25,13 @@ public class TerrainTextureMod : MonoBehaviour
       TerrainPositionTranslated.z = ((position.z - terrain.transform.position.z) / terrain.terrainData.size.z);
       // Example: a terrain at origin 1000 wide with a 512 alphamap, position z=250 gives 0.25*512
       // = 128.
-      DigPosX = ((int)Mathf.RoundToInt(TerrainPositionTranslated.z * terrain.terrainData.alphamapWidth));
-      DigPosY = ((int)Mathf.RoundToInt(TerrainPositionTranslated.x * terrain.terrainData.alphamapHeight));
+      DigPosX = Mathf.RoundToInt(TerrainPositionTranslated.z * terrain.terrainData.alphamapWidth);
+      DigPosY = Mathf.RoundToInt(TerrainPositionTranslated.x * terrain.terrainData.alphamapHeight);
     } else if (terrain != null) {
       TerrainPositionTranslated.x = ((position.x - terrain.transform.position.x) / terrain.terrainData.size.x); 
       TerrainPositionTranslated.z = ((position.z - terrain.transform.position.z) / terrain.terrainData.size.z);
-      DigPosX = ((int)Mathf.RoundToInt(TerrainPositionTranslated.z * terrain.terrainData.alphamapWidth));
-      DigPosY = ((int)Mathf.RoundToInt(TerrainPositionTranslated.x * terrain.terrainData.alphamapHeight));
+      DigPosX = Mathf.RoundToInt(TerrainPositionTranslated.z * terrain.terrainData.alphamapWidth);
+      DigPosY = Mathf.RoundToInt(TerrainPositionTranslated.x * terrain.terrainData.alphamapHeight);
     }
   }
 
