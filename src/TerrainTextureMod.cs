@@ -37,7 +37,7 @@ public class TerrainTextureMod : MonoBehaviour
 
   /// <summary>
   /// Overwrites a 5x5 block of cells (centre plus 2 each way) with mostly layer 1; the old weights
-  /// read into a and b are replaced, not blended.
+  /// of layers 0 and 1 are replaced, not blended.
   /// </summary>
   public void DigTextureChange(Terrain terrain){
     float[,,] t = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
@@ -45,11 +45,8 @@ public class TerrainTextureMod : MonoBehaviour
     // inside it.
     for (int i = Mathf.Max(DigPosY - OffSet - 2, 0); i <= Mathf.Min(DigPosY - OffSet + 2, t.GetLength(1) - 1); i++) {
       for (int j = Mathf.Max(DigPosX - OffSet - 2, 0); j <= Mathf.Min(DigPosX - OffSet + 2, t.GetLength(0) - 1); j++) {
-        float a = t[j,i,0];
-        float b = t[j,i,1];
-
-        a = (0.3f + Random.Range(0.0f, 0.1f));
-        b = 0.7f + Random.Range(0.0f, 0.1f);
+        float a = (0.3f + Random.Range(0.0f, 0.1f));
+        float b = 0.7f + Random.Range(0.0f, 0.1f);
 
         // Dividing by the sum keeps the two weights adding to 1; e.g. 0.35 and 0.75 become about
         // 0.32 and 0.68. Weights in any third layer are left as read.
@@ -70,11 +67,8 @@ public class TerrainTextureMod : MonoBehaviour
     float[,,] t = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
     for (int i = Mathf.Max(DigPosY - OffSet - 6, 0); i <= Mathf.Min(DigPosY - OffSet + 6, t.GetLength(1) - 1); i++) {
       for (int j = Mathf.Max(DigPosX - OffSet - 6, 0); j <= Mathf.Min(DigPosX - OffSet + 6, t.GetLength(0) - 1); j++) {
-        float a = t[j,i,0];
-        float b = t[j,i,1];
-
-        a = (0.3f + Random.Range(0.0f, 0.1f));
-        b = 0.7f + Random.Range(0.0f, 0.1f);
+        float a = (0.3f + Random.Range(0.0f, 0.1f));
+        float b = 0.7f + Random.Range(0.0f, 0.1f);
 
         float z = a + b;
 
