@@ -40,43 +40,43 @@ public class TerrainTextureMod : MonoBehaviour
   /// of layers 0 and 1 are replaced, not blended.
   /// </summary>
   public void DigTextureChange(Terrain terrain){
-    float[,,] t = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
+    float[,,] alphamaps = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
     // The loop bounds are clamped to the array, so a centre near an edge paints only the cells
     // inside it.
-    for (int i = Mathf.Max(DigPosY - OffSet - 2, 0); i <= Mathf.Min(DigPosY - OffSet + 2, t.GetLength(1) - 1); i++) {
-      for (int j = Mathf.Max(DigPosX - OffSet - 2, 0); j <= Mathf.Min(DigPosX - OffSet + 2, t.GetLength(0) - 1); j++) {
-        float a = (0.3f + Random.Range(0.0f, 0.1f));
-        float b = 0.7f + Random.Range(0.0f, 0.1f);
+    for (int i = Mathf.Max(DigPosY - OffSet - 2, 0); i <= Mathf.Min(DigPosY - OffSet + 2, alphamaps.GetLength(1) - 1); i++) {
+      for (int j = Mathf.Max(DigPosX - OffSet - 2, 0); j <= Mathf.Min(DigPosX - OffSet + 2, alphamaps.GetLength(0) - 1); j++) {
+        float layer0Weight = (0.3f + Random.Range(0.0f, 0.1f));
+        float layer1Weight = 0.7f + Random.Range(0.0f, 0.1f);
 
         // Dividing by the sum keeps the two weights adding to 1; e.g. 0.35 and 0.75 become about
         // 0.32 and 0.68. Weights in any third layer are left as read.
-        float z = a + b;
+        float weightSum = layer0Weight + layer1Weight;
 
-        t[j,i,0] = a / z;
-        t[j,i,1] = b / z;
+        alphamaps[j,i,0] = layer0Weight / weightSum;
+        alphamaps[j,i,1] = layer1Weight / weightSum;
       }
     }
     // Writes back the whole map, so cost grows with alphamap size, not patch size.
-    terrain.terrainData.SetAlphamaps(0,0,t);
+    terrain.terrainData.SetAlphamaps(0,0,alphamaps);
   }
 
   /// <summary>
   /// Same as DigTextureChange over a 13x13 block (6 cells each way), with the same edge bound rule.
   /// </summary>
   public void FieldTextureChange(Terrain terrain){
-    float[,,] t = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
-    for (int i = Mathf.Max(DigPosY - OffSet - 6, 0); i <= Mathf.Min(DigPosY - OffSet + 6, t.GetLength(1) - 1); i++) {
-      for (int j = Mathf.Max(DigPosX - OffSet - 6, 0); j <= Mathf.Min(DigPosX - OffSet + 6, t.GetLength(0) - 1); j++) {
-        float a = (0.3f + Random.Range(0.0f, 0.1f));
-        float b = 0.7f + Random.Range(0.0f, 0.1f);
+    float[,,] alphamaps = terrain.terrainData.GetAlphamaps(0,0,terrain.terrainData.alphamapWidth,terrain.terrainData.alphamapHeight);
+    for (int i = Mathf.Max(DigPosY - OffSet - 6, 0); i <= Mathf.Min(DigPosY - OffSet + 6, alphamaps.GetLength(1) - 1); i++) {
+      for (int j = Mathf.Max(DigPosX - OffSet - 6, 0); j <= Mathf.Min(DigPosX - OffSet + 6, alphamaps.GetLength(0) - 1); j++) {
+        float layer0Weight = (0.3f + Random.Range(0.0f, 0.1f));
+        float layer1Weight = 0.7f + Random.Range(0.0f, 0.1f);
 
-        float z = a + b;
+        float weightSum = layer0Weight + layer1Weight;
 
-        t[j,i,0] = a / z;
-        t[j,i,1] = b / z;
+        alphamaps[j,i,0] = layer0Weight / weightSum;
+        alphamaps[j,i,1] = layer1Weight / weightSum;
       }
     }
-    terrain.terrainData.SetAlphamaps(0,0,t);
+    terrain.terrainData.SetAlphamaps(0,0,alphamaps);
   }
 
   void Awake () {
