@@ -31,7 +31,7 @@ public class TimeManager : MonoBehaviour {
     GameDays = ((int)((GameTime / 86400) % 30));
     GameMonths = ((int)((GameTime / 2592000) % 12));
     // Fraction of the day elapsed; e.g. 18:00 gives 1080/1440 = 0.75.
-    TimeOfDay = ((((float)GameMinutes) + (GameHours * 60) + (((float)GameSeconds + Time.deltaTime) / 60)) / 1440);
+    TimeOfDay = ((GameMinutes + (GameHours * 60) + ((GameSeconds + Time.deltaTime) / 60)) / 1440);
     // Rises 0 to 1 from midnight to noon and falls back to 0; e.g. 0.75 gives 0.5.
     LightOfDay = Mathf.PingPong(TimeOfDay, 0.5f) * 2f;
   }
