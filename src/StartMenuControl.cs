@@ -685,7 +685,7 @@ public class StartMenuControl : MonoBehaviour
     private void UpdateSensitivityAim()
     {
         // Update UI display text
-        SensitivityAimDisplay.text = ((float)GameManager.Instance.SensitivityAim * 0.1f).ToString("0.0");
+        SensitivityAimDisplay.text = (GameManager.Instance.SensitivityAim * 0.1f).ToString("0.0");
     }
 
     /// <summary>
