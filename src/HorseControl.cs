@@ -150,8 +150,8 @@ public class HorseControl : MonoBehaviour {
             }
             transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y + PlayerMotor.h * Time.deltaTime * 100f, 0f);
             // Tilts the mesh toward the slope; flat ground (90) gives zero pitch.
-            float newangle = Mathf.LerpAngle(HorseMesh.transform.localEulerAngles.x, SlopeAngle -90f, Time.deltaTime * 2f);
-            HorseMesh.transform.localEulerAngles = new Vector3(newangle, 0f, 0f);
+            float MeshPitch = Mathf.LerpAngle(HorseMesh.transform.localEulerAngles.x, SlopeAngle -90f, Time.deltaTime * 2f);
+            HorseMesh.transform.localEulerAngles = new Vector3(MeshPitch, 0f, 0f);
         }
         else {
             if (!Mounted) {
