@@ -59,9 +59,9 @@ public class PlayerStats : MonoBehaviour {
 
                 // Each nearby soldier gets an independent 20% roll, so with 3 nearby the revive
                 // chance is 1 - 0.8^3, about 49%. With none nearby PlayerRevive stays false.
-                float PlayersNearby = SoldierManager.Instance.SoldiersNear.Count;
-                if (PlayersNearby >= 0){
-                    for (int x = 1; x <= PlayersNearby; x++) {
+                int SoldiersNearby = SoldierManager.Instance.SoldiersNear.Count;
+                if (SoldiersNearby >= 0){
+                    for (int x = 1; x <= SoldiersNearby; x++) {
                         if (Random.value > 0.8f) { //20% chance to be revived
                             PlayerRevive = true;
                         }
