@@ -32,7 +32,7 @@ public class PlayerTools : MonoBehaviour {
     public void PlaceLandMine () {
         // The mine is placed 1.5 units ahead of the player and 0.1 below, kept upright whatever
         // way the player faces.
-        LandMine = Instantiate (LandMinePrefab, transform.position - transform.up * 0.1f + transform.forward * 1.5f, Quaternion.Euler (0f, 0f, 0f)) as GameObject;
+        LandMine = Instantiate (LandMinePrefab, transform.position - transform.up * 0.1f + transform.forward * 1.5f, Quaternion.Euler (0f, 0f, 0f));
         LandMine.GetComponent<LandmineControl>().PlantedByPlayer = true;
         GameMainUI.Instance.LandMineUI.SetActive (false);
         LandMineTool.SetActive (false);
