@@ -48,8 +48,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                     // use one of the first three death screams.
                     if (Random.value > 0.2f)
                     {
-                        int randomIndex;
-                        randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                        int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                         FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                     }
                     else
@@ -64,8 +63,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                     FromCavalryMotor.SoldierDeath();
                     if (Random.value > 0.2f)
                     {
-                        int randomIndex;
-                        randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                        int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                         FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                     }
                     else
@@ -93,8 +91,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                     FromCavalryMotor.SoldierDeath();
                     if (Random.value > 0.2f)
                     {
-                        int randomIndex;
-                        randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                        int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                         FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                     }
                     else
@@ -122,8 +119,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                     FromSoldierMotor.SoldierDeath();
                     if (Random.value > 0.2f)
                     {
-                        int randomIndex;
-                        randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                        int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                         FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                     }
                     else
@@ -151,8 +147,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
                     FromCavalryMotor.SoldierDeath();
                     if (Random.value > 0.2f)
                     {
-                        int randomIndex;
-                        randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                        int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                         FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
                     }
                     else

@@ -68,8 +68,7 @@ public class MusketProjectile : MonoBehaviour
             // FromSoldierMotor and the scream needs FromCavalryMotor, so some hits play no sound.
             if (Random.value > 0.3f)
             {
-                int randomIndex;
-                randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                 if (FromSoldierMotor != null)
                 {
                     FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
@@ -128,8 +127,7 @@ public class MusketProjectile : MonoBehaviour
             }
             if (Random.value > 0.3f)
             {
-                int randomIndex;
-                randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                 if (FromCavalryMotor != null)
                 {
                     FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
@@ -183,8 +181,7 @@ public class MusketProjectile : MonoBehaviour
             }
             if (Random.value > 0.3f)
             {
-                int randomIndex;
-                randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                 if (FromSoldierMotor != null)
                 {
                     FromSoldierMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
@@ -238,8 +235,7 @@ public class MusketProjectile : MonoBehaviour
             }
             if (Random.value > 0.3f)
             {
-                int randomIndex;
-                randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
+                int randomIndex = Random.Range(0, SoundClips.Instance.WoundedAndDeathVoices.Count);
                 if (FromCavalryMotor != null)
                 {
                     FromCavalryMotor.MainAudioSource.PlayOneShot(SoundClips.Instance.WoundedAndDeathVoices[randomIndex]);
