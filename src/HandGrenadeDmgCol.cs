@@ -20,20 +20,20 @@ public class HandGrenadeDmgCol : MonoBehaviour
             else
                 target.GetComponentInParent<Rigidbody>().AddExplosionForce(5000, this.transform.position, 8, 1f);
 
-            var _Soldier = target.GetComponentInParent<HumanStats>();
+            var soldierStats = target.GetComponentInParent<HumanStats>();
             var distance = (target.transform.position - this.transform.position).magnitude;
             if (!UnionTypeGrenade) {
                 // Damage falls off as 1/distance clamped to 0.25 to 3: 125 at 1 unit, 500 at or
                 // inside 0.25, never below about 41.7 at 3 units or more.
-                _Soldier.Health -= 125f / Mathf.Clamp(distance, 0.25f, 3f);
+                soldierStats.Health -= 125f / Mathf.Clamp(distance, 0.25f, 3f);
             }
             else {
                 // This grenade type deals double: 250/distance, ranging from about 83 to 1000.
-                _Soldier.Health -= 250f / Mathf.Clamp(distance, 0.25f, 3f);
+                soldierStats.Health -= 250f / Mathf.Clamp(distance, 0.25f, 3f);
             }
 
 
-            if (_Soldier.Health > 0) {
+            if (soldierStats.Health > 0) {
                 if (ShotByPlayer)
                     QuickTextUI.Instance.SetText("Confederate Soldier Wounded!");
             }
@@ -63,17 +63,17 @@ public class HandGrenadeDmgCol : MonoBehaviour
             else
                 target.GetComponentInParent<Rigidbody>().AddExplosionForce(5000, this.transform.position, 8, 1f);
 
-            var _Soldier = target.GetComponentInParent<HumanStats>();
+            var soldierStats = target.GetComponentInParent<HumanStats>();
             var distance = (target.transform.position - this.transform.position).magnitude;
             if (!UnionTypeGrenade) {
-                _Soldier.Health -= 125f / Mathf.Clamp(distance, 0.25f, 3f);
+                soldierStats.Health -= 125f / Mathf.Clamp(distance, 0.25f, 3f);
             }
             else {
-                _Soldier.Health -= 250f / Mathf.Clamp(distance, 0.25f, 3f);
+                soldierStats.Health -= 250f / Mathf.Clamp(distance, 0.25f, 3f);
             }
 
             
-            if (_Soldier.Health > 0) {
+            if (soldierStats.Health > 0) {
                 if (ShotByPlayer)
                     QuickTextUI.Instance.SetText("Union Soldier Wounded!");
             }
