@@ -26,7 +26,7 @@ public class RevolverToolControl : MonoBehaviour {
         if (ReadyToFire) {
             // The bullet spawns 1 unit forward and 0.08 down so it clears the player's own
             // collider.
-            Bullet = Instantiate (BulletPrefab, transform.position + transform.forward * 1f  - transform.up * 0.08f, transform.rotation) as GameObject;
+            Bullet = Instantiate (BulletPrefab, transform.position + transform.forward * 1f  - transform.up * 0.08f, transform.rotation);
             Bullet.GetComponent<Rigidbody> ().AddForce (Bullet.transform.forward * 850f);
             Bullet.GetComponent<MusketProjectile> ().ShotByPlayer = true;
             // The bullet layer follows the player's faction, 17 when not Union and 18 when Union.
@@ -63,8 +63,7 @@ public class RevolverToolControl : MonoBehaviour {
     }
     public void RevolverReload () {
         PlayerMotor.Instance.ReloadingRevolver = true;
-        float time = 1f;
-        Invoke ("RevolverReloadTimer", time);
+        Invoke ("RevolverReloadTimer", 1f);
     }
     
     void RevolverReloadTimer () {
