@@ -66,7 +66,7 @@ public class MusketMeleeAttackCol : MonoBehaviour
     {
         SkillManager.Instance.Xp += 10;
 
-        // Each roll is independent. With SkillGainFraction 0.1, Musket gains at a rate below 0.15.
+        // Each roll is independent. With SkillGainFraction 0.1, Musket gains on a roll below 0.15.
         // Patriotism gets a fresh roll below 0.3 on the remaining cases, and Reputation takes all
         // the rest.
         if (Random.value < SkillManager.Instance.SkillGainFraction*1.5f)
