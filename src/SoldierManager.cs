@@ -214,14 +214,14 @@ public class SoldierManager : MonoBehaviour
             // Each charger gets its own random offset of up to ±8 on x and z. The offset is added
             // to a point 100 units ahead of where the player faces, so the line spreads instead of
             // converging.
-            Vector3 TargetPos = new Vector3(Random.Range(-8f, 8f), 0, Random.Range(-8f, 8f));
+            Vector3 SpreadOffset = new Vector3(Random.Range(-8f, 8f), 0, Random.Range(-8f, 8f));
             if (SoldiersFollowing [i] != null && SoldiersFollowing[i].GetComponent<SoldierMotor>() != null)
             {
                 RefSoldierMotor = SoldiersFollowing[i].GetComponent<SoldierMotor>();
                 // Officers take their waypoint through OfficerAI, and everyone else through
                 // SoldierAI.
-                if (!RefSoldierMotor.Officer) { SoldiersFollowing[i].GetComponent<SoldierAI>().Waypoint = PlayerMotor.PlayerPos + TargetPos + PlayerMotor.Instance.transform.forward * 100; }
-                else { SoldiersFollowing[i].GetComponent<OfficerAI>().Waypoint = PlayerMotor.PlayerPos + TargetPos + PlayerMotor.Instance.transform.forward * 100; }
+                if (!RefSoldierMotor.Officer) { SoldiersFollowing[i].GetComponent<SoldierAI>().Waypoint = PlayerMotor.PlayerPos + SpreadOffset + PlayerMotor.Instance.transform.forward * 100; }
+                else { SoldiersFollowing[i].GetComponent<OfficerAI>().Waypoint = PlayerMotor.PlayerPos + SpreadOffset + PlayerMotor.Instance.transform.forward * 100; }
                 RefSoldierMotor.Opmode3();
                 // Aiming is turned off so the charge starts on the move.
                 RefSoldierMotor.Aiming = false;
@@ -254,11 +254,11 @@ public class SoldierManager : MonoBehaviour
         SoldiersFollowing.Clear();
         for (int i = 0; i <= CavalryFollowing.Count - 1; i++)
         {
-            Vector3 TargetPos = new Vector3(Random.Range(-8f, 8f), 0, Random.Range(-8f, 8f));
+            Vector3 SpreadOffset = new Vector3(Random.Range(-8f, 8f), 0, Random.Range(-8f, 8f));
             if (CavalryFollowing[i] != null && CavalryFollowing[i].GetComponent<CavalryMotor>() != null)
             {
                 RefCavalryMotor = CavalryFollowing[i].GetComponent<CavalryMotor>();
-                CavalryFollowing[i].GetComponent<CavalryAI>().Waypoint = PlayerMotor.PlayerPos + TargetPos + PlayerMotor.Instance.transform.forward * 100;
+                CavalryFollowing[i].GetComponent<CavalryAI>().Waypoint = PlayerMotor.PlayerPos + SpreadOffset + PlayerMotor.Instance.transform.forward * 100;
                 RefCavalryMotor.Opmode3();
                 RefCavalryMotor.Aiming = false;
 
