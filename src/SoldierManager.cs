@@ -92,8 +92,8 @@ public class SoldierManager : MonoBehaviour
             {
                 // Recruits line up along +x, one unit apart. i / 12 is integer division, so z
                 // moves back one unit per 12 recruits: i = 1 to 11 gives z + 0, and i = 12 to 23
-                // gives z + 1. RoundToInt changes nothing here.
-                Soldier = Instantiate(SoldierPrefab, new Vector3(CampManager.Instance.ActiveCamp.transform.position.x + i, CampManager.Instance.ActiveCamp.transform.position.y, CampManager.Instance.ActiveCamp.transform.position.z + Mathf.RoundToInt(i / 12)), Quaternion.Euler(0, 0, 0));
+                // gives z + 1.
+                Soldier = Instantiate(SoldierPrefab, new Vector3(CampManager.Instance.ActiveCamp.transform.position.x + i, CampManager.Instance.ActiveCamp.transform.position.y, CampManager.Instance.ActiveCamp.transform.position.z + i / 12), Quaternion.Euler(0, 0, 0));
                 // Marks the recruit as player-commanded, shows its label, and tags it with the
                 // sector it was raised in.
                 Soldier.GetComponent<SoldierAI>().CommandedByPlayer = true;
