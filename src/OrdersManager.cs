@@ -143,14 +143,14 @@ public class OrdersManager : MonoBehaviour
         SetOrderPlaceTime();
 
         TargetName = target.GetComponent<StrongpointControl>().StrongholdName;
-        // Random.Range with ints excludes the upper bound, so rnd1 is 0, 1 or 2 and always selects
-        // one of the three intros.
-        int rnd1 = Random.Range(0, 3);
+        // Random.Range with ints excludes the upper bound, so IntroChoice is 0, 1 or 2 and always
+        // selects one of the three intros.
+        int IntroChoice = Random.Range(0, 3);
         int rnd2 = Random.Range(0, 3);
 
-        if (rnd1 == 0) IntroText = AttackOrderText1a;
-        else if (rnd1 == 1) IntroText = AttackOrderText1b;
-        else if (rnd1 == 2) IntroText = AttackOrderText1c;
+        if (IntroChoice == 0) IntroText = AttackOrderText1a;
+        else if (IntroChoice == 1) IntroText = AttackOrderText1b;
+        else if (IntroChoice == 2) IntroText = AttackOrderText1c;
 
         MidText = AttackOrderTextRiskMax;
         EndText = string.Empty;
@@ -172,12 +172,12 @@ public class OrdersManager : MonoBehaviour
         SetOrderPlaceTime();
 
         TargetName = target.GetComponent<StrongpointControl>().StrongholdName;
-        int rnd1 = Random.Range(0, 3);
+        int IntroChoice = Random.Range(0, 3);
         int rnd2 = Random.Range(0, 3);
 
-        if (rnd1 == 0) IntroText = CounterAttackOrderText1a;
-        else if (rnd1 == 1) IntroText = CounterAttackOrderText1b;
-        else if (rnd1 == 2) IntroText = CounterAttackOrderText1c;
+        if (IntroChoice == 0) IntroText = CounterAttackOrderText1a;
+        else if (IntroChoice == 1) IntroText = CounterAttackOrderText1b;
+        else if (IntroChoice == 2) IntroText = CounterAttackOrderText1c;
 
         MidText = AttackOrderTextRiskMax;
         EndText = string.Empty;
@@ -219,11 +219,11 @@ public class OrdersManager : MonoBehaviour
         SetOrderPlaceTime();
 
         TargetName = target.GetComponent<StrongpointControl>().StrongholdName;
-        int rnd1 = Random.Range(0, 3);
+        int IntroChoice = Random.Range(0, 3);
 
-        if (rnd1 == 0) IntroText = DefendOrderTextIntro1a;
-        else if (rnd1 == 1) IntroText = DefendOrderTextIntro1b;
-        else if (rnd1 == 2) IntroText = DefendOrderTextIntro1c;
+        if (IntroChoice == 0) IntroText = DefendOrderTextIntro1a;
+        else if (IntroChoice == 1) IntroText = DefendOrderTextIntro1b;
+        else if (IntroChoice == 2) IntroText = DefendOrderTextIntro1c;
 
         MidText = DefendOrderTextRiskMax;
         EndText = string.Empty;
@@ -273,13 +273,13 @@ public class OrdersManager : MonoBehaviour
         SetOrderPlaceTime();
 
         TargetName = target.GetComponent<StrongpointControl>().StrongholdName;
-        int rnd1 = Random.Range(0, 3);
+        int IntroChoice = Random.Range(0, 3);
         int rnd2 = Random.Range(0, 3);
         int rnd3 = Random.Range(0, 3);
 
-        if (rnd1 == 0) IntroText = SectorTransferOrderText1a;
-        else if (rnd1 == 1) IntroText = SectorTransferOrderText1b;
-        else if (rnd1 == 2) IntroText = SectorTransferOrderText1c;
+        if (IntroChoice == 0) IntroText = SectorTransferOrderText1a;
+        else if (IntroChoice == 1) IntroText = SectorTransferOrderText1b;
+        else if (IntroChoice == 2) IntroText = SectorTransferOrderText1c;
 
         MidText = string.Empty;
         
@@ -310,13 +310,13 @@ public class OrdersManager : MonoBehaviour
         SetOrderPlaceTime();
 
         TargetName = target.GetComponent<StrongpointControl>().StrongholdName;
-        int rnd1 = Random.Range(0, 3);
+        int IntroChoice = Random.Range(0, 3);
         int rnd2 = Random.Range(0, 3);
         int rnd3 = Random.Range(0, 3);
 
-        if (rnd1 == 0) IntroText = NewSectorTransferOrderText1a;
-        else if (rnd1 == 1) IntroText = NewSectorTransferOrderText1b;
-        else if (rnd1 == 2) IntroText = NewSectorTransferOrderText1c;        
+        if (IntroChoice == 0) IntroText = NewSectorTransferOrderText1a;
+        else if (IntroChoice == 1) IntroText = NewSectorTransferOrderText1b;
+        else if (IntroChoice == 2) IntroText = NewSectorTransferOrderText1c;        
 
         MidText = string.Empty;
 
