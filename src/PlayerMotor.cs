@@ -459,9 +459,10 @@ public class PlayerMotor : MonoBehaviour
                         {
                             if (v > 0)
                             {
-                                // Skis never push backward: the push is nil at v = -1 and full at
-                                // v = 1, at half strength for v at or below 0, and it grows with the
-                                // slope angle instead of shrinking with it.
+                                // Skis never push backward: the push runs from half force just
+                                // above v = 0 to full force at v = 1 (below, from a quarter at v = 0
+                                // to none at v = -1), and it grows with the slope angle instead of
+                                // shrinking with it.
                                 GetComponent<Rigidbody>().AddForce(transform.forward * (0.5f * v + 0.5f) * Time.deltaTime * (SlopeAngle * 2 / 90f) * 10500 * SpeedMultiplier);
                             }
                             else
