@@ -1117,7 +1117,7 @@ public class GameMainUI : MonoBehaviour
 
     public void Formation1Click()
     {
-        // Index 1 in Formation2Click requires at least two formations. An out-of-range index throws.
+        // Index 0 requires at least one formation. An index that is out of range throws.
         FormationManager.Instance.ActiveFormation = FormationManager.Instance.Formations[0];
     }
 
